@@ -1,0 +1,21 @@
+// Stand-in for UnityEngine.Random (Unity engine): Unity's ranges over one System.Random; seed makes runs repeatable.
+namespace UnityEngine
+{
+	public static class Random
+	{
+		static System.Random rng = new System.Random();
+		static int m_Seed;
+
+		public static int seed
+		{
+			get { return m_Seed; }
+			set { m_Seed = value; rng = new System.Random(value); }
+		}
+
+		public static float value { get { return Range(0f, 1f); } }
+
+		public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
+
+		public static float Range(float min, float max) { return min + (max - min) * (float)(rng.Next(0, 16777217) / 16777216.0); }
+	}
+}

@@ -1,0 +1,9 @@
+// Stand-in for UnityEngine.Space (Unity engine): the space a Translate or Rotate works in.
+namespace UnityEngine
+{
+	public enum Space
+	{
+		World = 0,
+		Self = 1
+	}
+}

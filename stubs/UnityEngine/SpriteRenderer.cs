@@ -1,0 +1,9 @@
+// Stand-in for UnityEngine.SpriteRenderer (Unity engine): a renderer that keeps the sprite it shows and its tint.
+namespace UnityEngine
+{
+	public class SpriteRenderer : Renderer
+	{
+		public Sprite sprite { get; set; }
+		public Color color { get; set; } = Color.white;
+	}
+}

@@ -1,0 +1,24 @@
+// Stand-in for UnityEngine.TextAsset (Unity engine): a text or binary file loaded through Resources.
+using System.Text;
+
+namespace UnityEngine
+{
+	public class TextAsset : Object
+	{
+		byte[] data = new byte[0];
+
+		public TextAsset() { }
+
+		internal TextAsset(string name, byte[] data)
+		{
+			this.name = name;
+			this.data = data;
+		}
+
+		public byte[] bytes { get { return data; } }
+
+		public string text { get { return new UTF8Encoding(false).GetString(data).TrimStart('\uFEFF'); } }
+
+		public override string ToString() { return text; }
+	}
+}

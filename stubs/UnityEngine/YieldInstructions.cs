@@ -1,0 +1,41 @@
+// Stand-in for the Unity engine's coroutine yields: YieldInstruction, WaitForSeconds (game time),
+// WaitForEndOfFrame, WaitForFixedUpdate, and Coroutine (a started coroutine another one can wait for).
+using System.Collections;
+
+namespace UnityEngine
+{
+	public class YieldInstruction
+	{
+	}
+
+	public sealed class WaitForSeconds : YieldInstruction
+	{
+		internal readonly float seconds;
+
+		public WaitForSeconds(float seconds) { this.seconds = seconds; }
+	}
+
+	public sealed class WaitForEndOfFrame : YieldInstruction
+	{
+	}
+
+	public sealed class WaitForFixedUpdate : YieldInstruction
+	{
+	}
+
+	public sealed class Coroutine : YieldInstruction
+	{
+		internal readonly MonoBehaviour owner;
+		internal readonly IEnumerator routine;
+		internal bool done;
+		internal object wait;
+		internal int frame;
+		internal double until;
+
+		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
+		{
+			this.owner = owner;
+			this.routine = routine;
+		}
+	}
+}
