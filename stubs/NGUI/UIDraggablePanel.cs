@@ -20,8 +20,8 @@ public class UIDraggablePanel : MonoBehaviour
 		}
 
 		Vector4 clip = panel.clipRange;
-		float cx = Mathf.Lerp(min.x + clip.z * 0.5f, max.x - clip.z * 0.5f, x);
-		float cy = Mathf.Lerp(max.y - clip.w * 0.5f, min.y + clip.w * 0.5f, y);
+		float cx = max.x - min.x > clip.z ? Mathf.Lerp(min.x + clip.z * 0.5f, max.x - clip.z * 0.5f, x) : clip.x;
+		float cy = max.y - min.y > clip.w ? Mathf.Lerp(max.y - clip.w * 0.5f, min.y + clip.w * 0.5f, y) : clip.y;
 		Vector3 pos = transform.localPosition;
 		transform.localPosition = new Vector3(pos.x + clip.x - cx, pos.y + clip.y - cy, pos.z);
 		panel.clipRange = new Vector4(cx, cy, clip.z, clip.w);
