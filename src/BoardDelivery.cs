@@ -70,7 +70,7 @@ public class BoardDelivery : MonoBehaviour
 		if (currentQuest == null) return;
 
 		GUID.instance.CloseBoard();
-		if (GUID.instance.Car.carState != CarState.IDLE)
+		if (GUID.instance.Car.carState != carStateEnum.IDLE)
 		{
 			IsoCameraMove.SetTarget(GUID.instance.Car.gameObject, false, false);
 		}

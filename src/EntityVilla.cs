@@ -708,7 +708,7 @@ public class EntityVilla : EntityBase
 		
 		// The quest is handed over only while the car is idle. Otherwise the shop closes and the
 		// camera follows the car.
-		if (GUID.instance.Car.carState == CarStates.WaitingForOrders)
+		if (GUID.instance.Car.carState == carStateEnum.IDLE)
 		{                                          
 			GUID.instance.Car.setQuest(currentQuest,carDestEnum.SHOP_MONEY);
 			GUID.instance.Car.coinMark = coinMark.gameObject;

@@ -20,8 +20,8 @@ public class Pather : MonoBehaviour
 	[System.NonSerialized]
 	public bool reverseMoving;
 	/// <summary>
-	/// Set at a point while the tutorial forbids mobs to move; the path walk holds there until it
-	/// is cleared.
+	/// Set at a point when a mob walks while the tutorial forbids mobs to move; the path walk holds
+	/// there until it is cleared.
 	/// </summary>
 	[System.NonSerialized]
 	public bool waitTraining;
@@ -185,7 +185,7 @@ public class Pather : MonoBehaviour
 
 		next = reached + (reverseMoving ? -1 : 1);
 		curPause = pause;
-		if (Training.Active && !Training.isEnabled(EnableAction.MOB_CAN_MOVE))
+		if (entity != null && entity.WhoAmI == EntityTypes.MOB && Training.Active && !Training.isEnabled(EnableAction.MOB_CAN_MOVE))
 			waitTraining = true;
 		if (curPause > 0 || waitTraining)
 		{

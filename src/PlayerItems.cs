@@ -257,7 +257,7 @@ public class PlayerItems : MonoBehaviour
 		var cn = 0;
 		foreach (var it in instance.items){
 			ItemType iht = Items.GetItemType(it.Key);
-			if (iht != null && iht.category != ItemCategory.UNDEFINED && iht.category != ItemCategory.TOOL){
+			if (iht != null && iht.category != ItemCategory.HIDDEN && iht.category != ItemCategory.TOOL){
 				cn += it.Value.count;
 			}else 
 			if (iht == null)
@@ -270,7 +270,7 @@ public class PlayerItems : MonoBehaviour
 		toolsAndProdsCount = seedsCount = 0;
 		foreach (var it in instance.items){
 			ItemType iht = Items.GetItemType(it.Key);
-			if (iht != null && iht.category != ItemCategory.UNDEFINED){
+			if (iht != null && iht.category != ItemCategory.HIDDEN){
 				if (iht.category == ItemCategory.SEED){
 					seedsCount += it.Value.count;
 				}
@@ -295,7 +295,7 @@ public class PlayerItems : MonoBehaviour
 				if (it == ItemCategory.SEED)
 					pseed += items[i].maxCount;
 				else
-				if (it != ItemCategory.UNDEFINED)
+				if (it != ItemCategory.HIDDEN)
 					ptools += items[i].maxCount;
 			}
 		}
@@ -323,7 +323,7 @@ public class PlayerItems : MonoBehaviour
 		if (it == ItemCategory.SEED)
 			pseed = count;
 		else
-		if (it != ItemCategory.UNDEFINED)
+		if (it != ItemCategory.HIDDEN)
 			ptools = count;
 
 		var canaccSeed = EntityStorageSeeds.instance.CanAccommodate(pseed);

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Wanders its entity around. Given places (a yard's positioners), it goes from one free place
 /// to another and holds the place it stands on; without places it walks to random spots within
-/// radius of where it started.
+/// radius of where its wandering began (a stop from outside ends the wandering).
 /// </summary>
 public class RandomMove : MonoBehaviour
 {
@@ -15,6 +15,7 @@ public class RandomMove : MonoBehaviour
 	EntityBase entity;
 	Transform myTrans;
 	Vector3 home;
+	bool anchored;
 	Vector3 target;
 	bool moving;
 	AnimationSituation moveView = AnimationSituation.NONE;
@@ -23,7 +24,6 @@ public class RandomMove : MonoBehaviour
 	{
 		entity = GetComponent<EntityBase>();
 		myTrans = transform;
-		home = myTrans.localPosition;
 	}
 
 	public void initPoints(positioner[] pPlaces, float pSpeed)
@@ -63,6 +63,11 @@ public class RandomMove : MonoBehaviour
 		}
 		else if (radius > 0)
 		{
+			if (!anchored)
+			{
+				home = myTrans.localPosition;
+				anchored = true;
+			}
 			target = home + new Vector3(Random.Range(-radius, radius), 0, Random.Range(-radius, radius));
 		}
 		else
@@ -74,12 +79,14 @@ public class RandomMove : MonoBehaviour
 	}
 
 	/// <summary>
-	/// With stay the entity shows its STAY situation; callers that set the view themselves pass
-	/// false.
+	/// With stay (a walk that arrived) the entity shows its STAY situation; a stop from outside
+	/// passes false and sets the view itself.
 	/// </summary>
 	public void stopMove(bool stay)
 	{
 		moving = false;
+		if (!stay)
+			anchored = false;
 		moveView = AnimationSituation.NONE;
 		if (stay && entity != null)
 			entity.ChangeViewState(AnimationSituation.STAY);

@@ -27,31 +27,34 @@ public class Sections : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Each saved record goes to the building named by its "asset"; records naming no building are
-	/// ignored.
+	/// Each saved record goes to the building named by its "asset" (records naming no building are
+	/// ignored); then every building is started.
 	/// </summary>
 	public void loadData()
 	{
-		if (String.IsNullOrEmpty(SerializedObjects))
-			return;
+		EntityBase[] entities = GetComponentsInChildren<EntityBase>();
 
-		EntityBase[] entities = GetComponentsInChildren<EntityBase>(true);
-		JSONObject data = new JSONObject(SerializedObjects);
-		foreach (JSONObject st in data.list)
+		if (!String.IsNullOrEmpty(SerializedObjects))
 		{
-			if (st == null || !st.HasField("asset"))
-				continue;
-			string asset = st.GetField("asset").str;
-			foreach (EntityBase entity in entities)
+			JSONObject data = new JSONObject(SerializedObjects);
+			foreach (JSONObject st in data.list)
 			{
-				if (entity.name == asset)
+				if (st == null || !st.HasField("asset"))
+					continue;
+				string asset = st.GetField("asset").str;
+				foreach (EntityBase entity in entities)
 				{
-					entity.LoadParameters(st);
-					entity.lounch();
-					break;
+					if (entity.name == asset)
+					{
+						entity.LoadParameters(st);
+						break;
+					}
 				}
 			}
 		}
+
+		foreach (EntityBase entity in entities)
+			entity.lounch();
 		changed = false;
 	}
 
@@ -62,7 +65,7 @@ public class Sections : MonoBehaviour
 		changed = false;
 
 		JSONObject arr = new JSONObject(JSONObject.Type.ARRAY);
-		foreach (EntityBase entity in GetComponentsInChildren<EntityBase>(true))
+		foreach (EntityBase entity in GetComponentsInChildren<EntityBase>())
 		{
 			JSONObject tmp = entity.Serialize();
 			if (tmp != null)

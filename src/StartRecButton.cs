@@ -12,9 +12,9 @@ public class StartRecButton : MonoBehaviour
 				if ( TownShop.instance.isReady() )
 				{
 					// During training a busy car is forced idle so the order can start at once.
-					if ( Training.Active && GUID.instance.Car.carState != CarState.IDLE ) GUID.instance.Car.MakeIdle();
+					if ( Training.Active && GUID.instance.Car.carState != carStateEnum.IDLE ) GUID.instance.Car.MakeIdle();
 					// A busy car makes the camera pan to it instead of starting an order.
-					if ( GUID.instance.Car.carState != CarState.IDLE )
+					if ( GUID.instance.Car.carState != carStateEnum.IDLE )
 					{
 						TownShop.instance.visible = false;
 						IsoCameraMove.SetTarget( GUID.instance.Car.gameObject, false, false );

@@ -383,7 +383,7 @@ public class TownShop : MonoBehaviour
 		storeRecount();
 		// Goods are taken only when the car is free. Otherwise the window closes and the camera
 		// moves to the car.
-		if (GUID.instance.Car.carState == Car.CarState.WAITING)
+		if (GUID.instance.Car.carState == carStateEnum.IDLE)
 		{
 			foreach (QuestItem it in newQuest.requiredItems)
 			{

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.WWW (Unity engine): a real HTTP GET (or file:// read) on a background task;
-// isDone turns true by itself, so a coroutine can wait on it or yield it.
+// with a WWWForm, a form-encoded POST. isDone turns true by itself, so a coroutine can wait on it or yield it.
 using System;
 using System.IO;
 using System.Net.Http;
@@ -13,6 +13,7 @@ namespace UnityEngine
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 
 		readonly string m_Url;
+		readonly WWWForm m_Form;
 		byte[] m_Bytes = new byte[0];
 		string m_Error;
 		volatile bool m_Done;
@@ -20,6 +21,13 @@ namespace UnityEngine
 		public WWW(string url)
 		{
 			m_Url = url;
+			Task.Run(Fetch);
+		}
+
+		public WWW(string url, WWWForm form)
+		{
+			m_Url = url;
+			m_Form = form;
 			Task.Run(Fetch);
 		}
 
@@ -32,7 +40,7 @@ namespace UnityEngine
 					m_Bytes = File.ReadAllBytes(uri.LocalPath);
 				else
 				{
-					using (HttpResponseMessage response = await client.GetAsync(uri))
+					using (HttpResponseMessage response = m_Form == null ? await client.GetAsync(uri) : await client.PostAsync(uri, new FormUrlEncodedContent(m_Form.fields)))
 					{
 						m_Bytes = await response.Content.ReadAsByteArrayAsync();
 						if (!response.IsSuccessStatusCode) m_Error = (int)response.StatusCode + " " + response.ReasonPhrase;

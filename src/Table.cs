@@ -1,0 +1,19 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// A text table: one row a line, cells separated by tabs.
+/// </summary>
+public class Table
+{
+	public string name;
+	public List<string> lines = new List<string>();
+
+	public Table(string pName, string pText)
+	{
+		name = pName;
+		foreach (string line in pText.Split('\n'))
+		{
+			lines.Add(line.TrimEnd('\r'));
+		}
+	}
+}

@@ -1,0 +1,9 @@
+public class disableType
+{
+	public disableTypes type;
+
+	public disableType(disableTypes pType)
+	{
+		type = pType;
+	}
+}
