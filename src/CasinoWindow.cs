@@ -375,7 +375,7 @@ public class CasinoWindow : MonoBehaviour
         playTableBtn.text = Language.GetValue("PLAY_TABLE", string.Empty, string.Empty);
         lastWin.text = Language.GetValue("LAST_WIN", string.Empty, string.Empty);
         windowName.text = Language.GetValue("CASINO_NAME", string.Empty, string.Empty);
-        windowText.text = Language.GetValue("СASINO_TEXT", string.Empty, string.Empty);
+        windowText.text = Language.GetValue("CASINO_TEXT", string.Empty, string.Empty);
 
         motivationContainer.SetActive(true);
         motivationContainer.GetComponent<UILabel>().text = Language.GetValue("CASINO_MOTIVATION", string.Empty, string.Empty);

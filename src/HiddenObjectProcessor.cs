@@ -88,6 +88,11 @@ public class HiddenObjectProcessor : MonoBehaviour {
         destroyHObjects();
         if (Profile.MyFarm && Training.isEnabled(EnableAction.HIDDEN_GEN, string.Empty))
         {
+            currentRecipe = UnityEngine.Random.Range(0, recipes.Length);
+            foreach (ItemPrice entity in recipes[currentRecipe].ingridients)
+                entity.count = 0;
+            timeStatus = 0 - (Clocks.time + timeDelay);
+            createHObjects();
             serialize(true);
 
             FlowersProcessor.instance.generate();

@@ -95,6 +95,7 @@ public class PlayerItems : MonoBehaviour
 		} catch { 
 			Debug.LogError("log exception when buying");
 		}
+		PlayerItems.AddItem(good.item, good.count, null);
 		if (good.bonuses != null && good.bonuses.Length > 0){
 			foreach (virtualBonus bon in good.bonuses)
 				if (bon.count > 0)
