@@ -106,6 +106,7 @@ public class Game : MonoBehaviour
             Friends.instance.unSerialize();
 
             Sections.instance.loadData();
+            Terrains.instance.doLoadData(new JSONObject(Terrains.SerializedObjects));
 
             Gifts.Unserialize();
         }
