@@ -13,6 +13,12 @@ public class ChestWindow : MonoBehaviour
 	/// Ruby price of the first, second... bought slot; the last price repeats.
 	/// </summary>
 	public int[] prices;
+	public ButtonClick closeButton;
+
+	void Awake()
+	{
+		closeButton.clickAction = Chestprocessor.hideWindow;
+	}
 
 	/// <summary>
 	/// Buying draws a random closed goods slot (or the ruby slot), so buttons are offered only

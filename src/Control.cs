@@ -85,7 +85,7 @@ public class Control : MonoBehaviour
 		}
 		else
 		{
-			if (pressed && !pressUsed && !GUIClick && enableControl)
+			if (pressed && !pressUsed && !GUIClick && (enableControl || Training.Active))
 			{
 				GameObject released = ObjectUnderPointer();
 				if (released != null && released == pressedObject)

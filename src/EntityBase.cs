@@ -8,8 +8,8 @@ using UnityEngine;
 /// </summary>
 public abstract class EntityBase : MonoBehaviour
 {
-	public const float cellW = 0.5f;
-	public const float cellH = 0.5f;
+	public const float cellW = 0.25f;
+	public const float cellH = 0.25f;
 
 	/// <summary>
 	/// The ID the next woken entity gets. Saved IDs are restored by LoadParameters.

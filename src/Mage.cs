@@ -14,6 +14,11 @@ public class Mage : MonoBehaviour
 
 	public static IEnumerator Init()
 	{
+		if (ShopTable.types == null)
+		{
+			QuestTable.Load();
+			ShopTable.Load();
+		}
 		yield return Game.instance.StartCoroutine(Onliner.stat("start"));
 	}
 }

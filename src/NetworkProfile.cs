@@ -85,6 +85,9 @@ public class NetworkProfile : MonoBehaviour
 					}
 				}
 				// load data
+			} else {
+				GUID.instance.message(Language.GetValue("INTERNET"), Language.GetValue("NOT_CONNECTED"));
+				loaded = false;
 			}
 			if (loaded){
 				Profile.gameVersion = 0;
@@ -173,7 +176,8 @@ public class NetworkProfile : MonoBehaviour
 
 					}
 					// load data
-				}
+				} else
+					loaded = false;
 				if (loaded) {
 					yield return new WaitForEndOfFrame();
 					Profile.MyFarm = false;

@@ -175,7 +175,7 @@ public class Profile : MonoBehaviour
 		WWWForm form = new WWWForm();
 		foreach (string key in keys)
 			form.AddField(key, pieces[key]);
-		string id = FBProc.instance.myAcc != null ? FBProc.instance.myAcc.FBid : SystemInfo.deviceUniqueIdentifier;
+		string id = FBProc.instance.myAcc != null ? FBProc.instance.myAcc.FBid : string.Empty;
 		WWW www = new WWW(server + profiles + "?id=" + id + "&mode=SAVE", form);
 		yield return www;
 		if (!string.IsNullOrEmpty(www.error))

@@ -42,7 +42,7 @@ public abstract class StatePlayer : MonoBehaviour
 	}
 
 	public void Completed() {
-		AnimationComplete();
+		if (AnimationComplete != null) AnimationComplete();
 	}
 
 

@@ -31,6 +31,7 @@ public class StoryWindow : MonoBehaviour
 
 	private void Close()
 	{
+		StoryList.complete(quest);
 		GUID.instance.closeStory();
 		// The list drops the "new" and progress badges of the quest just read.
 		GUID.instance.facedQList.checkAll();

@@ -30,6 +30,7 @@ public class StatePlayerMC : StatePlayer {
 			return;
 		}
 		symbolName=mc.symbolName;
+		mc.spriteSheet.addEventListener(CEvent.COMPLETE, onAnimationComplete);
 	}
 	
 	/// <summary>

@@ -1,0 +1,567 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class MiniGameTests : IDisposable
+{
+	public void Dispose()
+	{
+		MiniGameScene.Leave();
+	}
+
+	[Fact]
+	public void CasinoBuildingOpensTheSlotMachineWhosePaidSpinStopsAndPaysItsLine()
+	{
+		MiniGameScene.World(200, 0);
+		EntityCasino.IsFirstGame = true;
+		CasinoWindow window = MiniGameScene.casinoWindow;
+
+		MiniGameScene.Tap(MiniGameScene.casinoBuilding.transform.position + new Vector3(1f, 0f, 1f));
+		Assert.True(window.visible);
+		Assert.Equal("Spin the wheel and win prizes.", window.windowText.text);
+		Assert.Equal("50", window.spinButton.costLabel.text);
+
+		MiniGameScene.Click(window.spinButton.gameObject);
+		Assert.Equal(150, PlayerItems.itemCount(PlayerItems.coinName));
+		int exp = Player.instance.experience;
+		int frames = MiniGameScene.StepWhile(() => window.motivationContainer.activeSelf, 60);
+		Assert.InRange(frames, 15, 20);
+		Assert.Equal(383.1875f, window.slot_3.GetPositionY());
+		MiniGameScene.Step(5);
+		Assert.Equal(383.1875f, window.slot_3.GetPositionY());
+
+		CasinoStuff.STUFF_TYPE prize = window.lastWinStuff_1.StuffType;
+		Assert.Contains(new[] { window.line_1, window.line_2, window.line_3 }, line => line.All(s => s.StuffType == prize));
+		Assert.Equal(CasinoLampsController.FlickeringType.FULL_FAST, window.lamps.AnimationType);
+		if (prize.ToString().StartsWith("COIN")) Assert.True(PlayerItems.itemCount(PlayerItems.coinName) > 150);
+		else if (prize.ToString().StartsWith("RUBY")) Assert.True(PlayerItems.itemCount(PlayerItems.rubyName) > 0);
+		else Assert.True(Player.instance.experience > exp);
+
+		MiniGameScene.Click(MiniGameScene.casinoClose);
+		Assert.False(window.visible);
+		Assert.True(Control.enableControl);
+		Assert.False(MiniGameScene.casinoBuilding.freeSpinLabel.activeSelf);
+		Assert.False(EntityCasino.IsFirstGame);
+	}
+
+	[Fact]
+	public void FriendChestStandsOnAFreePlaceAndPaysTheSlotsOpenedForRubies()
+	{
+		MiniGameScene.World(0, 20);
+		Friend friend = MiniGameScene.Chests();
+		Profile.MyFarm = false;
+		Entities.postLoader(friend);
+
+		chestObject chest = MiniGameScene.chests.chest;
+		Assert.NotNull(chest);
+		Assert.Same(friend.chest, chest.data);
+		Assert.False(MiniGameScene.OnCasino(chest.transform.position));
+		Assert.DoesNotContain(Chestprocessor.feelPlaces(MiniGameScene.chests.chestSquare), p => MiniGameScene.OnCasino(MiniGameScene.Place(p)));
+
+		MiniGameScene.Tap(chest.transform.position);
+		ChestWindow window = MiniGameScene.chests.window;
+		Assert.True(window.visible);
+		Assert.Equal("coin", window.icons[0].spriteName);
+		Assert.Equal(friend.chest.dropItems[1].count.ToString(), window.counts[1].text);
+		Assert.True(window.buttons[2].gameObject.activeSelf);
+
+		MiniGameScene.Click(window.buttons[2].gameObject);
+		Assert.Equal(17, PlayerItems.itemCount(PlayerItems.rubyName));
+		Assert.Equal(3, friend.chest.opened.Length);
+		ItemPrice bought = friend.chest.dropItems[friend.chest.opened[2] - '0'];
+		int before = PlayerItems.itemCount(bought.typeName);
+		int exp = Player.instance.experience;
+
+		MiniGameScene.Click(window.closeButton.gameObject);
+		MiniGameScene.Step(30);
+		Assert.False(window.visible);
+		Assert.Equal(friend.chest.dropItems[0].count, PlayerItems.itemCount(PlayerItems.coinName));
+		Assert.Equal(exp + friend.chest.dropItems[1].count, Player.instance.experience);
+		Assert.Equal(before + bought.count, PlayerItems.itemCount(bought.typeName));
+		Assert.True(chest == null);
+		Assert.True(friend.chest.nextGenTime > Clocks.time);
+	}
+
+	[Fact]
+	public void HiddenObjectsFoundByTappingThemWithinTheTimePayTheRecipe()
+	{
+		MiniGameScene.World(0, 0);
+		MiniGameScene.Farm();
+		MiniGameScene.StartRound();
+		Assert.True(HiddenObjectProcessor.timeStatus < -Clocks.time);
+		Assert.Equal(3, HiddenObjectProcessor.HObjects.Count);
+		HOContainer panel = MiniGameScene.hidden.container;
+		Assert.Equal("ho_key", panel.hoButtons[1].icon.spriteName);
+
+		foreach (hiddenGameObject ho in HiddenObjectProcessor.HObjects.ToArray())
+		{
+			Assert.False(MiniGameScene.OnCasino(ho.transform.position));
+			MiniGameScene.Tap(ho.transform.position);
+			Assert.True(ho == null);
+		}
+
+		Assert.Equal(1, PlayerItems.itemCount("honey"));
+		Assert.All(panel.hoButtons.Skip(1), b => Assert.True(b.foundMark.activeSelf));
+		Assert.Empty(HiddenObjectProcessor.HObjects);
+		Assert.True(HiddenObjectProcessor.timeStatus > Clocks.time);
+	}
+
+	[Fact]
+	public void FlowersAppearOnFreePlacesAndArePickedUntilTheirPeriodHasPassed()
+	{
+		MiniGameScene.World(0, 0);
+		MiniGameScene.Farm();
+		MiniGameScene.StartRound();
+		hiddenGameObject[] shown = MiniGameScene.flowers.GetComponentsInChildren<hiddenGameObject>();
+		Assert.Equal(new[] { "bush_clever", "bush_knapweed" }, shown.Select(f => f.spriteName));
+		Assert.All(shown, f => Assert.False(MiniGameScene.OnCasino(f.transform.position)));
+
+		MiniGameScene.Tap(shown[0].transform.position);
+		Assert.Equal(1, PlayerItems.itemCount("f_clever"));
+		Assert.True(shown[0] == null);
+		Assert.Contains("bush_clever", FlowersProcessor.serialized);
+
+		MiniGameScene.StartRound();
+		shown = MiniGameScene.flowers.GetComponentsInChildren<hiddenGameObject>();
+		Assert.Equal(new[] { "bush_knapweed" }, shown.Select(f => f.spriteName));
+	}
+
+	[Fact]
+	public void OnlyALineOfThreeEqualPrizesPays()
+	{
+		MiniGameScene.World(0, 0);
+		CasinoStuff[] line = MiniGameScene.casinoWindow.line_1;
+
+		foreach (CasinoStuff s in line) s.StuffType = CasinoStuff.STUFF_TYPE.COIN_2;
+		Assert.Equal(CasinoStuff.STUFF_TYPE.COIN_2, CasinoGameLogic.CheckStuffLine(line));
+		Assert.Equal(250, PlayerItems.itemCount(PlayerItems.coinName));
+
+		line[2].StuffType = CasinoStuff.STUFF_TYPE.RUBY_1;
+		Assert.Equal(CasinoStuff.STUFF_TYPE.NOTHING, CasinoGameLogic.CheckStuffLine(line));
+		foreach (CasinoStuff s in line) s.StuffType = CasinoStuff.STUFF_TYPE.NOTHING;
+		Assert.Equal(CasinoStuff.STUFF_TYPE.NOTHING, CasinoGameLogic.CheckStuffLine(line));
+		Assert.Equal(250, PlayerItems.itemCount(PlayerItems.coinName));
+		Assert.Equal(0, PlayerItems.itemCount(PlayerItems.rubyName));
+	}
+
+	[Fact]
+	public void ASpinWithoutEnoughCoinsOpensTheBankAndDoesNotStart()
+	{
+		MiniGameScene.World(30, 0);
+		CasinoWindow window = MiniGameScene.casinoWindow;
+		MiniGameScene.Tap(MiniGameScene.casinoBuilding.transform.position + new Vector3(1f, 0f, 1f));
+
+		MiniGameScene.Click(window.spinButton.gameObject);
+		MiniGameScene.Step(30);
+		Assert.Equal(30, PlayerItems.itemCount(PlayerItems.coinName));
+		Assert.Equal(0, CasinoGameLogic.SpinsInSession);
+		Assert.True(window.motivationContainer.activeSelf);
+		Assert.True(MiniGameScene.bank.visible);
+		Assert.Equal(PlayerItems.coinName, MiniGameScene.bank.item);
+	}
+
+	[Fact]
+	public void TheDailyFreeSpinCostsNothingAndIsUsedUpByIt()
+	{
+		MiniGameScene.World(100, 0);
+		EntityCasino.IsFreeGame = true;
+		CasinoWindow window = MiniGameScene.casinoWindow;
+		MiniGameScene.Step();
+		Assert.True(MiniGameScene.casinoBuilding.freeSpinLabel.activeSelf);
+		MiniGameScene.Tap(MiniGameScene.casinoBuilding.transform.position + new Vector3(1f, 0f, 1f));
+		Assert.Equal("Free", window.spinButton.costLabel.text);
+
+		MiniGameScene.Click(window.spinButton.gameObject);
+		Assert.Equal(100, PlayerItems.itemCount(PlayerItems.coinName));
+		Assert.Equal(1, CasinoGameLogic.SpinsInSession);
+		MiniGameScene.StepWhile(() => window.motivationContainer.activeSelf, 60);
+		Assert.False(EntityCasino.IsFreeGame);
+		Assert.Equal("50", window.spinButton.costLabel.text);
+
+		int coins = PlayerItems.itemCount(PlayerItems.coinName);
+		MiniGameScene.Click(window.spinButton.gameObject);
+		Assert.Equal(coins - 50, PlayerItems.itemCount(PlayerItems.coinName));
+	}
+
+	[Fact]
+	public void ChestSlotsArePaidOnceAndTheEmptiedChestDoesNotComeBackAtOnce()
+	{
+		MiniGameScene.World(0, 40);
+		Friend friend = MiniGameScene.Chests();
+		Profile.MyFarm = false;
+		Entities.postLoader(friend);
+		MiniGameScene.Tap(MiniGameScene.chests.chest.transform.position);
+		ChestWindow window = MiniGameScene.chests.window;
+
+		for (int i = 0; i < 10; i++)
+		{
+			chestButton open = window.buttons.FirstOrDefault(b => b.gameObject.activeSelf && b.rubyButton.activeSelf);
+			if (open == null) break;
+			MiniGameScene.Click(open.gameObject);
+		}
+		string opened = friend.chest.opened;
+		Assert.Equal(opened.Length, opened.Distinct().Count());
+		Assert.All("234", slot => Assert.Contains(slot, opened));
+
+		Dictionary<string, int> expected = new Dictionary<string, int>();
+		foreach (char slot in opened)
+		{
+			ItemPrice drop = friend.chest.dropItems[slot - '0'];
+			if (!expected.ContainsKey(drop.typeName)) expected[drop.typeName] = MiniGameScene.Count(drop.typeName);
+			expected[drop.typeName] += drop.count;
+		}
+
+		MiniGameScene.Click(window.closeButton.gameObject);
+		MiniGameScene.Click(window.closeButton.gameObject);
+		Entities.postLoader(friend);
+		MiniGameScene.Step(30);
+		Assert.Null(MiniGameScene.chests.chest);
+		Assert.All(expected, e => Assert.Equal(e.Value, MiniGameScene.Count(e.Key)));
+	}
+
+	[Fact]
+	public void AHiddenObjectRoundThatTimesOutPaysNothingAndStartsAFreshRound()
+	{
+		MiniGameScene.World(0, 0);
+		MiniGameScene.Farm();
+		MiniGameScene.StartRound();
+		hiddenGameObject found = HiddenObjectProcessor.HObjects[0];
+		MiniGameScene.Tap(found.transform.position);
+		Assert.Equal(2, HiddenObjectProcessor.HObjects.Count);
+
+		HiddenObjectProcessor.timeStatus = 1 - Clocks.time;
+		MiniGameScene.Step();
+		Assert.Equal(0, PlayerItems.itemCount("honey"));
+		Assert.Equal(3, HiddenObjectProcessor.HObjects.Count);
+		Assert.True(HiddenObjectProcessor.timeStatus < -Clocks.time);
+		Assert.All(MiniGameScene.hidden.container.hoButtons.Skip(1), b => Assert.False(b.foundMark.activeSelf));
+	}
+}
+
+static class MiniGameScene
+{
+	public static CasinoWindow casinoWindow;
+	public static EntityCasino casinoBuilding;
+	public static GameObject casinoClose;
+	public static BankWindow bank;
+	public static Chestprocessor chests;
+	public static HiddenObjectProcessor hidden;
+	public static FlowersProcessor flowers;
+
+	static GameObject ui;
+	static readonly List<GameObject> pending = new List<GameObject>();
+	static readonly Vector3 far = new Vector3(1000f, 0f, 1000f);
+
+	static void ItemsUpdated() { }
+
+	public static void World(int coins, int rubies)
+	{
+		Leave();
+		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "minigames-" + Guid.NewGuid().ToString("N"));
+		UnityEngine.Random.seed = 11;
+		Control.GUIClick = false;
+		Training.Active = false;
+		HiddenObjectProcessor.hintCount = 0;
+		CasinoGameLogic.SpinsInSession = 0;
+		CasinoGameLogic.looseCount = 0;
+		EntityCasino.IsFirstGame = false;
+		EntityCasino.IsFreeGame = false;
+		PlayerItems.ItemsUpdatedEvent -= ItemsUpdated;
+		PlayerItems.ItemsUpdatedEvent += ItemsUpdated;
+
+		GameObject cam = Root("Main Camera", new Vector3(0f, 50f, 0f));
+		cam.tag = "MainCamera";
+		cam.AddComponent<Camera>();
+		GameObject ground = Root("Ground", new Vector3(6f, -0.5f, 4f));
+		ground.layer = 10;
+		ground.AddComponent<BoxCollider>().size = new Vector3(40f, 1f, 40f);
+		Root("Control", Vector3.zero).AddComponent<Control>();
+		Root("Player", Vector3.zero).AddComponent<Player>().level = 20;
+		Root("Items", Vector3.zero).AddComponent<PlayerItems>();
+		GameObject sound = Root("Sound", Vector3.zero);
+		sound.AddComponent<AudioSource>();
+		sound.AddComponent<SoundControl>();
+		Root("Granary", new Vector3(-5f, 0f, -5f)).AddComponent<EntityStorageSeeds>();
+		Root("Warehouse", new Vector3(-5f, 0f, -8f)).AddComponent<EntityStorageToolsAndProds>();
+
+		GameObject casino = Root("Casino", new Vector3(2f, 0f, 2f));
+		BoxCollider box = casino.AddComponent<BoxCollider>();
+		box.center = new Vector3(1f, 0.5f, 1f);
+		box.size = new Vector3(2f, 1f, 2f);
+		casinoBuilding = casino.AddComponent<EntityCasino>();
+		casinoBuilding.freeSpinLabel = Child(casino, "FreeSpin");
+		casinoBuilding.freeSpinLabel.SetActive(false);
+
+		ui = Root("UI Root", far);
+		ui.AddComponent<UIRoot>();
+		GameObject g = Child(ui, "GUI");
+		GUID guid = g.AddComponent<GUID>();
+		guid.GUIButtons = new[] { Child(g, "Left"), Child(g, "Right") };
+		guid.DropContainer = Drops();
+		guid.naw = Hidden(g, "NAWindow").AddComponent<NAWindow>();
+		guid.Bank = bank = Bank();
+		guid.casinoWindow = casinoWindow = Casino();
+		Activate();
+
+		PlayerItems.AddItem(PlayerItems.coinName, coins, null);
+		PlayerItems.AddItem(PlayerItems.rubyName, rubies, null);
+		Frames.Step();
+	}
+
+	/// <summary>Leaves the shared statics as a fresh game has them, for the tests that follow.</summary>
+	public static void Leave()
+	{
+		Frames.Reset();
+		Input.SetMouseButton(0, false);
+		Control.Enable();
+		Profile.MyFarm = true;
+		HiddenObjectProcessor.HObjects.Clear();
+		HiddenObjectProcessor.timeStatus = 0;
+		FlowersProcessor.killAll();
+		FlowersProcessor.serialized = string.Empty;
+	}
+
+	public static Friend Chests()
+	{
+		Root("FB", Vector3.zero).AddComponent<FBProc>();
+		Root("Farm", Vector3.zero).AddComponent<PlayerEntities>();
+		GameObject prefab = Root("Chest", -far);
+		prefab.AddComponent<BoxCollider>();
+		GameObject win = Hidden(ui, "ChestWindow");
+		ChestWindow window = win.AddComponent<ChestWindow>();
+		window.icons = new UISprite[6];
+		window.counts = new UILabel[6];
+		window.buttons = new chestButton[6];
+		window.prices = new[] { 3, 5, 8 };
+		window.closeButton = Child(win, "Close").AddComponent<ButtonClick>();
+		for (int i = 0; i < 6; i++)
+		{
+			GameObject cell = Child(win, "Slot" + i);
+			window.icons[i] = Child(cell, "Icon").AddComponent<UISprite>();
+			window.counts[i] = Child(cell, "Count").AddComponent<UILabel>();
+			GameObject button = Child(cell, "Open");
+			button.AddComponent<BoxCollider>();
+			window.buttons[i] = button.AddComponent<chestButton>();
+			window.buttons[i].priceLabel = Child(button, "Price").AddComponent<UILabel>();
+			window.buttons[i].rubyButton = Child(button, "Ruby");
+		}
+		chests = Root("Chests", Vector3.zero).AddComponent<Chestprocessor>();
+		chests.chestPrefab = prefab.AddComponent<chestObject>();
+		chests.window = window;
+		chests.rubyPercents = new[] { 10, 20, 30 };
+		Activate();
+		return new Friend("friend", "Friend", "friend");
+	}
+
+	public static void Farm()
+	{
+		flowers = Root("Flowers", Vector3.zero).AddComponent<FlowersProcessor>();
+		flowers.hoPrefab = Template("Flower");
+		flowers.flowerSettings = new[]
+		{
+			new flowerSetting { name = "bush_clever", itemName = "f_clever", periodInMinutes = 30 },
+			new flowerSetting { name = "bush_knapweed", itemName = "f_knapweed", periodInMinutes = 30 },
+		};
+		hidden = Root("HiddenObjects", Vector3.zero).AddComponent<HiddenObjectProcessor>();
+		hidden.HOPrefab = Template("HiddenObject");
+		hidden.recipes = new[]
+		{
+			new HORecipe { name = "honey", ingridients = new[] { new ItemPrice("ho_key", 0), new ItemPrice("ho_ring", 0), new ItemPrice("ho_watch", 0) } },
+		};
+		GameObject panel = Hidden(ui, "HOPanel");
+		hidden.container = panel.AddComponent<HOContainer>();
+		hidden.container.hoButtons = new HoButtonScript[4];
+		for (int i = 0; i < 4; i++)
+		{
+			GameObject cell = Child(panel, "Cell" + i);
+			HoButtonScript b = hidden.container.hoButtons[i] = cell.AddComponent<HoButtonScript>();
+			b.icon = Child(cell, "Icon").AddComponent<UISprite>();
+			b.label = Child(cell, "Label").AddComponent<UILabel>();
+			b.timeLabel = Child(cell, "Time").AddComponent<UILabel>();
+			b.priceLabel = Child(cell, "Price").AddComponent<UILabel>();
+			b.foundMark = Child(cell, "Found");
+			b.hintButton = Child(cell, "Hint");
+		}
+		Activate();
+	}
+
+	/// <summary>The last round's cooldown has run out: the next frame regenerates the farm's round and flowers.</summary>
+	public static void StartRound()
+	{
+		HiddenObjectProcessor.timeStatus = Clocks.time - 1;
+		Frames.Step();
+	}
+
+	public static void Tap(Vector3 world)
+	{
+		Input.mousePosition = new Vector3(world.x + Screen.width / 2f, world.z + Screen.height / 2f, 0f);
+		Input.SetMouseButton(0, true);
+		Frames.Step();
+		Input.SetMouseButton(0, false);
+		Frames.Step();
+	}
+
+	public static void Click(GameObject button)
+	{
+		button.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		button.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		button.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+	}
+
+	public static void Step(int n = 1)
+	{
+		Frames.Step(n);
+	}
+
+	public static int StepWhile(Func<bool> going, int max)
+	{
+		int n = 0;
+		for (; n < max && going(); n++) Frames.Step();
+		return n;
+	}
+
+	public static int Count(string item)
+	{
+		return item == PlayerItems.experienceName ? Player.instance.experience : PlayerItems.itemCount(item);
+	}
+
+	public static bool OnCasino(Vector3 p)
+	{
+		return casinoBuilding.collider.bounds.Contains(new Vector3(p.x, 0f, p.z));
+	}
+
+	public static Vector3 Place(string key)
+	{
+		string[] xy = key.Split('_');
+		return new Vector3(float.Parse(xy[0]), 0f, float.Parse(xy[1]));
+	}
+
+	static DropContainer Drops()
+	{
+		DropContainer drops = Child(ui, "Drops").AddComponent<DropContainer>();
+		drops.iconPrefab = Child(ui, "DropIcon");
+		drops.iconPrefab.AddComponent<UISprite>();
+		Child(drops.iconPrefab, "Count").AddComponent<UILabel>();
+		drops.coinTarget = Child(ui, "Coins").transform;
+		drops.rubyTarget = Child(ui, "Rubies").transform;
+		drops.expTarget = Child(ui, "Experience").transform;
+		drops.expTarget.gameObject.AddComponent<ExpIcon>();
+		drops.storeTarget = Child(ui, "Store").transform;
+		drops.storeTarget.gameObject.AddComponent<StoreIcon>();
+		return drops;
+	}
+
+	static BankWindow Bank()
+	{
+		GameObject win = Hidden(ui, "Bank");
+		BankWindow window = win.AddComponent<BankWindow>();
+		window.label = Child(win, "Title").AddComponent<UILabel>();
+		window.rubyTab = Child(win, "RubyTab").AddComponent<StoreButtonTween>();
+		window.coinTab = Child(win, "CoinTab").AddComponent<StoreButtonTween>();
+		window.rubyGoods = window.coinGoods = new string[0];
+		window.countLabels = window.priceLabels = new UILabel[0];
+		window.bonuses = new BankBonus[0];
+		return window;
+	}
+
+	static CasinoWindow Casino()
+	{
+		GameObject win = Hidden(ui, "CasinoWindow");
+		win.AddComponent<AudioSource>();
+		CasinoWindow w = win.AddComponent<CasinoWindow>();
+		w.playTableBtn = Child(win, "Play").AddComponent<UILabel>();
+		w.lastWin = Child(win, "LastWinTitle").AddComponent<UILabel>();
+		w.windowName = Child(win, "Name").AddComponent<UILabel>();
+		w.windowText = Child(win, "Text").AddComponent<UILabel>();
+		w.motivationContainer = Child(win, "Motivation");
+		w.motivationContainer.AddComponent<UILabel>();
+		w.lastWinContainer = Child(win, "LastWin");
+		w.lastWinStuff_1 = Stuff(w.lastWinContainer);
+		w.lastWinStuff_2 = Stuff(w.lastWinContainer);
+		w.lastWinStuff_3 = Stuff(w.lastWinContainer);
+		w.dropContainer = Child(win, "CoinsDrop");
+		GameObject coin = Child(w.dropContainer, "Coin");
+		coin.AddComponent<UISprite>();
+		coin.AddComponent<TweenAlpha>();
+		w.lamps = Child(win, "Lamps").AddComponent<CasinoLampsController>();
+		w.lamps.lamps = new[] { Child(w.lamps.gameObject, "Lamp0"), Child(w.lamps.gameObject, "Lamp1") };
+		w.slot_1 = Reel(win, 383.1875f);
+		w.slot_1_fake = Reel(win, 1127.684f);
+		w.slot_2 = Reel(win, 383.1875f);
+		w.slot_2_fake = Reel(win, 1127.684f);
+		w.slot_3 = Reel(win, 383.1875f);
+		w.slot_3_fake = Reel(win, 1127.684f);
+		w.line_1 = new[] { w.slot_1.elements[0], w.slot_2.elements[0], w.slot_3.elements[0] };
+		w.line_2 = new[] { w.slot_1.elements[1], w.slot_2.elements[1], w.slot_3.elements[1] };
+		w.line_3 = new[] { w.slot_1.elements[2], w.slot_2.elements[2], w.slot_3.elements[2] };
+		GameObject spin = Child(win, "Spin");
+		w.spinButton = spin.AddComponent<CasinoSpinButton>();
+		w.spinButton.costLabel = Child(spin, "Cost").AddComponent<UILabel>();
+		w.spinButton.coinIcon = Child(spin, "CoinIcon");
+		casinoClose = Child(win, "Close");
+		casinoClose.AddComponent<CloseCasinoWindow>();
+		return w;
+	}
+
+	static CasinoSlotController Reel(GameObject parent, float y)
+	{
+		GameObject strip = Child(parent, "Reel");
+		strip.transform.localPosition = new Vector3(0f, y, 0f);
+		CasinoSlotController reel = strip.AddComponent<CasinoSlotController>();
+		reel.elements = new[] { Stuff(strip), Stuff(strip), Stuff(strip) };
+		return reel;
+	}
+
+	static CasinoStuff Stuff(GameObject parent)
+	{
+		GameObject cell = Child(parent, "Cell");
+		UISprite sprite = cell.AddComponent<UISprite>();
+		CasinoStuff stuff = cell.AddComponent<CasinoStuff>();
+		stuff.sprite = sprite;
+		return stuff;
+	}
+
+	static hiddenGameObject Template(string name)
+	{
+		GameObject go = Root(name, -far);
+		UISprite sprite = go.AddComponent<UISprite>();
+		hiddenGameObject ho = go.AddComponent<hiddenGameObject>();
+		ho.sprite = sprite;
+		return ho;
+	}
+
+	static GameObject Root(string name, Vector3 position)
+	{
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		go.transform.position = position;
+		pending.Add(go);
+		return go;
+	}
+
+	static GameObject Child(GameObject parent, string name)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		go.transform.localPosition = Vector3.zero;
+		return go;
+	}
+
+	static GameObject Hidden(GameObject parent, string name)
+	{
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		go.transform.parent = parent.transform;
+		go.transform.localPosition = Vector3.zero;
+		return go;
+	}
+
+	static void Activate()
+	{
+		foreach (GameObject go in pending) go.SetActive(true);
+		pending.Clear();
+	}
+}

@@ -1,0 +1,701 @@
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+public class ScreenTests
+{
+	[Fact]
+	public void ATreeBeingCutPlaysItsViewToTheEndAndBecomesAStump()
+	{
+		ScreenScene.Fresh();
+		EntityGarbage first = ScreenScene.Tree("pine");
+		EntityGarbage second = ScreenScene.Tree("pine");
+
+		first.ChangeState("cut");
+		second.ChangeState("cut");
+		Frames.Run(2f);
+
+		Assert.Equal("idle_stump", first.currentState.name);
+		Assert.False(first.top.activeSelf);
+		Assert.Equal("idle_stump", second.currentState.name);
+	}
+
+	[Fact]
+	public void ACoopsDelayedViewWaitsThenReplaysOnceWithNobodyListening()
+	{
+		ScreenScene.Fresh();
+		EntityYard coop = ScreenScene.Farm().AddComponent<EntityYard>();
+		coop.texturedObject = ScreenScene.Sheet(coop.gameObject, "coop");
+		coop.texturedObject.AddComponent<StatePlayerMC>();
+		PercentView blink = ScreenScene.View("blink", loopType.DELAYED);
+		blink.delayMin = 1f;
+		coop.states = new EntityStateType[] { ScreenScene.State("idle", PlaintState.EMPTY, pView: blink) };
+		coop.gameObject.SetActive(true);
+		pumpkin.display.SpriteSheetMovieClip sheet = coop.texturedObject.GetComponent<SpriteSheetMovieClipBehaviour>().spriteSheet;
+
+		coop.ChangeState("idle");
+		int first = sheet.currentFrame;
+		Frames.Run(0.5f);
+		Assert.Equal(first, sheet.currentFrame);
+		Frames.Run(1f);
+		Assert.NotEqual(first, sheet.currentFrame);
+		Frames.Run(1f);
+		Assert.Equal("idle", coop.currentState.name);
+	}
+
+	[Fact]
+	public void AGrowingBedShowsItsTimerBarWithTheBoostPriceAndTheBoostRipensIt()
+	{
+		ScreenScene.Loaded();
+		ScreenScene.Drops();
+		TimerBar bar = ScreenScene.Ui<TimerBar>("TimerBar");
+		bar.gameObject.AddComponent<TimeBarTween>();
+		bar.FillMaxWitdh = 300f;
+		Control.instance.timerBar = bar;
+		EntityGardenBed bed = ScreenScene.Bed();
+
+		Assert.True(bed.setJob("wheat"));
+		ScreenScene.Tap(bed.gameObject);
+		Frames.Run(0.5f);
+
+		Assert.True(bar.gameObject.activeSelf);
+		Assert.Equal(Vector3.one, bar.transform.localScale);
+		Assert.Equal("Wheat", bar.nameLabel.text);
+		Assert.Equal(bed.timeToReady(), bar.timeLabel.text);
+		Assert.Equal("2", bar.costLabel.text);
+		Assert.True(bar.rubyIcon.gameObject.activeSelf);
+
+		bar.gameObject.SendMessage("doBoost");
+		Frames.Step(2);
+		Assert.False(bar.gameObject.activeSelf);
+		Assert.Equal(8, PlayerItems.itemCount("ruby"));
+		Assert.Equal("wheat_ready", bed.currentState.name);
+	}
+
+	[Fact]
+	public void PressingASeedMenuSlotShowsTheHintWithTheJobsRequiredItems()
+	{
+		ScreenScene.Loaded();
+		Hint hint = ScreenScene.Ui<Hint>("Hint");
+		hint.gameObject.AddComponent<HintTween>();
+		hint.Items = new HintItem[] { ScreenScene.Ui<HintItem>("Item1", hint.gameObject), ScreenScene.Ui<HintItem>("Item2", hint.gameObject), ScreenScene.Ui<HintItem>("Item3", hint.gameObject) };
+		GUID.Hint = GUID.instance.HintObject = hint;
+		GardenBedItem slot = ScreenScene.Ui<GardenBedItem>("Slot");
+		slot.myItem = ScreenScene.Bakery();
+		slot.sowName = "bread";
+		slot.gameObject.SetActive(true);
+
+		slot.gameObject.SendMessage("OnPress", true);
+		Frames.Run(0.5f);
+
+		Assert.True(hint.gameObject.activeSelf);
+		Assert.Equal(1f, hint.label.color.a);
+		Assert.Equal("bread", hint.label.text);
+		Assert.Equal("1 in 50:00", hint.count.text);
+		Assert.False(hint.Items[2].gameObject.activeSelf);
+		Assert.Equal("5 /", hint.Items[0].count.text);
+		Assert.Equal("2", hint.Items[0].reqCount.text);
+		Assert.Equal("0 /", hint.Items[1].count.text);
+		Assert.NotEqual(Color.white, hint.Items[1].count.color);
+
+		Control.instance.closeAllInterfaces();
+		Frames.Run(0.5f);
+		Assert.False(hint.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void AGainedItemFliesToItsIconWhichPulsesOrPopsAway()
+	{
+		ScreenScene.Loaded();
+		DropContainer drops = ScreenScene.Drops();
+		GameObject field = ScreenScene.Farm("field");
+		field.SetActive(true);
+
+		PlayerItems.AddItem("experience", 5, field);
+		Frames.Run(1f);
+		Assert.True(drops.expTarget.localScale.x > 1f);
+		Frames.Run(0.5f);
+		Assert.Equal(Vector3.one, drops.expTarget.localScale);
+
+		PlayerItems.AddItem("corn", 2, field);
+		Frames.Run(1.2f);
+		Assert.True(drops.storeTarget.gameObject.activeSelf);
+		Assert.True(drops.storeTarget.localScale.x < 1f);
+		Frames.Run(0.5f);
+		Assert.False(drops.storeTarget.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void AtLevelFifteenTheDockTutorialPointsAtTheWharfAndEndsWhenTheWharfIsChosen()
+	{
+		ScreenScene.Loaded();
+		TraningWindow window = ScreenScene.Tutorial();
+		EntityWharf wharf = ScreenScene.Wharf();
+		PlayerItems.AddItem(PlayerItems.experienceName, 4100, null);
+		Assert.Equal(15, Player.instance.level);
+
+		ScreenScene.Click(GUID.instance.LevelUpWindow.okButton.gameObject);
+		Assert.True(Training.Active);
+		Assert.True(window.visible);
+		Assert.Equal(Language.GetValue("WHARF_TRAINING"), window.UItext.text);
+		Assert.True(Training.isEnabled(EnableAction.ENTITY_GET_TARGET));
+		Assert.False(Training.isEnabled(EnableAction.SHOP_OPEN));
+		Frames.Run(3f);
+		Assert.True(TArrow.visible);
+
+		Assert.False(Training.changeState(EnableAction.ENTITY_GET_TARGET, GUID.instance.Car.gameObject));
+		Assert.True(Training.changeState(EnableAction.ENTITY_GET_TARGET, wharf.gameObject));
+		wharf.OnClick();
+		Assert.False(Training.Active);
+		Assert.False(window.visible);
+		Assert.False(TArrow.visible);
+		Assert.Equal(0, Player.instance.tutstep);
+		Assert.True(Training.isEnabled(EnableAction.SHOP_OPEN));
+		Assert.True(GUID.instance.wharfWindow.visible);
+	}
+
+	[Fact]
+	public void TheTrainAndTheShipArriveStopToTellTheirStationAndLeave()
+	{
+		ScreenScene.Loaded();
+		EntityWharf wharf = ScreenScene.Wharf();
+		TrainController train = ScreenScene.Station();
+		ShipController ship = ShipController.Instance;
+
+		train.SetTrainState(TrainController.TrainState.ARRIVING);
+		Frames.Run(25f);
+		Assert.Equal(TrainController.TrainState.STOP, train.GetTrainState());
+		Assert.Equal(-6.58f, train.transform.localPosition.x, 3);
+		Assert.True(train.audio.isPlaying);
+		Assert.Equal(Language.GetValue("TRAIN_ARR_MSG"), GUID.instance.messageWindow.text.text);
+
+		ship.SetShipState(ShipController.ShipState.ARRIVING);
+		Frames.Run(25f);
+		Assert.Equal(ShipController.ShipState.STOP, ship.GetShipState());
+		Assert.Equal(-4.58f, ship.transform.localPosition.x, 3);
+		Assert.Equal(Language.GetValue("WHARF_ARR_MSG"), GUID.instance.messageWindow.text.text);
+
+		train.SetTrainState(TrainController.TrainState.DEPARTURE);
+		ship.SetShipState(ShipController.ShipState.DEPARTURE);
+		Frames.Run(60f);
+		Assert.Equal(TrainController.TrainState.AWAY, train.GetTrainState());
+		Assert.False(train.trainSprite.activeSelf);
+		Assert.Equal(ShipController.ShipState.AWAY, ship.GetShipState());
+		Assert.False(ship.shipSprite.activeSelf);
+	}
+
+	[Fact]
+	public void ASavedTutorialStepResumesAtItsSectionAndTheCloseButtonMovesItOn()
+	{
+		ScreenScene.Loaded();
+		TraningWindow window = ScreenScene.Tutorial();
+		Player.instance.tutstep = 76;
+		Training.Active = true;
+		Training.changeState(EnableAction.TO_TRAIN_FOLLOW);
+
+		Assert.True(window.visible);
+		Assert.True(window.Button.activeSelf);
+		Assert.Equal(Language.GetValue("END_FIRST_TRANING_BYE"), window.UItext.text);
+		Assert.Equal("fermer", window.face.spriteName);
+		Assert.True(Training.isEnabled(EnableAction.CAR_DESK_SWITCH));
+		Assert.False(Training.isEnabled(EnableAction.ENTITY_GET_TARGET));
+		Assert.False(Training.isEnabled(EnableAction.QUEST_OPEN));
+		Assert.False(Control.enableControl);
+
+		window.Button.SendMessage("OnPress", true);
+		Assert.True(Control.GUIClick);
+		Assert.Equal(Language.GetValue("END_FIRST_TRANING"), window.UItext.text);
+		Assert.Equal("florist", window.face.spriteName);
+		Assert.Equal(77, Player.instance.tutstep);
+
+		Training.Stop();
+		Assert.False(Training.Active);
+		Assert.False(window.visible);
+		Assert.True(Control.enableControl);
+	}
+
+	[Fact]
+	public void TheComixSlideFadesInOverTheBlackFillAndGoesAfterFiveSecondsAndArrowTemplatesShowTheirArrows()
+	{
+		ScreenScene.Loaded();
+		ScreenScene.Tutorial();
+		ComixSlides comix = GUID.instance.comixSlides = ScreenScene.Ui<ComixSlides>("Comix");
+		comix.spr = comix.gameObject.AddComponent<SpriteRenderer>();
+		comix.slides = new Sprite[] { new Sprite(), new Sprite() };
+		comix.text = ScreenScene.Child(comix.gameObject, "text").AddComponent<UILabel>();
+
+		GUID.instance.ShowComix(2);
+		Frames.Run(0.25f);
+		Assert.True(GUID.instance.BgFill.gameObject.activeSelf);
+		Assert.Same(comix.slides[1], comix.spr.sprite);
+		Assert.Equal(Language.GetValue("photo_text2"), comix.text.text);
+		Assert.Equal(0.5f, comix.spr.material.color.a, 2);
+		Frames.Run(2f);
+		Assert.Equal(1f, comix.spr.material.color.a);
+		Frames.Run(3f);
+		Assert.False(comix.gameObject.activeSelf);
+		Assert.False(GUID.instance.BgFill.gameObject.activeSelf);
+
+		ArrowController arrows = ScreenScene.Ui<ArrowController>("Arrows");
+		arrows.SetTemplate(ArrowController.ArrowTemplate.TWO_ARR);
+		Assert.Equal("True False True", arrows.arrow_up.activeSelf + " " + arrows.arrow_mid.activeSelf + " " + arrows.arrow_bottom.activeSelf);
+		arrows.SetTemplate(ArrowController.ArrowTemplate.ONE_ARR);
+		Assert.Equal("False True False", arrows.arrow_up.activeSelf + " " + arrows.arrow_mid.activeSelf + " " + arrows.arrow_bottom.activeSelf);
+	}
+
+	[Fact]
+	public void SoundSettingsAreSavedWithTheProfileAndToolsSoundByName()
+	{
+		ScreenScene.Loaded();
+		SoundControl sound = SoundControl.instance;
+		Assert.True(sound.enableMusic);
+		Assert.True(sound.audio.isPlaying);
+		Assert.True(sound.backSounds[0].isPlaying);
+
+		SoundControl.EnableMusic(false);
+		sound.EnableSounds = false;
+		Assert.False(sound.audio.isPlaying);
+		Assert.False(sound.backSounds[0].isPlaying);
+		Game.instance.windowClosing(string.Empty);
+		Frames.Step();
+		ScreenScene.Restart();
+		Assert.False(SoundControl.instance.enableMusic);
+		Assert.False(SoundControl.instance.EnableSounds);
+		Assert.False(SoundControl.instance.audio.isPlaying);
+
+		SoundControl.instance.EnableSounds = true;
+		string log = ScreenScene.Log(() => { SoundControl.instance.PlayToolSound("icon_axe"); SoundControl.instance.PlayToolSound("icon_hoe"); });
+		Assert.DoesNotContain("No sound for: icon_axe", log);
+		Assert.Contains("No sound for: icon_hoe", log);
+	}
+
+	[Fact]
+	public void AnAnimPlaysAStageOnceOrInALoopFromItsSymbolsLabels()
+	{
+		ScreenScene.Fresh();
+		Anim bee = ScreenScene.Animated("bee");
+		Anim other = ScreenScene.Animated("bee");
+		pumpkin.display.SpriteSheetMovieClip sheet = bee.GetComponent<SpriteSheetMovieClipBehaviour>().spriteSheet;
+		int sitEnd = new pumpkin.display.MovieClip("farm", "bee").getFrameLabel("sit_end") - 1;
+
+		bee.play("sit");
+		Frames.Step(30);
+		Assert.Equal(sitEnd, sheet.currentFrame);
+		bee.play("fly", true);
+		Frames.Step(30);
+		Assert.NotEqual(sitEnd, sheet.currentFrame);
+
+		other.play("sit");
+		Frames.Step(30);
+		Assert.Equal(sitEnd, other.GetComponent<SpriteSheetMovieClipBehaviour>().spriteSheet.currentFrame);
+	}
+
+	[Fact]
+	public void AnAnimatorViewTellsItsEntityOnceTheClipClearsItsProgress()
+	{
+		ScreenScene.Fresh();
+		EntityGarbage tree = ScreenScene.Tree("oak", true);
+		StatePlayerAnim player = (StatePlayerAnim)tree.player;
+		player.progress = true;
+
+		tree.ChangeState("cut");
+		Frames.Run(2f);
+		Assert.True(tree.texturedObject.activeSelf);
+		Assert.Equal("cut", player.symbolName);
+		Assert.Equal("cut", tree.currentState.name);
+		player.progress = false;
+		Frames.Run(1f);
+		Assert.Equal("idle_stump", tree.currentState.name);
+	}
+
+	[Fact]
+	public void BackgroundObjectsDrawInTheirListedOrderAndTheSmokeIsHidden()
+	{
+		ScreenScene.Fresh();
+		GameObject world = ScreenScene.Root("Background");
+		BGObjects bg = world.AddComponent<BGObjects>();
+		bg.GameObjects = new GameObject[] { ScreenScene.Child(world, "sea"), ScreenScene.Child(world, "hills"), ScreenScene.Child(world, "mill") };
+		foreach (GameObject go in bg.GameObjects)
+			go.AddComponent<Renderer>();
+		bg.GameObjects[2].AddComponent<GetQueue>();
+		bg.Smoke = ScreenScene.Child(world, "smoke");
+		world.SetActive(true);
+
+		string log = ScreenScene.Log(() => Frames.Step());
+		Assert.Equal(0, bg.GameObjects[0].renderer.material.renderQueue);
+		Assert.Equal(1, bg.GameObjects[1].renderer.material.renderQueue);
+		Assert.Contains("millrender queue 2", log);
+		Assert.False(bg.Smoke.activeSelf);
+	}
+
+	[Fact]
+	public void SmallGuiHelpersShowTheirItemsAndRecolourArialLabels()
+	{
+		ScreenScene.Loaded();
+		SimpleItem reward = ScreenScene.Ui<SimpleItem>("Reward");
+		reward.Init("corn", "x2");
+		Assert.Equal("corn", reward.icon.spriteName);
+		Assert.True(reward.label.gameObject.activeSelf);
+		Assert.Equal("x2", reward.label.text);
+		reward.Init("coin");
+		Assert.False(reward.label.gameObject.activeSelf);
+
+		ReqItem need = ScreenScene.Ui<ReqItem>("Need");
+		QuestItem honey = new QuestItem("honey", 3);
+		honey.haveCount = 1;
+		need.init(honey);
+		Assert.Equal("3 /", need.reqCount.text);
+		Assert.Equal("1", need.count.text);
+		Assert.False(need.done.gameObject.activeSelf);
+		honey.haveCount = 3;
+		need.init(honey);
+		Assert.True(need.done.gameObject.activeSelf);
+		Assert.Equal(Color.white, need.count.color);
+
+		Assert.Equal("hive", Entities.GetEntityPrefab("hive").name);
+		Assert.Null(Entities.GetEntityPrefab("barn"));
+
+		GameObject panel = ScreenScene.Root("Panel");
+		panel.AddComponent<TempScript>();
+		UILabel title = ScreenScene.Child(panel, "title").AddComponent<UILabel>();
+		title.font = new GameObject("Arial").AddComponent<UIFont>();
+		UILabel price = ScreenScene.Child(panel, "price").AddComponent<UILabel>();
+		price.font = new GameObject("Digits").AddComponent<UIFont>();
+		panel.SetActive(true);
+		Frames.Step();
+		Color brown = title.color;
+		Assert.NotEqual(Color.white, brown);
+		Assert.Equal(Color.white, price.color);
+		title.color = Color.white;
+		Frames.Step();
+		Assert.Equal(brown, title.color);
+	}
+}
+
+public static class ScreenScene
+{
+	public static void Fresh()
+	{
+		if (GUID.instance != null)
+			PlayerItems.ItemsUpdatedEvent -= GUID.instance.facedQList.checkAll;
+		if (DeskBuilding.instance != null)
+			PlayerItems.ItemsUpdatedEvent -= DeskBuilding.instance.check;
+		IsoCameraMove.cameraAtPosition -= Training.AtPositionEvent;
+		Frames.Reset();
+		Input.SetMouseButton(0, false);
+		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "ScreenTests", Path.GetRandomFileName());
+		Training.Active = false;
+		Profile.loaded = false;
+	}
+
+	/// <summary>
+	/// A new player's game, loaded by the example's start scene.
+	/// </summary>
+	public static void Loaded()
+	{
+		Fresh();
+		MainScene.Build();
+		Sounds();
+		Assert.True(MainScene.Load());
+		GUID.instance.gameObject.AddComponent<UIRoot>();
+	}
+
+	/// <summary>
+	/// An inactive GUI object whose widget, button and object fields each hold a child of that kind.
+	/// </summary>
+	public static T Ui<T>(string pName, GameObject pParent = null) where T : Component
+	{
+		GameObject go = Child(pParent ?? GUID.instance.gameObject, pName);
+		go.SetActive(false);
+		T ui = go.AddComponent<T>();
+		foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public))
+		{
+			if (f.GetValue(ui) != null)
+				continue;
+			if (f.FieldType == typeof(GameObject))
+				f.SetValue(ui, Child(go, f.Name));
+			else if (typeof(UIWidget).IsAssignableFrom(f.FieldType) || f.FieldType == typeof(ButtonClick))
+				f.SetValue(ui, Child(go, f.Name).AddComponent(f.FieldType));
+		}
+		return ui;
+	}
+
+	/// <summary>
+	/// The GUI's drop container: gained items fly to the experience or the store icon, coins and rubies to theirs.
+	/// </summary>
+	public static DropContainer Drops()
+	{
+		DropContainer drops = Ui<DropContainer>("Drops");
+		drops.iconPrefab = Child(drops.gameObject, "icon");
+		drops.iconPrefab.SetActive(false);
+		drops.iconPrefab.AddComponent<UISprite>();
+		drops.coinTarget = Child(drops.gameObject, "coins").transform;
+		drops.rubyTarget = Child(drops.gameObject, "rubies").transform;
+		drops.expTarget = Child(drops.gameObject, "exp").AddComponent<ExpIcon>().transform;
+		drops.storeTarget = Child(drops.gameObject, "store").AddComponent<StoreIcon>().transform;
+		drops.gameObject.SetActive(true);
+		GUID.instance.DropContainer = drops;
+		return drops;
+	}
+
+	/// <summary>
+	/// A bakery, which the inspector marks as a factory: bread takes two corn, a flour and 3000 seconds.
+	/// </summary>
+	public static GameObject Bakery()
+	{
+		EntityYard bakery = Farm("bakery").AddComponent<EntityYard>();
+		bakery.WhoAmI = EntityTypes.FACTORY;
+		EntityStateType bread = State("bread", PlaintState.GROW, pTimer: 3000);
+		bread.requiredItems = new ItemPrice[] { new ItemPrice("corn", 2), new ItemPrice("flour", 1) };
+		EntityDropItem drop = new EntityDropItem("bread");
+		drop.maxCount = 1;
+		bread.dropItems = new EntityDropItem[] { drop, new EntityDropItem("experience") };
+		bakery.states = new EntityStateType[] { bread };
+		bakery.gameObject.SetActive(true);
+		return bakery.gameObject;
+	}
+
+	/// <summary>
+	/// A launched garden bed: wheat takes a seed and 3000 seconds.
+	/// </summary>
+	public static EntityGardenBed Bed()
+	{
+		EntityGardenBed bed = Farm("garden_bed").AddComponent<EntityGardenBed>();
+		bed.gameObject.AddComponent<BoxCollider>();
+		bed.transform.position = new Vector3(-3f, 0f, 2f);
+		bed.defaultState = "empty";
+		EntityStateType wheat = State("wheat", PlaintState.GROW, "wheat_ready", pTimer: 3000);
+		wheat.requiredItems = new ItemPrice[] { new ItemPrice("wheat", 1) };
+		bed.states = new EntityStateType[] { State("empty", PlaintState.EMPTY), wheat, State("wheat_ready", PlaintState.READY, "empty") };
+		bed.gameObject.SetActive(true);
+		Frames.Step();
+		return bed;
+	}
+
+	/// <summary>
+	/// The tutorial's GUI: the training window with its close button, the arrow, the black fill and the level-up window.
+	/// </summary>
+	public static TraningWindow Tutorial()
+	{
+		GUID hub = GUID.instance;
+		hub.traningWindow = Ui<TraningWindow>("TraningWindow");
+		hub.traningWindow.Button.AddComponent<TraningButtonClose>();
+		Ui<TArrow>("TArrow").gameObject.SetActive(true);
+		hub.BgFill = Ui<UIFilledSprite>("BgFill");
+		hub.LevelUpWindow = Ui<LUWindow>("LevelUpWindow");
+		hub.LevelUpWindow.newItems = new SimpleItem[0];
+		return hub.traningWindow;
+	}
+
+	/// <summary>
+	/// The wharf on the farm with its ship on the sea, and the windows they open.
+	/// </summary>
+	public static EntityWharf Wharf()
+	{
+		GUID.instance.wharfWindow = Ui<WharfWindow>("WharfWindow");
+		GUID.instance.wharfWindow.taskIcons = new WharfTaskItem[0];
+		GameObject sea = Vehicle("Ship");
+		sea.AddComponent<ShipController>().shipSprite = Sheet(sea, "ship");
+		sea.SetActive(true);
+		EntityWharf wharf = Building<EntityWharf>("wharf");
+		wharf.texturedObject = Child(wharf.gameObject, "view");
+		wharf.myTourists = new EntityTourist[0];
+		wharf.touristsTaskDone = new bool[0];
+		wharf.gameObject.SetActive(true);
+		Frames.Step();
+		return wharf;
+	}
+
+	/// <summary>
+	/// The train station with its train on the rails.
+	/// </summary>
+	public static TrainController Station()
+	{
+		GameObject rails = Vehicle("Train");
+		TrainController train = rails.AddComponent<TrainController>();
+		train.trainSprite = Sheet(rails, "train");
+		rails.SetActive(true);
+		Building<EntityTrain>("train").gameObject.SetActive(true);
+		Frames.Step();
+		return train;
+	}
+
+	static GameObject Vehicle(string pName)
+	{
+		if (GUID.instance.messageWindow == null)
+			GUID.instance.messageWindow = Ui<MessageWindow>("MessageWindow");
+		GameObject go = Root(pName);
+		go.AddComponent<AudioSource>().clip = new AudioClip();
+		return go;
+	}
+
+	static T Building<T>(string pName) where T : EntityBase
+	{
+		T building = Farm(pName).AddComponent<T>();
+		building.defaultState = "idle";
+		building.states = new EntityStateType[] { State("idle", PlaintState.NONE) };
+		return building;
+	}
+
+	public static void Click(GameObject pButton)
+	{
+		pButton.SendMessage("OnPress", true);
+		pButton.SendMessage("OnPress", false);
+		pButton.SendMessage("OnClick");
+	}
+
+	/// <summary>
+	/// The player's finger on the object in the world, pressed and lifted.
+	/// </summary>
+	public static void Tap(GameObject pGo)
+	{
+		Input.mousePosition = Camera.main.WorldToScreenPoint(pGo.transform.position);
+		Input.SetMouseButton(0, true);
+		Frames.Step();
+		Input.SetMouseButton(0, false);
+		Frames.Step();
+	}
+
+	/// <summary>
+	/// Builds the start scene again on the same save, as the player's next start does.
+	/// </summary>
+	public static void Restart()
+	{
+		PlayerItems.ItemsUpdatedEvent -= GUID.instance.facedQList.checkAll;
+		PlayerItems.ItemsUpdatedEvent -= DeskBuilding.instance.check;
+		Frames.Reset();
+		Profile.loaded = false;
+		MainScene.Build();
+		Sounds();
+		Assert.True(MainScene.Load());
+	}
+
+	/// <summary>
+	/// What the scene's sound object holds: the music, a background sound and the tool sounds.
+	/// </summary>
+	static void Sounds()
+	{
+		SoundControl sound = (SoundControl)Object.FindObjectsOfType(typeof(SoundControl))[0];
+		sound.music = new AudioClip();
+		sound.backSounds = new AudioSource[] { Child(sound.gameObject, "birds").AddComponent<AudioSource>() };
+		sound.backSounds[0].clip = new AudioClip();
+		sound.toolsSounds = new AudioClip[] { new AudioClip { name = "saw" }, new AudioClip { name = "axe" } };
+	}
+
+	public static string Log(System.Action pAction)
+	{
+		StringWriter log = new StringWriter();
+		TextWriter console = System.Console.Out;
+		System.Console.SetOut(log);
+		try
+		{
+			pAction();
+		}
+		finally
+		{
+			System.Console.SetOut(console);
+		}
+		return log.ToString();
+	}
+
+	/// <summary>
+	/// A decoration whose clip plays the symbol's "fly" and "sit" stages.
+	/// </summary>
+	public static Anim Animated(string pSymbol)
+	{
+		GameObject go = Root(pSymbol);
+		SpriteSheetMovieClipBehaviour sheet = go.AddComponent<SpriteSheetMovieClipBehaviour>();
+		sheet.swf = "farm";
+		sheet.symbolName = pSymbol;
+		Anim anim = go.AddComponent<Anim>();
+		anim.Stages = new string[] { "fly", "sit" };
+		go.SetActive(true);
+		return anim;
+	}
+
+	public static GameObject Root(string pName)
+	{
+		GameObject go = new GameObject(pName);
+		go.SetActive(false);
+		return go;
+	}
+
+	public static GameObject Child(GameObject pParent, string pName)
+	{
+		GameObject go = new GameObject(pName);
+		go.transform.parent = pParent.transform;
+		return go;
+	}
+
+	public static GameObject Farm(string pName = "entity")
+	{
+		if (PlayerEntities.instance == null)
+			Root("Player").AddComponent<PlayerEntities>().gameObject.SetActive(true);
+		GameObject go = Child(PlayerEntities.instance.gameObject, pName);
+		go.SetActive(false);
+		return go;
+	}
+
+	/// <summary>
+	/// A tree that is being cut plays its cutting view once, then turns into a stump.
+	/// </summary>
+	public static EntityGarbage Tree(string pSymbol, bool pAnimator = false)
+	{
+		GameObject go = Farm("pine");
+		go.AddComponent<BoxCollider>();
+		EntityGarbage tree = go.AddComponent<EntityGarbage>();
+		tree.top = Child(go, "top");
+		if (pAnimator)
+		{
+			tree.texturedObject = Child(go, pSymbol);
+			tree.texturedObject.SetActive(false);
+			tree.texturedObject.AddComponent<Animation>();
+			tree.texturedObject.AddComponent<animate>();
+			tree.texturedObject.AddComponent<StatePlayerAnim>();
+		}
+		else
+		{
+			tree.texturedObject = Sheet(go, pSymbol);
+			tree.texturedObject.AddComponent<StatePlayerMC>();
+		}
+		tree.defaultState = "idle";
+		tree.states = new EntityStateType[] {
+			State("idle", PlaintState.READY, "cut", View("idle", loopType.PERMANENT)),
+			State("cut", PlaintState.GROW, "idle_stump", View("cut", loopType.NONE)),
+			State("idle_stump", PlaintState.NONE, pView: View("stump", loopType.PERMANENT))
+		};
+		go.SetActive(true);
+		return tree;
+	}
+
+	public static GameObject Sheet(GameObject pParent, string pSymbol)
+	{
+		GameObject view = Child(pParent, "view");
+		SpriteSheetMovieClipBehaviour sheet = view.AddComponent<SpriteSheetMovieClipBehaviour>();
+		sheet.swf = "farm";
+		sheet.symbolName = pSymbol;
+		return view;
+	}
+
+	public static EntityStateType State(string pName, PlaintState pPlaint, string pNext = "", PercentView pView = null, int pTimer = 0)
+	{
+		EntityStateType state = new EntityStateType();
+		state.name = pName;
+		state.plaintState = pPlaint;
+		state.nextState = pNext;
+		state.timer = pTimer;
+		SituationView situation = new SituationView();
+		situation.views = new PercentView[] { pView ?? new PercentView() };
+		state.situations = new SituationView[] { situation };
+		return state;
+	}
+
+	public static PercentView View(string pName, loopType pLoop)
+	{
+		PercentView view = new PercentView();
+		view.name = pName;
+		view.loop = pLoop;
+		return view;
+	}
+}
