@@ -1,0 +1,764 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+using W = WindowScene;
+
+public class WindowTests
+{
+	static string Day(int offset) { return DateTime.Now.AddDays(offset).ToString("yyyy-MM-dd"); }
+
+	[Fact]
+	public void NotEnoughListsTheMissingGoodsAndSendsShortCoinsToTheBankOnTheCoinTab()
+	{
+		GUID g = W.World();
+		g.naw = W.Naw();
+		BankWindow bank = g.Bank = W.Bank();
+		EntityGardenBed bed = W.Bed(new ItemPrice("wheat", 3), new ItemPrice("coin", 50));
+		PlayerItems.AddItem("coin", 5, null);
+
+		Assert.False(bed.setJob("wheat"));
+		Assert.True(g.naw.visible);
+		IncItem row = Assert.Single(g.naw.Items.getItems());
+		Assert.Equal("wheat 3", row.sprite.spriteName + " " + row.label.text);
+		Assert.Equal("bed needs more items.", g.naw.text.text);
+		Assert.Equal(Language.GetValue("TO_BANK"), g.naw.buttonLabel.text);
+
+		W.Click(g.naw.button);
+		Frames.Run(0.9f);
+		Assert.False(g.naw.visible);
+		Assert.True(bank.visible);
+		Assert.Equal("coin", bank.item);
+		Assert.True(bank.coinTab.status);
+		Assert.Equal("1000", bank.countLabels[0].text);
+	}
+
+	[Fact]
+	public void ARubyButtonBuysTheShortGoodsAndWithoutRubiesOpensTheBankOnTheRubyTab()
+	{
+		GUID g = W.World();
+		W.Gui(g);
+		g.naw = W.Naw();
+		BankWindow bank = g.Bank = W.Bank();
+		W.Entity<EntityStorageToolsAndProds>("store");
+		EntityGardenBed bed = W.Bed(new ItemPrice("wheat", 3));
+		PlayerItems.AddItem("ruby", 5, null);
+		RubyButton button = W.Make<RubyButton>();
+		int fired = 0;
+		button.init("corn", 1, 0);
+		button.ClickEvent += delegate { fired++; };
+		W.Click(button);
+		W.Click(button);
+		Assert.Equal(1, fired);
+		Assert.Equal(4, PlayerItems.itemCount("ruby"));
+
+		bed.setJob("wheat");
+		IncItem row = g.naw.Items.getItems()[0];
+
+		row.ruby.gameObject.SendMessage("OnPress", true);
+		Assert.Equal(1, PlayerItems.itemCount("ruby"));
+		Assert.Equal(3, PlayerItems.itemCount("wheat"));
+		Assert.True(row.okIcon.gameObject.activeSelf);
+		Assert.False(row.ruby.gameObject.activeSelf);
+
+		PlayerItems.RemoveItem("wheat", 3);
+		bed.setJob("wheat");
+		row.ruby.gameObject.SendMessage("OnPress", true);
+		Frames.Run(0.5f);
+		Assert.Equal(1, PlayerItems.itemCount("ruby"));
+		Assert.False(g.naw.visible);
+		Assert.True(bank.visible);
+		Assert.True(bank.rubyTab.status);
+		Assert.Equal("20", bank.countLabels[0].text);
+	}
+
+	[Fact]
+	public void ReachingALevelShowsTheLevelUpWindowWithTheGoodsItOpens()
+	{
+		GUID g = W.World();
+		ShopTable.Load();
+		LUWindow w = g.LevelUpWindow = W.Window<LUWindow>();
+		w.newItems = new[] { W.Make<SimpleItem>(w.gameObject), W.Make<SimpleItem>(w.gameObject) };
+		g.facedQList = W.Make<QuestList>();
+
+		Player.AddExperience(100);
+		Assert.True(w.visible);
+		Assert.False(g.facedQList.gameObject.activeSelf);
+		Assert.Equal("3", w.levelLabel.text);
+		Assert.Equal("garden_bed x4", w.newItems[0].icon.spriteName + " " + w.newItems[0].label.text);
+		Assert.False(w.newItems[1].label.gameObject.activeSelf);
+
+		W.Click(w.okButton);
+		Frames.Run(0.5f);
+		Assert.False(w.visible);
+		Assert.True(g.facedQList.gameObject.activeSelf);
+		Assert.True(Control.enableControl);
+	}
+
+	[Fact]
+	public void TheRateWindowAsksOnceAndTheProfileOfferCallsBackOnOk()
+	{
+		GUID g = W.World();
+		RateWindow w = g.rateWnd = W.Window<RateWindow>();
+		W.Make<PlayerEntities>();
+		W.Make<StoryList>();
+		Profile.loaded = true;
+		Onliner.isOnline = true;
+		Player.instance.level = 5;
+
+		g.showRateWindow();
+		Assert.True(w.visible);
+		Assert.Equal(Language.GetValue("RATE_TEXT"), w.text.text);
+		W.Click(w.okButton);
+		Frames.Run(0.5f);
+		Assert.False(w.visible);
+		Assert.False(Player.needLike);
+		Assert.Contains("like", PlayerPrefs.GetString(Profile.PREFS_KEY));
+		g.showRateWindow();
+		Assert.False(w.visible);
+
+		bool load = false;
+		g.showLoadNetProfileWindow(delegate { load = true; }, null);
+		Assert.Equal(Language.GetValue("PROFILE_LOAD_TEXT"), w.text.text);
+		W.Click(w.okButton);
+		Assert.True(load);
+	}
+
+	[Fact]
+	public void AMessageHidesThePreloaderAndShowsItsTitleAndText()
+	{
+		GUID g = W.World();
+		TerrainBuyWindow w = g.buyTerrWND = W.Window<TerrainBuyWindow>();
+		preloader loader = W.Make<preloader>();
+		Frames.Step();
+
+		g.message("Title", "Text");
+		Frames.Step();
+		Assert.False(loader.gameObject.activeSelf);
+		Assert.True(w.visible);
+		Assert.Equal("Title Text " + Language.GetValue("CLOSE"), w.label.text + " " + w.text.text + " " + w.buttonLabel.text);
+
+		MessageWindow m = g.messageWindow = W.Window<MessageWindow>();
+		m.init("SHIP_NAME", "WHARF_DEP_MSG", "CLOSE");
+		m.visible = true;
+		Assert.Equal(Language.GetValue("WHARF_DEP_MSG"), m.text.text);
+		W.Click(m.button);
+		Frames.Run(0.5f);
+		Assert.False(m.visible);
+	}
+
+	[Fact]
+	public void TheSettingsWindowSwitchesMusicAndSound()
+	{
+		GUID g = W.World();
+		SettingsWindow w = g.settingsWindow = W.Window<SettingsWindow>();
+		W.Make<SoundControl>().gameObject.AddComponent<AudioSource>();
+		Frames.Step();
+
+		g.ShowSettingsWindow(true);
+		Assert.Equal(Language.GetValue("MUSIC_OFF"), w.musicLabel.text);
+		W.Click(w.musicButton);
+		W.Click(w.soundButton);
+		Assert.True(SoundControl.instance.enableMusic);
+		Assert.False(SoundControl.instance.EnableSounds);
+		Assert.Equal(Language.GetValue("MUSIC_ON") + Language.GetValue("SOUND_OFF"), w.musicLabel.text + w.soundLabel.text);
+		W.Click(w.closeButton);
+		Frames.Run(0.5f);
+		Assert.False(w.visible);
+	}
+
+	[Fact]
+	public void ThePresentsWindowClosesByItsButtonWhichKeepsTheTapOffTheWorld()
+	{
+		GUID g = W.World();
+		PresentWindow w = g.presents = W.Window<PresentWindow>();
+		g.showPresents();
+		Assert.Equal(Language.GetValue("PRESENTS"), w.label.text);
+		W.Click(w.closeButton);
+		Assert.True(Control.GUIClick);
+		Frames.Run(0.5f);
+		Assert.False(w.visible);
+	}
+
+	[Fact]
+	public void TheDailyBonusPaysTheDayInARowFromLevelFour()
+	{
+		GUID g = W.World();
+		DailyBonus w = g.bonusWindow = W.Window<DailyBonus>();
+		Player.instance.level = 4;
+		Player.lastBonusDay = Day(-1);
+		Player.BonusDayNo = 2;
+
+		g.showDailyBonusWindow();
+		Assert.True(w.visible);
+		Assert.Equal(Language.GetValue("DAILY_BONUS_TEXT", "3"), w.text.text);
+		W.Click(w.okButton);
+		Frames.Run(0.5f);
+		Assert.False(w.visible);
+		Assert.Equal(300, PlayerItems.itemCount("coin"));
+		Assert.Equal(3, Player.BonusDayNo);
+		Assert.Equal(Day(0), Player.lastBonusDay);
+	}
+
+	[Fact]
+	public void TheDailyBonusComesOnceADayAndAMissedDayStartsTheCountAgain()
+	{
+		GUID g = W.World();
+		DailyBonus w = g.bonusWindow = W.Window<DailyBonus>();
+		Player.instance.level = 3;
+		g.showDailyBonusWindow();
+		Assert.False(w.visible);
+
+		Player.instance.level = 4;
+		Player.lastBonusDay = Day(-2);
+		Player.BonusDayNo = 3;
+		g.showDailyBonusWindow();
+		W.Click(w.okButton);
+		W.Click(w.okButton);
+		Frames.Run(0.5f);
+		Assert.Equal(100, PlayerItems.itemCount("coin"));
+		Assert.Equal(1, Player.BonusDayNo);
+		g.showDailyBonusWindow();
+		Assert.False(w.visible);
+
+		Player.lastBonusDay = Day(-1);
+		Player.BonusDayNo = 9;
+		g.showDailyBonusWindow();
+		W.Click(w.okButton);
+		Assert.Equal(5, PlayerItems.itemCount("ruby"));
+	}
+
+	[Fact]
+	public void BankButtonsOpenTheBankOnTheirTabWithGoodsAndBonusesAndCloseIt()
+	{
+		GUID g = W.World();
+		BankWindow bank = g.Bank = W.Bank();
+		BankOpener coins = W.Make<BankOpener>();
+		coins.RubyCoin = false;
+
+		W.Click(coins);
+		Assert.True(bank.visible);
+		Assert.True(bank.coinTab.status);
+		Assert.Equal("5500 4.99", bank.countLabels[1].text + " " + bank.priceLabels[1].text);
+		Assert.False(bank.bonuses[0].gameObject.activeSelf);
+		Assert.Equal("icon_saw 2", bank.bonuses[1].sprite.spriteName + " " + bank.bonuses[1].label.text);
+
+		W.Click(bank.rubyTab);
+		Assert.True(bank.rubyTab.status);
+		Assert.False(bank.coinTab.status);
+		Assert.Equal("20 icon_axe", bank.countLabels[0].text + " " + bank.bonuses[1].sprite.spriteName);
+
+		W.Click(bank.GetComponentInChildren<BankCloser>());
+		Frames.Run(0.5f);
+		Assert.False(bank.visible);
+		Assert.True(Control.enableControl);
+	}
+
+	[Fact]
+	public void TheLastSeedWarningNamesTheSeedsAndClosesOnCancel()
+	{
+		GUID g = W.World();
+		LastSeed w = g.LSWindow = W.Window<LastSeed>();
+		g.lastSeed(new List<string> { "corn" });
+		Assert.True(w.visible);
+		Assert.False(Control.enableControl);
+		Assert.Equal(Language.GetValue("LAST_SEED_TEXT", "Corn"), w.text.text);
+		W.Click(w.cancelButton);
+		Frames.Run(0.5f);
+		Assert.False(w.visible);
+		Assert.True(Control.enableControl);
+	}
+
+	[Fact]
+	public void TheStoryWindowShowsTheQuestAsSeenAndWhetherItIsDone()
+	{
+		GUID g = W.World();
+		StoryWindow w = g.storyWind = W.Window<StoryWindow>();
+		g.facedQList = W.Make<QuestList>();
+		StoryQuest quest = new StoryQuest("first");
+		quest.addTask(StoryQuestType.GETITEM, "corn", string.Empty, 5, "corn");
+
+		g.openStory(quest);
+		Assert.True(w.visible);
+		Assert.True(quest.seen);
+		Assert.Equal("corn", w.face.spriteName);
+		Assert.False(w.done.gameObject.activeSelf);
+		W.Click(w.closeButton);
+		Frames.Run(0.5f);
+		Assert.False(w.visible);
+		Assert.True(Control.enableControl);
+
+		PlayerItems.AddItem("corn", 5, null);
+		g.openStory(quest);
+		Assert.True(w.done.gameObject.activeSelf);
+		Assert.Equal(Language.GetValue("STORY_DONE"), w.label.text);
+	}
+
+	[Fact]
+	public void TheShopButtonOpensTheShopWhosePagesListTheirGoods()
+	{
+		GUID g = W.World();
+		ShopTable.Load();
+		W.Make<PlayerEntities>();
+		Shop shop = W.Shop(g);
+		Func<string[]> goods = () => Array.ConvertAll(shop.itemsPanel.GetComponentsInChildren<ShopItem>(),
+			i => i.type.name + ":" + (i.lockLabel.gameObject.activeSelf ? i.lockLabel.text : "open"));
+
+		W.Click(g.ShopButton);
+		Assert.True(shop.visible);
+		Assert.Equal(new[] { "garden_bed:open" }, goods());
+		W.Click(shop.GetComponentInChildren<ShopTab>());
+		Assert.Equal(new[] { "coop:Level too low", "hive:open", "bee:Building needed" }, goods());
+		g.CloseShop();
+		Frames.Run(0.5f);
+		Assert.False(shop.visible);
+
+		g.OpenShop("CRAFT");
+		Assert.Equal(new[] { "bakery:Level too low", "food_processor:Level too low" }, goods());
+		W.Click(g.ShopButton);
+		Frames.Run(0.5f);
+		Assert.False(shop.visible);
+	}
+
+	[Fact]
+	public void TheFriendsPanelListsFriendsAndHiresOneForAnEmptyTownShopSlot()
+	{
+		GUID g = W.World();
+		W.FriendList();
+		FriendsMenu menu = W.FriendsMenu(g);
+
+		W.Click(g.friendsButton);
+		List<FriendItem> friends = menu.friendsContainer.getItems();
+		Assert.True(menu.visible);
+		Assert.Equal(new[] { "Farmer", "Ann" }, friends.ConvertAll(f => f.nameLabel.text));
+		W.Click(g.friendsButton);
+		Frames.Run(0.5f);
+		Assert.False(menu.visible);
+
+		EntityShop shop = W.TownShop(g);
+		shop.OnClick();
+		SocialItem slot = g.townShopWindow.SocialItems[0];
+		W.Click(slot);
+		Assert.True(menu.visible);
+		W.Click(friends[1]);
+		Frames.Run(0.5f);
+		Assert.Equal("ann", shop.workerIDs[0]);
+		Assert.Equal("Ann", slot.Name.text);
+		Assert.False(menu.visible);
+
+		FriendsWindow invite = g.friendsWindow = W.Window<FriendsWindow>();
+		invite.visible = true;
+		W.Click(W.Make<FWClose>(invite.gameObject));
+		Frames.Run(0.5f);
+		Assert.False(invite.visible);
+	}
+
+	[Fact]
+	public void GoodsDraggedOutOfTheTownShopListFillASaleSlotByTheMultiplier()
+	{
+		GUID g = W.World();
+		W.Gui(g);
+		EntityShop shop = W.TownShop(g, "corn", "wheat");
+		PlayerItems.AddItem("corn", 4, null);
+		shop.OnClick();
+		TownShop w = g.townShopWindow;
+		List<StoreShopItem> goods = w.InStore.getItems();
+		Assert.Equal(new[] { "4", "0" }, goods.ConvertAll(i => i.count.text));
+
+		W.Click(w.GetComponentInChildren<DragMultButs>());
+		Assert.Equal("x2", w.InStore.multLabel.text);
+		GameObject corn = goods[0].gameObject;
+		corn.SendMessage("OnPress", true);
+		corn.SendMessage("OnDrag", Vector2.zero);
+		corn.SendMessage("OnDrag", new Vector2(-1000f, 0f));
+		corn.SendMessage("OnPress", false);
+		DragDropItem[] slots = w.TradeItems.SlotItems;
+		Assert.Equal("corn /2", slots[0].icon.spriteName + " " + slots[0].countNeed.text);
+		Assert.Equal("2", goods[0].count.text);
+		Assert.False(slots[1].icon.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void TheDeliveryBoardShowsThePressedOrderAndSendsAShortOneToNotEnough()
+	{
+		GUID g = W.World();
+		g.naw = W.Naw();
+		UnityEngine.Random.seed = 5;
+		Quests.quests.Clear();
+		W.Make<Quests>().questsCount = 2;
+		g.Car = W.Off("car").AddComponent<EntityCar>();
+		BoardDelivery board = g.boardObject = W.Board();
+
+		g.OpenBoard();
+		List<StickerItem> stickers = board.GetComponent<Board>().StickerItems.itemsList;
+		Assert.Equal(2, stickers.Count);
+		Assert.Same(Quests.quests[0], board.currentQuest);
+		QuestItem need = Quests.quests[0].requiredItems[0];
+		DragDropItem row = board.itemsContainer.GetComponentsInChildren<DragDropItem>()[0];
+		Assert.Equal(need.itemName + " /" + need.count, row.icon.spriteName + " " + row.countNeed.text);
+		stickers[1].gameObject.SendMessage("OnPress", true);
+		Assert.Same(Quests.quests[1], board.currentQuest);
+
+		W.Click(board.carIcon);
+		Frames.Run(0.5f);
+		Assert.False(board.visible);
+		Assert.True(g.naw.visible);
+		Assert.Equal(Language.GetValue("NOT_ENOUGHT_QUEST", Quests.quests[1].localeName()), g.naw.text.text);
+	}
+
+	[Fact]
+	public void TheStorehouseListsItsGoodsAndItsUpgradeRaisesTheCapacity()
+	{
+		GUID g = W.World();
+		W.Gui(g);
+		EntityStorageToolsAndProds st = W.Entity<EntityStorageToolsAndProds>("store");
+		st.needMaterials = new[] { new ItemPrice("glass", 2) };
+		Store store = W.Store(g);
+		StoreInc inc = W.StoreInc(g);
+		PlayerItems.AddItem("glass", 5, null);
+		PlayerItems.AddItem("icon_pick", 2, null);
+		PlayerItems.AddItem("corn", 3, null);
+
+		st.OnClick();
+		StoreItem[] rows = store.itemsPanel.GetComponentsInChildren<StoreItem>();
+		Assert.Equal(new[] { "glass 5", "icon_pick 2" }, Array.ConvertAll(rows, r => r.icon.spriteName + " " + r.countLabel.text));
+		Assert.Equal(Language.GetValue("STORE", "7 / 50"), store.storeLabel.text);
+
+		W.Click(store.upgradeButton);
+		Assert.True(Assert.Single(inc.IncItems.getItems()).okIcon.gameObject.activeSelf);
+		W.Click(inc.upStorageButton);
+		Frames.Run(0.5f);
+		Assert.False(inc.visible);
+		Assert.True(store.visible);
+		Assert.Equal(Language.GetValue("STORE", "5 / 75"), store.storeLabel.text);
+	}
+
+	[Fact]
+	public void ASeedDraggedFromTheMenuOntoABedSowsItAndTheDropClosesTheMenu()
+	{
+		GUID g = W.World(x => x.SeedMenuObject = W.SeedMenu());
+		W.Gui(g);
+		EntityGardenBed bed = W.Bed(new ItemPrice("wheat", 1));
+		PlayerItems.AddItem("wheat", 2, null);
+		SeedMenuContainer menu = GUID.SeedMenu;
+		menu.visible = true;
+		menu.init(new[] { new menuState { name = "wheat", icon = "wheat" } }, EntityTypes.GARDENBED);
+		GardenBedItem item = menu.items[0];
+		Assert.Equal("2", item.count.text);
+
+		item.gameObject.SendMessage("OnPress", true);
+		item.gameObject.SendMessage("OnDrag", Vector2.zero);
+		Assert.Same(DragDropRoot.root, item.icon.transform.parent);
+		Input.mousePosition = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
+		Frames.Step();
+		Assert.Equal("wheat", bed.currentState.name);
+		Assert.Equal(1, PlayerItems.itemCount("wheat"));
+
+		item.gameObject.SendMessage("OnPress", false);
+		Frames.Run(0.5f);
+		Assert.False(menu.visible);
+		Assert.Same(item.transform, item.icon.transform.parent);
+	}
+
+	[Fact]
+	public void AGainedItemFliesFromItsObjectToItsPlaceInTheGui()
+	{
+		GUID g = W.World();
+		DropContainer drop = W.Gui(g);
+		GameObject store = drop.storeTarget.gameObject;
+		store.AddComponent<StoreIcon>();
+		EntityGardenBed bed = W.Bed();
+
+		PlayerItems.AddItem("corn", 3, bed.gameObject);
+		UISprite icon = Assert.Single(drop.GetComponentsInChildren<UISprite>());
+		Assert.Equal("corn +3", icon.spriteName + " " + icon.GetComponentInChildren<UILabel>().text);
+		Assert.Equal(TArrow.ConvertCoord(bed.transform.position), icon.transform.localPosition);
+		Assert.False(store.activeSelf);
+		Frames.Run(0.9f);
+		Assert.Empty(drop.GetComponentsInChildren<UISprite>());
+		Assert.True(store.activeSelf);
+	}
+
+	[Fact]
+	public void ADraggedItemIconFollowsThePointerAndComesBackOnRelease()
+	{
+		GUID g = W.World();
+		W.Gui(g);
+		DragDropItem item = W.Make<DragDropItem>();
+		item.init("corn", 2);
+
+		item.gameObject.SendMessage("OnDrag", Vector2.zero);
+		Input.mousePosition = new Vector3(100f, 50f, 0f);
+		Frames.Step();
+		Assert.Same(DragDropRoot.root, item.icon.transform.parent);
+		Assert.Equal(new Vector3(100f, 50f, 0f) * UIRoot.list[0].pixelSizeAdjustment, item.icon.transform.localPosition);
+		item.gameObject.SendMessage("OnPress", false);
+		Assert.Same(item.transform, item.icon.transform.parent);
+		Assert.Equal(Vector3.zero, item.icon.transform.localPosition);
+	}
+
+	[Fact]
+	public void AWindowClosesOnlyAfterItsTweenAndReopeningStopsTheClose()
+	{
+		GUID g = W.World();
+		PresentWindow w = g.presents = W.Window<PresentWindow>();
+		Vector3 full = w.transform.localScale;
+		g.showPresents();
+		Frames.Run(0.4f);
+		Assert.Equal(full, w.transform.localScale);
+
+		g.hidePresents();
+		Frames.Run(0.2f);
+		Assert.True(w.visible);
+		Assert.False(Control.enableControl);
+		Frames.Run(0.2f);
+		Assert.False(w.visible);
+		Assert.True(Control.enableControl);
+		Assert.Equal(full, w.transform.localScale);
+
+		g.showPresents();
+		g.hidePresents();
+		g.showPresents();
+		Frames.Run(0.5f);
+		Assert.True(w.visible);
+		Assert.Equal(full, w.transform.localScale);
+	}
+}
+
+static class WindowScene
+{
+	static readonly Type[] parts = {
+		typeof(UILabel), typeof(UISprite), typeof(ButtonClick), typeof(StoreButtonTween), typeof(RubyButton),
+		typeof(StoreProgressBar), typeof(UpgradeButton), typeof(UpIncButton), typeof(BankBonus), typeof(ArrowController)
+	};
+
+	static void Noop() { }
+
+	public static GUID World(Action<GUID> wire = null)
+	{
+		TestWorld.Reset();
+		Training.Active = false;
+		Profile.loaded = false;
+		Profile.MyFarm = true;
+		Onliner.isOnline = false;
+		Player.lastBonusDay = string.Empty;
+		Player.BonusDayNo = 0;
+		Player.needLike = true;
+		RateWindow.wasLikeReq = false;
+		EntityStorageToolsAndProds.Serialized = string.Empty;
+		Control.Enable();
+		Input.mousePosition = Vector3.zero;
+		if (QuestTable.prices.Count == 0) QuestTable.Load();
+		PlayerItems.ItemsUpdatedEvent += Noop;
+
+		GameObject root = Off("GUI");
+		GUID g = root.AddComponent<GUID>();
+		g.GUIButtons = new[] { Child(root, "left"), Child(root, "right") };
+		root.AddComponent<Control>();
+		root.AddComponent<Player>();
+		root.AddComponent<PlayerItems>();
+		root.AddComponent<Profile>();
+		if (wire != null) wire(g);
+		root.SetActive(true);
+		Control.instance.ChangeCurrentTarget(null);
+		Control.GUIClick = false;
+		return g;
+	}
+
+	public static GameObject Off(string name)
+	{
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		return go;
+	}
+
+	static GameObject Child(GameObject parent, string name)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		return go;
+	}
+
+	// Fills the public fields an editor would wire: labels, sprites, buttons and plain child objects.
+	static T Wire<T>(T c) where T : Component
+	{
+		foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+		{
+			Type t = f.FieldType;
+			if (f.GetValue(c) != null || f.Name.EndsWith("Prefab")) continue;
+			if (t.IsArray) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
+			else if (t == typeof(GameObject)) f.SetValue(c, Child(c.gameObject, f.Name));
+			else if (t == typeof(Transform)) f.SetValue(c, Child(c.gameObject, f.Name).transform);
+			else if (Array.IndexOf(parts, t) >= 0) f.SetValue(c, Wire(Child(c.gameObject, f.Name).AddComponent(t)));
+		}
+		return c;
+	}
+
+	public static T Make<T>(GameObject parent = null) where T : Component
+	{
+		GameObject go = Off(typeof(T).Name);
+		if (parent != null) go.transform.parent = parent.transform;
+		T c = Wire(go.AddComponent<T>());
+		go.SetActive(true);
+		return c;
+	}
+
+	public static T Window<T>() where T : Component
+	{
+		GameObject go = Off(typeof(T).Name);
+		go.AddComponent<ShowHideTweener>();
+		return Wire(go.AddComponent<T>());
+	}
+
+	public static void Click(Component c)
+	{
+		c.gameObject.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		c.gameObject.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		c.gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+	}
+
+	public static T Entity<T>(string name, params EntityStateType[] states) where T : EntityBase
+	{
+		GameObject go = Off(name);
+		go.AddComponent<BoxCollider>();
+		T e = go.AddComponent<T>();
+		e.states = states;
+		go.SetActive(true);
+		if (states.Length > 0) e.ChangeState(states[0].name);
+		return e;
+	}
+
+	public static EntityGardenBed Bed(params ItemPrice[] need)
+	{
+		return Entity<EntityGardenBed>("bed", new EntityStateType { name = "empty" },
+			new EntityStateType { name = "wheat", plaintState = PlaintState.SOW, timer = 60, requiredItems = need });
+	}
+
+	public static DropContainer Gui(GUID g)
+	{
+		GameObject cam = new GameObject("camera");
+		cam.tag = "MainCamera";
+		cam.transform.position = new Vector3(0f, 10f, 0f);
+		cam.AddComponent<Camera>();
+		GameObject ui = Off("ui");
+		ui.AddComponent<UIRoot>().manualHeight = Screen.height;
+		ui.AddComponent<DragDropRoot>();
+		ui.SetActive(true);
+		DropContainer d = g.DropContainer = Make<DropContainer>(ui);
+		d.iconPrefab = Make<UISprite>().gameObject;
+		Make<UILabel>(d.iconPrefab);
+		return d;
+	}
+
+	public static NAWindow Naw()
+	{
+		NAWindow w = Window<NAWindow>();
+		w.Items = Make<IncItemsContainer>(w.gameObject);
+		w.Items.itemPrefab = Make<IncItem>().gameObject;
+		return w;
+	}
+
+	public static BankWindow Bank()
+	{
+		BankWindow b = Window<BankWindow>();
+		b.rubyGoods = new[] { "rubies_1", "rubies_2" };
+		b.coinGoods = new[] { "coins_1", "coins_2" };
+		b.countLabels = new UILabel[2];
+		b.priceLabels = new UILabel[2];
+		b.bonuses = new BankBonus[2];
+		for (int i = 0; i < 2; i++)
+		{
+			GameObject row = Child(b.gameObject, "row" + i);
+			b.countLabels[i] = Make<UILabel>(row);
+			b.priceLabels[i] = Make<UILabel>(row);
+			b.bonuses[i] = Make<BankBonus>(row);
+		}
+		b.rubyTab.gameObject.AddComponent<BankOpener>();
+		b.coinTab.gameObject.AddComponent<BankOpener>().RubyCoin = false;
+		Make<BankCloser>(b.gameObject);
+		return b;
+	}
+
+	public static Shop Shop(GUID g)
+	{
+		Shop s = g.shopObject = Window<Shop>();
+		Make<UIGrid>(s.itemsPanel);
+		s.itemPrefab = Make<ShopItem>().gameObject;
+		Make<ShopTab>(s.gameObject).pageName = "ANIMAL";
+		g.ShopButton = Make<DragButton>();
+		return s;
+	}
+
+	public static void FriendList()
+	{
+		Friends.SerializedData = "[{\"id\":\"ann\",\"name\":\"Ann\",\"pic\":\"ann\"}]";
+		Make<Friends>().unSerialize();
+	}
+
+	public static FriendsMenu FriendsMenu(GUID g)
+	{
+		FriendsMenu m = g.friendsMenu = Window<FriendsMenu>();
+		m.friendsContainer = Make<FriendItemsContainer>(m.gameObject);
+		m.friendsContainer.itemPrefab = Make<FriendItem>().gameObject;
+		g.friendsButton = Make<FriendsDragButton>();
+		return m;
+	}
+
+	public static EntityShop TownShop(GUID g, params string[] goods)
+	{
+		TownShop w = g.townShopWindow = Window<TownShop>();
+		w.InStore = Make<StoreShopItemsContainer>(w.gameObject);
+		w.InStore.itemPrefab = Make<StoreShopItem>().gameObject;
+		DragMultButs plus = Make<DragMultButs>(w.gameObject);
+		plus.cont = w.InStore;
+		plus.pm = true;
+		w.TradeItems = Make<SlotContainer>(w.gameObject);
+		Make<DragDropItem>(w.TradeItems.gameObject);
+		Make<DragDropItem>(w.TradeItems.gameObject);
+		w.SocialItems = new[] { Make<SocialItem>(w.gameObject) };
+		EntityShop e = Entity<EntityShop>("shop", new EntityStateType { name = "idle", plaintState = PlaintState.NONE });
+		e.myGoods = goods;
+		return e;
+	}
+
+	public static BoardDelivery Board()
+	{
+		GameObject go = Off("board");
+		go.AddComponent<ShowHideTweener>();
+		Board b = Wire(go.AddComponent<Board>());
+		b.StickerItems = Make<StickerItemsContainer>(go);
+		b.StickerItems.itemPrefab = Make<StickerItem>().gameObject;
+		BoardDelivery d = Wire(go.AddComponent<BoardDelivery>());
+		for (int i = 0; i < 3; i++) Make<DragDropItem>(d.itemsContainer);
+		d.rewards = new[] { Make<SimpleItem>(go), Make<SimpleItem>(go) };
+		return d;
+	}
+
+	public static Store Store(GUID g)
+	{
+		Store s = Window<Store>();
+		g.storeObject = s.gameObject;
+		s.itemsPanel.AddComponent<UIPanel>();
+		Make<UIGrid>(s.itemsPanel);
+		s.itemPrefab = Make<StoreItem>().gameObject;
+		return s;
+	}
+
+	public static StoreInc StoreInc(GUID g)
+	{
+		StoreInc w = g.storeInc = Window<StoreInc>();
+		w.IncItems = Make<IncItemsContainer>(w.gameObject);
+		w.IncItems.itemPrefab = Make<IncItem>().gameObject;
+		return w;
+	}
+
+	public static SeedMenuContainer SeedMenu()
+	{
+		SeedMenuContainer m = Window<SeedMenuContainer>();
+		GardenBedItem item = Make<GardenBedItem>(m.gameObject);
+		item.gameObject.AddComponent<BoxCollider>();
+		m.items = new[] { item };
+		return m;
+	}
+}
