@@ -1,0 +1,594 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using Facebook;
+using UnityEngine;
+using Xunit;
+
+public class PlayerTests : IDisposable
+{
+	public void Dispose()
+	{
+		PlayerScene.Stop();
+	}
+
+	[Fact]
+	public void ItemsAreAddedRemovedPaidCheckedForRoomAndSaved()
+	{
+		PlayerScene.Start();
+
+		PlayerItems.AddItem("corn", 3, null);
+		Assert.True(PlayerItems.RemoveItem("wheat", 2));
+		ItemPrice[] price = { new ItemPrice(PlayerItems.coinName, 30), new ItemPrice("corn", 8) };
+		Assert.True(PlayerItems.Enought(price));
+		PlayerItems.pay(price, null);
+		EntityStorage full;
+		Assert.True(PlayerItems.CanAccommodate("corn", 31, out full));
+		Profile.instance.SaveNow();
+		Frames.Step();
+
+		Dictionary<string, int> saved = PlayerScene.SavedItems();
+		Assert.Equal(70, saved[PlayerItems.coinName]);
+		Assert.Equal(3, saved["wheat"]);
+		Assert.False(saved.ContainsKey("corn"));
+		Assert.Equal(19, PlayerItems.seedsCount);
+	}
+
+	[Fact]
+	public void APaidBankGoodCreditsItsItemsAndBonuses()
+	{
+		PlayerScene.Start();
+		string sku = "rubies_2" + BankAssets.suffix;
+		GUID.instance.ShowBank(PlayerItems.rubyName, true, "test");
+		Frames.Step();
+		Assert.Equal(10, PlayerItems.itemCount(PlayerItems.rubyName));
+
+		PlayerItems.purchase(sku);
+		Assert.Equal(120, PlayerItems.itemCount(PlayerItems.rubyName));
+		Assert.False(GUID.instance.Bank.visible);
+		Frames.Run(2.5f);
+
+		Assert.Equal(3, PlayerItems.itemCount("icon_axe"));
+		Assert.Equal(3, PlayerScene.SavedItems()["icon_axe"]);
+		Assert.Equal(sku, new JSONObject(PlayerPrefs.GetString(Profile.PREFS_KEY)).GetField("buys").str);
+		Assert.Contains("ruby:4.99/bank", File.ReadAllText(PlayerScene.ServerFile("stat.txt")));
+	}
+
+	[Fact]
+	public void BoardOrdersArePricedFromTheQuestTableAndPaidWhenTheCarIsBack()
+	{
+		PlayerScene.Start();
+		UnityEngine.Random.seed = 3;
+		GUID.instance.OpenBoard();
+		Board board = GUID.instance.boardObject.GetComponent<Board>();
+		Assert.Equal(3, board.StickerItems.itemsList.Count);
+
+		QuestType order = board.StickerItems.itemsList[1].myQuest;
+		int coins = 0;
+		Dictionary<string, int> had = new Dictionary<string, int>();
+		foreach (QuestItem it in order.requiredItems)
+		{
+			Assert.Contains(QuestTable.AvailItem(Quests.BOARD), q => q.name == it.itemName);
+			coins += QuestTable.ItemPrice(it.itemName) * it.count;
+			had[it.itemName] = PlayerItems.itemCount(it.itemName);
+			PlayerItems.AddItem(it.itemName, it.count, null);
+		}
+		Assert.Contains(order.rewardItems, r => r.itemName == PlayerItems.coinName && r.count == coins);
+		PlayerScene.Click(board.StickerItems.itemsList[1]);
+		PlayerScene.Click(GUID.instance.boardObject.carIcon);
+		Assert.False(GUID.instance.boardObject.visible);
+		foreach (QuestItem it in order.requiredItems)
+			Assert.Equal(had[it.itemName], PlayerItems.itemCount(it.itemName));
+
+		Frames.Step();
+		PlayerScene.Click(GUID.instance.Car);
+		Assert.Equal(100 + coins, PlayerItems.itemCount(PlayerItems.coinName));
+		Assert.Equal(carStateEnum.IDLE, GUID.instance.Car.carState);
+	}
+
+	[Fact]
+	public void TheShopListsTheTableGoodsWithTheirLevelEntityAndCountConditions()
+	{
+		PlayerScene.Start();
+		PlayerScene.Click(GUID.instance.ShopButton);
+		Shop shop = GUID.instance.shopObject;
+		Assert.True(shop.visible);
+		Assert.Equal("FARM", shop.currentPage);
+		Assert.True(PlayerScene.Good("garden_bed").countLabel.gameObject.activeSelf);
+
+		PlayerScene.Click(shop.GetComponentInChildren<ShopTab>());
+		Assert.Equal("Level too low", PlayerScene.Good("coop").lockLabel.text);
+		Assert.Equal("Building needed", PlayerScene.Good("bee").lockLabel.text);
+		Assert.True(PlayerScene.Good("hive").countLabel.gameObject.activeSelf);
+
+		PlayerScene.Place("[{\"asset\":\"hive\",\"X\":1,\"Z\":1},{\"asset\":\"hive\",\"X\":3,\"Z\":3}]");
+		PlayerScene.Click(shop.GetComponentInChildren<ShopTab>());
+		Assert.Equal("Limit reached", PlayerScene.Good("hive").lockLabel.text);
+		Assert.True(PlayerScene.Good("bee").countLabel.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void TheStoryListFollowsThePlayersProgress()
+	{
+		PlayerScene.Start();
+		QuestList list = GUID.instance.facedQList;
+		QuestListItem corn = list.getItems().Find(it => it.quest.name == "SQ_CORN");
+		Assert.Equal("stiker_new", corn.done.spriteName);
+
+		PlayerItems.AddItem("corn", 5, null);
+		Frames.Run(1.1f);
+		Assert.Equal("ico_but_ok", corn.done.spriteName);
+		Assert.Same(corn, list.getItems()[0]);
+
+		PlayerScene.Click(corn);
+		Assert.Equal("Done! Take the reward.", GUID.instance.storyWind.label.text);
+		PlayerScene.Click(GUID.instance.storyWind.closeButton);
+		Assert.Equal(120, PlayerItems.itemCount(PlayerItems.coinName));
+		Assert.DoesNotContain(list.getItems(), it => it.quest.name == "SQ_CORN");
+		Assert.DoesNotContain(list.getItems(), it => it.quest.name == "SQ_HONEY");
+
+		PlayerItems.AddItem(PlayerItems.experienceName, 35, null);
+		Assert.Contains(list.getItems(), it => it.quest.name == "SQ_HONEY");
+	}
+
+	[Fact]
+	public void ExperienceRaisesTheLevelAndTheLevelUpEventBringsTheMobsOfThatLevel()
+	{
+		PlayerScene.Start();
+		EntityMOB mob = PlayerScene.Mob("teacher", 2);
+		Assert.False(mob.gameObject.activeSelf);
+
+		PlayerItems.AddItem(PlayerItems.experienceName, 39, null);
+		Assert.Equal(1, Player.instance.level);
+		Assert.False(mob.gameObject.activeSelf);
+
+		PlayerItems.AddItem(PlayerItems.experienceName, 1, null);
+		Assert.Equal(2, Player.instance.level);
+		Assert.Equal(40, Player.instance.experience);
+		Assert.True(GUID.instance.LevelUpWindow.visible);
+		Assert.Equal("2", GUID.instance.LevelUpWindow.levelLabel.text);
+		Assert.True(mob.gameObject.activeSelf);
+		Frames.Step();
+		JSONObject saved = new JSONObject(new JSONObject(PlayerPrefs.GetString(Profile.PREFS_KEY)).GetField("profile").str);
+		Assert.Equal(2, (int)saved.GetField("lvl").n);
+	}
+
+	[Fact]
+	public void FacebookQuestsPayOnceSignedInAndTheProfileGoesUnderTheSignedInId()
+	{
+		PlayerScene.Start();
+		FBQuestWindow window = PlayerScene.FBQuests();
+		window.visible = true;
+		FBQuestItem login = window.buttons[0];
+
+		PlayerScene.Click(login);
+		Assert.Equal(10, PlayerItems.itemCount(PlayerItems.rubyName));
+		Assert.True(login.rewardText.gameObject.activeSelf);
+
+		FB.IsLoggedIn = true;
+		FB.UserId = "100";
+		PlayerScene.Click(login);
+		Assert.Equal(15, PlayerItems.itemCount(PlayerItems.rubyName));
+		Assert.True(login.doneFlag.gameObject.activeSelf);
+		Assert.False(login.collider.enabled);
+
+		PlayerScene.Click(window.buttons[2]);
+		Assert.True(GUID.instance.friendsWindow.visible);
+		Assert.Equal(15, PlayerItems.itemCount(PlayerItems.rubyName));
+		PlayerScene.Click(window.buttons[1]);
+		Assert.Equal(20, PlayerItems.itemCount(PlayerItems.rubyName));
+
+		Frames.Step();
+		Profile.instance.SaveNow(false, true);
+		Frames.Step();
+		Assert.Contains("\"100\"", File.ReadAllText(PlayerScene.ServerFile("profiles/100/user_FB.txt")));
+		PlayerScene.Click(window.GetComponentInChildren<FBQuestClose>());
+		Assert.False(window.visible);
+	}
+
+	[Fact]
+	public void TheSpecialOfferButtonOpensTheBankUntilTheOfferEnds()
+	{
+		PlayerScene.Start();
+		SpecialOffer offer = PlayerScene.Offer(10f);
+		Frames.Step();
+		Assert.Equal("Special offer", offer.button.textLabel.text);
+		Assert.Equal("00:10", offer.button.timeLabel.text);
+
+		PlayerScene.Click(offer.button);
+		Assert.True(GUID.instance.Bank.visible);
+		Assert.Equal(PlayerItems.rubyName, GUID.instance.Bank.item);
+		Assert.Equal(10, PlayerItems.itemCount(PlayerItems.rubyName));
+
+		Frames.Run(10f);
+		Assert.False(offer.button.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void AFriendsFarmIsVisitedAndTheOwnFarmLoadedBack()
+	{
+		GameServer server = PlayerScene.Start();
+		PlayerScene.Place("[{\"asset\":\"garden_bed\",\"X\":1,\"Z\":1}]");
+		Friend ann = PlayerScene.Ann(server);
+		Friends.instance.friends[ann.FBid] = ann;
+
+		PlayerScene.Click(GUID.instance.friendsButton);
+		VisitButton visit = Array.Find(GUID.instance.friendsMenu.GetComponentsInChildren<VisitButton>(), v => v.friend.friend == ann);
+		PlayerScene.Click(visit);
+		PlayerScene.StepUntil(() => !NetworkProfile.loading && !Profile.MyFarm);
+		Assert.Same(ann, Profile.curFriend);
+		Assert.Single(PlayerEntities.getEnteties("hive"));
+		Assert.Empty(PlayerEntities.getEnteties("garden_bed"));
+		Assert.True(Terrains.instance.enTerrs[2]);
+		Assert.Equal("5", GUID.instance.facedQList.lostLabel.text);
+
+		PlayerScene.Click(GUID.instance.ShopButton);
+		PlayerScene.StepUntil(() => Profile.MyFarm && Profile.loaded && !NetworkProfile.loading);
+		Frames.Step();
+		Assert.Single(PlayerEntities.getEnteties("garden_bed"));
+		Assert.Empty(PlayerEntities.getEnteties("hive"));
+		Assert.False(Terrains.instance.enTerrs[2]);
+		Assert.Equal(100, PlayerItems.itemCount(PlayerItems.coinName));
+	}
+
+	[Fact]
+	public void AProfileTransferredToThisDeviceIsLoadedWhenThePlayerAgrees()
+	{
+		GameServer server = PlayerScene.Start(false);
+		string id = "tr" + SystemInfo.deviceUniqueIdentifier;
+		server.Put(id, "items", "[{\"type\":\"coin\",\"count\":777}]");
+		server.Put(id, "profile", "{\"lvl\":4,\"exp\":200}");
+		foreach (string key in new string[] { "entities", "mobs", "terrains", "sections", "quests", "story", "Friends", "car" })
+			server.Put(id, key, "[]");
+		server.Put(id, "lang", "en");
+		Training.Active = true;
+		Assert.True(MainScene.Load());
+
+		PlayerScene.StepUntil(() => GUID.instance.rateWnd.visible);
+		PlayerScene.Click(GUID.instance.rateWnd.okButton);
+		PlayerScene.StepUntil(() => Profile.loaded && !NetworkProfile.loading);
+		Assert.False(Training.Active);
+		Assert.Equal(4, Player.instance.level);
+		Assert.Equal(777, PlayerItems.itemCount(PlayerItems.coinName));
+	}
+
+	[Fact]
+	public void TheStartReadsTheTablesByTheirHeaderRows()
+	{
+		PlayerScene.Start();
+
+		Assert.Equal(3, QuestTable.ItemPrice("corn"));
+		Assert.Equal(1, QuestTable.ItemPrice("corn", true));
+		Assert.Equal(2, QuestTable.ItemExp("cabbage"));
+		Assert.Equal(0, QuestTable.ItemPrice("bread"));
+		Assert.Contains(QuestTable.AvailItem("train"), q => q.name == "wheat");
+		Assert.DoesNotContain(QuestTable.AvailItem("train"), q => q.name == "cabbage");
+		Assert.Null(QuestTable.AvailItem("wharf"));
+
+		Assert.Equal("FARM", ShopTable.startPage);
+		Assert.Equal(8, ShopTable.types.Length);
+		Assert.True(ShopTable.IsShopItemExist("bee", "ANIMAL"));
+		Assert.False(ShopTable.IsShopItemExist("bee", "FARM"));
+		Assert.Equal("120", Array.Find(ShopTable.types, t => t.name == "food_processor").price);
+
+		Assert.Equal(ItemCategory.SEED, Items.GetItemType("corn").category);
+		Assert.Equal(ItemCategory.TOOL, Items.GetItemType("icon_axe").category);
+		Assert.Null(Items.GetItemType("bread"));
+		Assert.Equal("You reached level 3.", Language.GetValue("level_up_text", 3));
+		Assert.Equal("NO_SUCH_KEY", Language.GetValue("NO_SUCH_KEY"));
+	}
+
+	[Fact]
+	public void ShopConditionsOpenGoodsByLevelBuildingAndCount()
+	{
+		PlayerScene.Start();
+		Dictionary<string, int> farm = new Dictionary<string, int> { { "garden_bed", 6 }, { "hive", 0 } };
+
+		Dictionary<string, ShopType> goods = ShopTable.getTypes(farm, "FARM");
+		Assert.Equal(disableTypes.count, goods["GARDEN_BED"].disabled.type);
+		goods = ShopTable.getTypes(farm, "ANIMAL");
+		Assert.Equal(disableTypes.level, goods["COOP"].disabled.type);
+		Assert.Equal(disableTypes.entity, goods["BEE"].disabled.type);
+		Assert.Null(goods["HIVE"].disabled);
+
+		Player.instance.level = 4;
+		farm["hive"] = 1;
+		farm["bee"] = 2;
+		goods = ShopTable.getTypes(farm, "FARM");
+		Assert.Null(goods["GARDEN_BED"].disabled);
+		Assert.Equal(4, goods["GARDEN_BED"].maxCount - goods["GARDEN_BED"].ExMaxCount());
+		goods = ShopTable.getTypes(farm, "ANIMAL");
+		Assert.Null(goods["BEE"].disabled);
+		Assert.Equal(4, goods["BEE"].maxCount);
+
+		Assert.Equal(new Dictionary<string, int> { { "garden_bed", 4 }, { "food_processor", 0 } }, ShopTable.nowAvail(3));
+	}
+
+	[Fact]
+	public void NotEnoughItemsTakeNothingAndTheOrderIsRefused()
+	{
+		PlayerScene.Start();
+		Assert.False(PlayerItems.RemoveItem("corn", 6));
+		Assert.False(PlayerItems.RemoveItem("honey", 1));
+		Assert.Equal(5, PlayerItems.itemCount("corn"));
+		Assert.False(PlayerItems.Enought(new ItemPrice[] { new ItemPrice("corn", 5), new ItemPrice("wheat", 6) }));
+
+		GUID.instance.OpenBoard();
+		QuestType order = new QuestType("honey", Quests.BOARD);
+		order.requiredItems.Add(new QuestItem("honey", 2));
+		order.requiredItems.Add(new QuestItem("corn", 1));
+		GUID.instance.boardObject.showQuest(order);
+		PlayerScene.Click(GUID.instance.boardObject.carIcon);
+		Assert.True(GUID.instance.naw.visible);
+		Assert.Equal(carStateEnum.IDLE, GUID.instance.Car.carState);
+		Assert.Equal(5, PlayerItems.itemCount("corn"));
+	}
+
+	[Fact]
+	public void SeedsAndGoodsEachNeedRoomInTheirOwnStorage()
+	{
+		PlayerScene.Start();
+		EntityStorage full;
+		Assert.True(PlayerItems.CanAccommodate("corn", 24, out full));
+		Assert.False(PlayerItems.CanAccommodate("corn", 25, out full));
+		Assert.Same(EntityStorageSeeds.instance, full);
+		Assert.True(PlayerItems.CanAccommodate("honey", 24, out full));
+		Assert.False(PlayerItems.CanAccommodate("icon_saw", 25, out full));
+		Assert.Same(EntityStorageToolsAndProds.instance, full);
+		Assert.True(PlayerItems.CanAccommodate(PlayerItems.coinName, 1000, out full));
+		Assert.Null(full);
+
+		EntityDropItem corn = new EntityDropItem("corn") { maxCount = 20 };
+		EntityDropItem honey = new EntityDropItem("honey") { maxCount = 20 };
+		EntityDropItem coins = new EntityDropItem(PlayerItems.coinName) { maxCount = 500 };
+		Assert.True(PlayerItems.CanAccommodate(new EntityDropItem[] { corn, honey, coins }, out full));
+		PlayerItems.AddItem("wheat", 5, null);
+		Assert.False(PlayerItems.CanAccommodate(new EntityDropItem[] { corn, honey, coins }, out full));
+		Assert.Same(EntityStorageSeeds.instance, full);
+	}
+
+	[Fact]
+	public void AProfileMissingOnTheServerLeavesThePlayerWhereHeIs()
+	{
+		GameServer server = PlayerScene.Start();
+		PlayerScene.Place("[{\"asset\":\"garden_bed\",\"X\":1,\"Z\":1}]");
+		NetworkProfile.Load(new Friend("bob", "Bob", "face_bob"));
+		PlayerScene.StepUntil(() => !NetworkProfile.loading && !Mage.instance.loader.gameObject.activeSelf);
+		Assert.True(Profile.MyFarm);
+		Assert.Single(PlayerEntities.getEnteties("garden_bed"));
+
+		NetworkProfile.Load(PlayerScene.Ann(server));
+		PlayerScene.StepUntil(() => !NetworkProfile.loading && !Profile.MyFarm);
+		Directory.Delete(PlayerScene.ServerFile("profiles/_"), true);
+		NetworkProfile.loadMyProfile(null);
+		PlayerScene.StepUntil(() => !NetworkProfile.loading && !Mage.instance.loader.gameObject.activeSelf);
+		Assert.False(Profile.MyFarm);
+		Assert.True(Profile.loaded);
+		Assert.True(GUID.instance.buyTerrWND.visible);
+	}
+}
+
+/// <summary>
+/// The start scene of MainScene with the windows the player's jobs open, a server on 127.0.0.1
+/// and a fresh save folder.
+/// </summary>
+static class PlayerScene
+{
+	static GameServer server;
+	static string folder;
+
+	public static GameServer Start(bool pLoad = true)
+	{
+		Frames.Reset();
+		folder = Path.Combine(Path.GetTempPath(), "player-" + Guid.NewGuid().ToString("N"));
+		Application.persistentDataPath = folder;
+		Training.Active = false;
+		FB.IsLoggedIn = false;
+		Mobs.mobs.Clear();
+		Profile.MyFarm = true;
+		NetworkProfile.loading = false;
+		server = MainScene.StartServer(Path.Combine(folder, "server"));
+		MainScene.Build();
+		Windows();
+		if (pLoad)
+			Assert.True(MainScene.Load());
+		return server;
+	}
+
+	public static void Stop()
+	{
+		if (server == null)
+			return;
+		Frames.Step();
+		PlayerItems.ItemsUpdatedEvent -= GUID.instance.facedQList.checkAll;
+		server.Stop();
+		server = null;
+		Directory.Delete(folder, true);
+	}
+
+	public static string ServerFile(string pName)
+	{
+		return Path.Combine(folder, "server", pName);
+	}
+
+	public static Dictionary<string, int> SavedItems()
+	{
+		JSONObject save = new JSONObject(PlayerPrefs.GetString(Profile.PREFS_KEY));
+		Dictionary<string, int> items = new Dictionary<string, int>();
+		foreach (JSONObject it in new JSONObject(save.GetField("items").str).list)
+			items[it.GetField("type").str] = (int)it.GetField("count").n;
+		return items;
+	}
+
+	/// <summary>
+	/// Steps frames until pDone, giving the server's answers time to come (at most ten seconds).
+	/// </summary>
+	public static void StepUntil(Func<bool> pDone)
+	{
+		DateTime end = DateTime.Now.AddSeconds(10);
+		while (!pDone() && DateTime.Now < end)
+		{
+			Frames.Step();
+			System.Threading.Thread.Sleep(2);
+		}
+		Assert.True(pDone());
+	}
+
+	/// <summary>
+	/// A friend whose farm on the server has a hive and the third plot open.
+	/// </summary>
+	public static Friend Ann(GameServer pServer)
+	{
+		Friend ann = new Friend("ann", "Ann", "face_ann");
+		pServer.Put(ann.FBid, "entities", "[{\"asset\":\"hive\",\"X\":2,\"Z\":2}]");
+		pServer.Put(ann.FBid, "mobs", "[{\"asset\":\"nobody\"}]");
+		pServer.Put(ann.FBid, "profile", "{\"lvl\":9,\"exp\":1200}");
+		pServer.Put(ann.FBid, "sections", "[{\"asset\":\"nowhere\"}]");
+		pServer.Put(ann.FBid, "terrains", "[{\"terrainNumber\":2,\"terrainEnabled\":true}]");
+		return ann;
+	}
+
+	public static ShopItem Good(string pName)
+	{
+		return Array.Find(Shop.instance.GetComponentsInChildren<ShopItem>(), it => it.type.name == pName);
+	}
+
+	/// <summary>
+	/// A townsman who comes from pLevel on; he registers with Mobs when he starts.
+	/// </summary>
+	public static EntityMOB Mob(string pName, int pLevel)
+	{
+		EntityMOB mob = Ui<EntityMOB>(Mobs.instance.gameObject, pName, false);
+		mob.minLevel = pLevel;
+		mob.gameObject.SetActive(true);
+		Frames.Step();
+		return mob;
+	}
+
+	public static FBQuestWindow FBQuests()
+	{
+		FBQuestWindow window = Ui<FBQuestWindow>(GUID.instance.gameObject, "FBQuests", false);
+		window.buttons = new FBQuestItem[3];
+		for (int i = 0; i < 3; i++)
+		{
+			window.buttons[i] = Ui<FBQuestItem>(window.gameObject, "Quest" + (i + 1));
+			window.buttons[i].FBType = i + 1;
+			window.buttons[i].gameObject.AddComponent<BoxCollider>();
+		}
+		Ui<FBQuestClose>(window.gameObject, "Close");
+		return window;
+	}
+
+	public static SpecialOffer Offer(float pDuration)
+	{
+		SpecialOffer offer = Ui<SpecialOffer>(GUID.instance.gameObject, "Offer", false);
+		offer.button = Ui<Specialbutton>(GUID.instance.gameObject, "OfferButton");
+		offer.duration = pDuration;
+		offer.gameObject.SetActive(true);
+		return offer;
+	}
+
+	public static void Click(Component pButton)
+	{
+		pButton.gameObject.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		pButton.gameObject.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		pButton.gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+	}
+
+	/// <summary>
+	/// Puts saved entities on the shown farm, as a loaded save does.
+	/// </summary>
+	public static void Place(string pEntities)
+	{
+		PlayerEntities.instance.StartCoroutine(Entities.LoadEntities(new JSONObject(pEntities)));
+		Frames.Step();
+	}
+
+	static void Windows()
+	{
+		GUID hub = GUID.instance;
+		GameObject gui = hub.gameObject;
+		gui.AddComponent<UIRoot>();
+
+		DropContainer drops = Ui<DropContainer>(gui, "Drops");
+		drops.iconPrefab = Child(drops.gameObject, "icon");
+		drops.iconPrefab.SetActive(false);
+		drops.iconPrefab.AddComponent<UISprite>();
+		drops.coinTarget = Child(drops.gameObject, "coins").transform;
+		drops.rubyTarget = Child(drops.gameObject, "rubies").transform;
+		drops.expTarget = Child(drops.gameObject, "exp").AddComponent<ExpIcon>().transform;
+		drops.storeTarget = Child(drops.gameObject, "store").AddComponent<StoreIcon>().transform;
+		hub.DropContainer = drops;
+
+		hub.naw.Items = Ui<IncItemsContainer>(hub.naw.gameObject, "Items");
+		IncItem row = Ui<IncItem>(hub.naw.Items.gameObject, "Row", false);
+		row.ruby = Ui<RubyButton>(row.gameObject, "Ruby");
+		hub.naw.Items.itemPrefab = row.gameObject;
+
+		hub.LevelUpWindow = Ui<LUWindow>(gui, "LevelUp", false);
+		hub.Bank = Ui<BankWindow>(gui, "Bank", false);
+		hub.storyWind = Ui<StoryWindow>(gui, "Story", false);
+		hub.friendsWindow = Ui<FriendsWindow>(gui, "Invite", false);
+		hub.traningWindow = Ui<TraningWindow>(gui, "Training", false);
+		hub.BgFill = Ui<UIFilledSprite>(gui, "BgFill", false);
+		Ui<TArrow>(gui, "Arrow");
+
+		Board board = Ui<Board>(gui, "Board", false);
+		BoardDelivery delivery = Ui<BoardDelivery>(board.gameObject, null);
+		delivery.rewards = new SimpleItem[] { Ui<SimpleItem>(board.gameObject, "reward0"), Ui<SimpleItem>(board.gameObject, "reward1") };
+		board.StickerItems = Ui<StickerItemsContainer>(board.gameObject, "Stickers");
+		board.StickerItems.itemPrefab = Ui<StickerItem>(board.StickerItems.gameObject, "Sticker", false).gameObject;
+		hub.boardObject = delivery;
+
+		Shop shop = Ui<Shop>(gui, "Shop", false);
+		shop.itemPrefab = Ui<ShopItem>(shop.gameObject, "ShopItem", false).gameObject;
+		Ui<ShopTab>(shop.gameObject, "AnimalTab").pageName = "ANIMAL";
+		hub.shopObject = shop;
+		hub.ShopButton = Ui<DragButton>(gui, "ShopButton");
+
+		FriendsMenu friends = Ui<FriendsMenu>(gui, "Friends", false);
+		friends.friendsContainer = Ui<FriendItemsContainer>(friends.gameObject, "List");
+		FriendItem friend = Ui<FriendItem>(friends.friendsContainer.gameObject, "Friend", false);
+		Ui<VisitButton>(friend.gameObject, "Visit").friend = friend;
+		friends.friendsContainer.itemPrefab = friend.gameObject;
+		hub.friendsMenu = friends;
+		hub.friendsButton = Ui<FriendsDragButton>(gui, "FriendsButton");
+	}
+
+	/// <summary>
+	/// A component on a new child (or on pParent itself when pName is null) whose empty widget, button
+	/// and object fields each get a child of that kind, and whose arrays and texts are empty, as a
+	/// loaded scene holds them. A hidden one stays inactive; Awake runs when it is first shown.
+	/// </summary>
+	public static T Ui<T>(GameObject pParent, string pName, bool pActive = true) where T : Component
+	{
+		GameObject go = pName == null ? pParent : Child(pParent, pName);
+		if (pName != null)
+			go.SetActive(false);
+		T c = go.AddComponent<T>();
+		foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public))
+		{
+			if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || f.GetValue(c) != null)
+				continue;
+			if (f.FieldType == typeof(string))
+				f.SetValue(c, string.Empty);
+			else if (f.FieldType.IsArray)
+				f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+			else if (f.FieldType == typeof(GameObject))
+				f.SetValue(c, Child(go, f.Name));
+			else if (typeof(UIWidget).IsAssignableFrom(f.FieldType) || f.FieldType == typeof(ButtonClick) || f.FieldType == typeof(StoreButtonTween))
+				f.SetValue(c, Child(go, f.Name).AddComponent(f.FieldType));
+		}
+		if (pName != null && pActive)
+			go.SetActive(true);
+		return c;
+	}
+
+	public static GameObject Child(GameObject pParent, string pName)
+	{
+		GameObject go = new GameObject(pName);
+		go.transform.parent = pParent.transform;
+		return go;
+	}
+}
