@@ -76,8 +76,8 @@ public class HiddenObjectProcessor : MonoBehaviour {
 
     /// <summary>
     /// Clears flowers and hidden objects; destroyHObjects also zeroes timeStatus, which stops
-    /// FixedUpdate's checks. Only flowers are respawned here, and only on the player's own farm
-    /// when training allows.
+    /// FixedUpdate's checks. On the player's own farm, when training allows, a new round of a
+    /// random recipe starts and flowers are respawned.
     /// </summary>
     public void Regenerate(bool doLoad = false, bool pDef = false)
     {

@@ -1,0 +1,877 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+using static FarmScene;
+
+public class FarmTests : IDisposable
+{
+	public void Dispose()
+	{
+		TestWorld.Reset();
+	}
+
+	[Fact]
+	public void TreesGrowFruitOnTheirPlacesAndATapHarvestsIt()
+	{
+		World();
+		Orchard("[{'asset':'apple_tree','X':4,'Z':2}]");
+		Start();
+		Frames.Run(0.5f);
+		EntityTree tree = (EntityTree)PlayerEntities.getEnteties("apple_tree")[0];
+
+		EntityFruit[] fruit = tree.GetComponentsInChildren<EntityFruit>();
+		Assert.Equal(2, fruit.Length);
+		foreach (positioner place in tree.GetComponentsInChildren<positioner>())
+			Assert.Contains(fruit, f => place.myObject == f.gameObject && f.transform.localPosition == place.transform.localPosition);
+
+		Tap(tree.transform.position);
+		Assert.Equal(2, Count("honey"));
+		Assert.Single(tree.GetComponentsInChildren<EntityFruit>());
+		Tap(tree.transform.position);
+		Assert.Equal(4, Count("honey"));
+		Assert.Equal("dead", tree.currentState.name);
+	}
+
+	[Fact]
+	public void AnAxeCutsATreeToAStumpAndAShovelClearsIt()
+	{
+		World();
+		Orchard("[{'asset':'oak','X':-3,'Z':1}]");
+		Start();
+		EntityGarbage oak = (EntityGarbage)PlayerEntities.getEnteties("oak")[0];
+
+		Tap(oak.transform.position);
+		Assert.Equal(0, Count("icon_axe"));
+		Assert.Equal(105, Count("coin"));
+		Frames.Run(2f);
+		Assert.Equal("idle_stump", oak.currentState.name);
+		Assert.False(oak.top.activeSelf);
+
+		Tap(oak.transform.position);
+		Assert.Equal(0, Count("icon_shovel"));
+		Frames.Run(2f);
+		Assert.Empty(PlayerEntities.getEnteties("oak"));
+	}
+
+	[Fact]
+	public void AYardsHenIsFedAndLaysEggs()
+	{
+		World();
+		EntityYard coop = Prefab<EntityYard>("coop");
+		coop.gameObject.AddComponent<BoxCollider>();
+		View(coop.gameObject, "coop");
+		Place(coop.gameObject, 0.3f);
+		Place(coop.gameObject, -0.3f);
+		coop.itemName = "chicken";
+		coop.StackSlotMax = 2;
+		States(coop, State("idle", "", PlaintState.NONE, view: "idle"));
+		EntityAnimal hen = Prefab<EntityAnimal>("chicken");
+		View(hen.gameObject, "chicken");
+		hen.myBuilding = "coop";
+		States(hen,
+			State("hungry", "", PlaintState.EMPTY, view: "hungry"),
+			State("feed", "laid", PlaintState.GROW, 60, Price("feed_chicken", 1), view: "eat"),
+			State("laid", "hungry", PlaintState.READY, drops: Drops("egg", 2), view: "egg"));
+		Save("[{'asset':'coop','ID':900,'X':2,'Z':-2},{'asset':'chicken','ID':901,'p_id':900,'s':'hungry'}]");
+		RubyButton boost = TaskMenu();
+		Start();
+		EntityYard yard = (EntityYard)PlayerEntities.getEnteties("coop")[0];
+		EntityAnimal chicken = (EntityAnimal)PlayerEntities.getEnteties("chicken")[0];
+		Assert.Same(yard.transform, chicken.transform.parent);
+
+		Tap(yard.transform.position);
+		Assert.Same(chicken, Control.currentTargetEntity);
+		Assert.True(chicken.setJob("feed"));
+		Assert.Equal(1, Count("feed_chicken"));
+		Tap(yard.transform.position);
+		Click(boost.gameObject);
+		Frames.Step(2);
+		Assert.Equal("laid", chicken.currentState.name);
+		Tap(yard.transform.position);
+		Assert.Equal(2, Count("egg"));
+		Assert.Equal("hungry", chicken.currentState.name);
+	}
+
+	[Fact]
+	public void AMobWalksInAsksForGoodsIsPaidAndComesAgain()
+	{
+		World();
+		Nest();
+		Child(town, "Mobs").AddComponent<Mobs>();
+		// The quest table lists what a visitor asks for under a building name; it names no mob.
+		EntityMOB mob = Visitor<EntityMOB>("board", 10f, 6f, 0f);
+		mob.minLevel = 1;
+		QuestWindow window = QuestWindow();
+		Start();
+		PlayerItems.AddItem("egg", 3, null);
+
+		Frames.Run(1.5f);
+		Assert.Equal("wait", mob.currentState.name);
+		Assert.True(mob.transform.position == new Vector3(6f, 0f, 0f));
+		ItemPrice ask = mob.currentState.requiredItems[0];
+		Assert.Equal("egg", ask.typeName);
+
+		Tap(mob.transform.position);
+		Assert.Same(mob, window.es);
+		GUID.instance.sendMob();
+		Assert.Equal(3 - ask.count, Count("egg"));
+		Assert.Equal(100 + 6 * ask.count, Count("coin"));
+		Assert.Equal("back", mob.currentState.name);
+		Frames.Run(1.2f);
+		Assert.True(mob.gameObject.activeSelf);
+		Assert.Equal("start", mob.currentState.name);
+		Assert.False(mob.transform.position == new Vector3(10f, 0f, 0f));
+	}
+
+	[Fact]
+	public void ATouristFromTheDockedShipAsksForGoodsAndPays()
+	{
+		World();
+		Nest();
+		Ship();
+		EntityTourist tourist = Visitor<EntityTourist>("board", 16f, 12f, -10f);
+		Bage bage = tourist.gameObject.AddComponent<Bage>();
+		bage.bubble = Child(tourist.gameObject, "bubble");
+		bage.icon = Child(bage.bubble, "icon").AddComponent<UISprite>();
+		bage.countLabel = Child(bage.bubble, "count").AddComponent<UILabel>();
+		EntityWharf wharf = Entity<EntityWharf>("wharf", 16f, -14f, Quarters());
+		View(wharf.gameObject, "wharf");
+		States(wharf, State("idle", "", PlaintState.NONE, view: "idle"));
+		wharf.myTourists = new[] { tourist };
+		wharf.touristsTaskDone = new bool[1];
+		QuestWindow window = QuestWindow();
+		WharfRewardWindow reward = Window<WharfRewardWindow>("WharfRewardWindow");
+		hub.wharfRewardWindow = reward;
+		Sections.SerializedObjects = Json("[{'asset':'wharf','na':'" + (Clocks.time - 100) + "','ne':'" + (Clocks.time + 1000) + "'}]");
+		Start();
+		PlayerItems.AddItem("egg", 6, null);
+
+		Frames.Run(1.5f);
+		Assert.True(wharf.isTask);
+		Assert.Equal("wait", tourist.currentState.name);
+		ItemPrice ask = tourist.currentState.requiredItems[0];
+		Assert.True(bage.bubble.activeSelf);
+		Assert.Equal(ask.count + " egg", bage.countLabel.text + " " + bage.icon.spriteName);
+
+		Tap(tourist.transform.position);
+		Assert.Same(tourist, window.es);
+		GUID.instance.sendMob();
+		Assert.Equal(6 - ask.count, Count("egg"));
+		Assert.True(Count("coin") > 100);
+		Assert.Equal("back", tourist.currentState.name);
+		Assert.True(reward.visible);
+		Frames.Step(2);
+		Assert.False(wharf.isTask);
+		Assert.False(tourist.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void TheVillaAndTheTrainStationFollowTheirClocks()
+	{
+		World();
+		GameObject engine = Child(town, "locomotive");
+		engine.AddComponent<AudioSource>();
+		Child(engine, "sprite").AddComponent<SpriteSheetMovieClipBehaviour>();
+		engine.AddComponent<TrainController>().trainSprite = Child(engine, "cars");
+		GameObject quarter = Quarters();
+		EntityTrain station = Entity<EntityTrain>("train", -12f, 12f, quarter);
+		View(station.gameObject, "train");
+		States(station, State("idle", "", PlaintState.NONE, view: "idle"));
+		EntityVilla villa = Entity<EntityVilla>("v_mexico", -12f, 4f, quarter);
+		View(villa.gameObject, "villa");
+		States(villa, State("build", "lvl1", PlaintState.GROW, 600, view: "build"), State("lvl1", "", PlaintState.NONE, view: "mexico"));
+		villa.fence = Child(villa.gameObject, "fence").AddComponent<StaticMovieClipBehaviour>();
+		villa.fence.gameObject.SetActive(false);
+		villa.coinMark = Child(villa.gameObject, "coins").AddComponent<SpriteSheetMovieClipBehaviour>();
+		villa.lastSet = new List<ItemPrice>();
+		villa.myMobs = new EntityMOB[0];
+		hub.trainWindow = Window<TrainWindow>("TrainWindow");
+		hub.villaWindow = Window<VillaWindow>("VillaWindow");
+		long now = Clocks.time;
+		Sections.SerializedObjects = Json("[{'asset':'train','na':'" + (now - 100) + "','ne':'" + (now - 50) + "'},{'asset':'v_mexico','s':'build','t':'" + (now - 5) + "'}]");
+		Start();
+		Player.instance.level = EntityTrain.LEVEL_TO_OPEN;
+
+		Frames.Run(0.6f);
+		Assert.Equal(1, villa.GetLevel);
+		Assert.True(villa.fence.gameObject.activeSelf && villa.fence.symbolName == "mexico_top");
+		Assert.True(station.isTask);
+
+		QuestType order = station.quest;
+		QuestItem first = order.requiredItems[0];
+		int had = Count(first.itemName);
+		foreach (QuestItem item in order.requiredItems)
+			PlayerItems.AddItem(item.itemName, item.count, null);
+		station.DoneQuest();
+		Frames.Step(2);
+		Assert.Equal(had, Count(first.itemName));
+		Assert.Equal(100 + order.rewardItems.Find(r => r.itemName == "coin").count, Count("coin"));
+		Assert.Equal(TrainController.TrainState.DEPARTURE, TrainController.Instance.GetTrainState());
+		Assert.NotSame(order, station.quest);
+		Assert.InRange(station.currentTimer, 14398, 14400);
+	}
+
+	[Fact]
+	public void AHeldEntityIsPickedUpMovedOnTheGridAndPlaced()
+	{
+		World();
+		Ground();
+		EntityGardenBed bed = Entity<EntityGardenBed>("bed", 2f, 2f);
+		bed.texturedObject = View(bed.gameObject, "bed");
+		bed.texturedObject.AddComponent<CorrectAngle>();
+		view.transform.rotation = Quaternion.Euler(30f, 45f, 0f);
+		Start();
+		Assert.True(bed.texturedObject.transform.rotation == view.transform.rotation);
+
+		Point(bed.transform.position);
+		Input.SetMouseButton(0, true);
+		Frames.Run(1.1f);
+		Assert.Same(bed.gameObject, ControlMoveTarget.target);
+		Assert.False(Control.enableTargetChange);
+		Point(new Vector3(5f, 0f, -3f));
+		Frames.Step();
+		Input.SetMouseButton(0, false);
+		Frames.Step();
+		Vector3 cell = new Vector3(5f + 2 * EntityBase.cellW, 0f, -3f + 2 * EntityBase.cellH);
+		Assert.True(bed.transform.position == cell);
+
+		ControlMoveTarget.OnConfirmButton();
+		Frames.Step();
+		Assert.True(bed.changed && ControlMoveTarget.target == null && Control.enableTargetChange && Control.enableControl);
+		Assert.Null(bed.GetComponent<Rigidbody>());
+		Assert.Contains("\"X\":" + cell.x, PlayerEntities.instance.serializedEntities);
+	}
+
+	[Fact]
+	public void AClosedPlotIsBoughtAndItsEntitiesOpenUp()
+	{
+		World();
+		GameObject fence = Prefab("Fence");
+		Child(fence, "wall").AddComponent<Wall>().myTerr = 1;
+		Terrains terrains = Child(town, "Terrains").AddComponent<Terrains>();
+		terrains.isForSale[1] = true;
+		closedTerrain plot = Child(terrains.gameObject, "Terrain1").AddComponent<closedTerrain>();
+		plot.terrainNumber = 1;
+		plot.price = Price("coin", 50);
+		EntityGardenBed bed = Entity<EntityGardenBed>("bed", 12f, 12f);
+		bed.territory_id = 1;
+		TerrainBuyWindow window = Window<TerrainBuyWindow>("MessageWindow");
+		hub.buyTerrWND = window;
+		Terrains.SerializedObjects = Json("[{'terrainNumber':0,'terrainEnabled':true},{'terrainNumber':1,'terrainEnabled':false}]");
+		Start();
+		Player.instance.level = 4;
+
+		Tap(bed.transform.position);
+		Assert.Null(Control.currentTargetEntity);
+		GUID.instance.showTerrainWindow(1);
+		Assert.True(window.visible);
+		Assert.Equal("50", window.price.text);
+		GUID.instance.hideTerrainWindow(true);
+		Assert.Equal(50, Count("coin"));
+		Assert.True(plot.operationEnabled());
+		Assert.True(terrains.fence != fence && terrains.fence.GetComponentInChildren<Wall>().myTerr == 1);
+		Assert.Contains(Json("{'terrainNumber':1,'terrainEnabled':true}"), Terrains.SerializedObjects);
+		Tap(bed.transform.position);
+		Assert.Same(bed, Control.currentTargetEntity);
+	}
+
+	[Fact]
+	public void ABrokenShopIsRepairedFromItsWindow()
+	{
+		World();
+		GameObject quarter = Child(Quarters(), "quarter");
+		quarter.AddComponent<Section>().userLevel = 1;
+		EntityShop bakery = Entity<EntityShop>("bakery", 5f, -4f, quarter);
+		View(bakery.gameObject, "bakery");
+		States(bakery,
+			State("broken", "repair", PlaintState.BROKEN, view: "broken"),
+			State("repair", "idle", PlaintState.GROW, 3600, new[] { new ItemPrice("coin", 50), new ItemPrice("bricks", 2) }, view: "build"),
+			State("idle", "", PlaintState.NONE, view: "idle"));
+		RepairWindow window = Window<RepairWindow>("RepairWindow");
+		GameObject ok = Child(window.gameObject, "ok");
+		ok.AddComponent<RWButtonOk>();
+		hub.repairWindow = window;
+		Start();
+
+		Tap(bakery.transform.position);
+		Assert.Single(window.Items.getItems());
+		Assert.Equal("50", window.coinLabel.text);
+		Click(ok);
+		Frames.Step();
+		Assert.False(window.visible);
+		Assert.Equal(50, Count("coin"));
+		Assert.Equal(3, Count("bricks"));
+		Assert.Equal("repair", bakery.currentState.name);
+		Assert.InRange(bakery.currentTimer - Clocks.time, 3599, 3600);
+		Assert.Contains(Json("'s':'repair'"), Sections.SerializedObjects);
+	}
+
+	[Fact]
+	public void TheGranaryShowsItsLoadAndIsEnlargedWithMaterials()
+	{
+		World();
+		Start();
+		Store store = hub.storeObject.GetComponent<Store>();
+		EntityStorageSeeds granary = EntityStorageSeeds.instance;
+		granary.needMaterials = new[] { new ItemPrice("glass", 2), new ItemPrice("bricks", 3) };
+
+		Tap(granary.transform.position);
+		Assert.True(store.visible);
+		Assert.Equal("Granary 26 / 50", store.storeLabel.text);
+		Assert.Equal(6, store.GetComponentsInChildren<StoreItem>().Length);
+		Click(store.upgradeButton.gameObject);
+		Assert.False(store.visible);
+		Assert.True(hub.storeInc.visible);
+		Assert.Equal(2, hub.storeInc.IncItems.getItems().Count);
+		Click(hub.storeInc.upStorageButton.gameObject);
+		Assert.False(hub.storeInc.visible);
+		Assert.Equal("Granary 26 / 75", store.storeLabel.text);
+		Assert.Equal(3, Count("glass"));
+		Assert.Equal(2, Count("bricks"));
+		Assert.Equal(Json("{'lvl':1}"), EntityStorageSeeds.Serialized);
+	}
+
+	[Fact]
+	public void TheCarDeliversABoardOrderAndATapCollectsThePay()
+	{
+		World();
+		EntityCar car = Entity<EntityCar>("car", 8f, 8f, town);
+		Path(car.gameObject, new Vector3(8f, 0f, 8f), new Vector3(14f, 0f, 8f));
+		hub.Car = car;
+		Start();
+		QuestType order = new QuestType("egg", Quests.BOARD);
+		order.requiredItems.Add(new QuestItem("egg", 2));
+		order.addReward("coin", 12);
+		PlayerItems.AddItem("egg", 2, null);
+
+		GUID.instance.doSendCar(order);
+		Assert.Equal(0, Count("egg"));
+		Assert.Equal(carStateEnum.DELIVER, car.carState);
+		Frames.Run(1.6f);
+		Assert.Equal(carStateEnum.RETURN, car.carState);
+		Frames.Run(1.6f);
+		Assert.Equal(carStateEnum.DONE, car.carState);
+		Assert.True(car.transform.position == new Vector3(8f, 0f, 8f));
+		Assert.Equal(100, Count("coin"));
+		Tap(car.transform.position);
+		Assert.Equal(112, Count("coin"));
+		Assert.Equal(carStateEnum.IDLE, car.carState);
+		Assert.Contains(Json("'st':0"), EntityCar.serializedCar);
+	}
+
+	[Fact]
+	public void ATapReachesTheEntityUnderItButAGuiPressOrADragDoesNot()
+	{
+		World();
+		EntityGardenBed bed = Entity<EntityGardenBed>("bed", 3f, -3f);
+		States(bed, State("ripe", "empty", PlaintState.READY, drops: Drops("egg", 1)), State("empty", "", PlaintState.EMPTY));
+		GameObject button = Child(gui, "button");
+		button.AddComponent<ButtonClick>();
+		Start();
+
+		Point(bed.transform.position);
+		Input.SetMouseButton(0, true);
+		Frames.Step();
+		button.SendMessage("OnPress", true);
+		Input.SetMouseButton(0, false);
+		Frames.Step();
+		Assert.Null(Control.currentTargetEntity);
+		Input.SetMouseButton(0, true);
+		Frames.Step();
+		Input.mousePosition += new Vector3(0f, 11f, 0f);
+		Frames.Step();
+		Point(bed.transform.position);
+		Input.SetMouseButton(0, false);
+		Frames.Step();
+		Assert.Null(Control.currentTargetEntity);
+		Assert.Equal(0, Count("egg"));
+
+		Tap(bed.transform.position);
+		Assert.Same(bed, Control.currentTargetEntity);
+		Assert.Equal(1, Count("egg"));
+		Assert.Equal("empty", bed.currentState.name);
+	}
+
+	[Fact]
+	public void TheStateTimerMovesPercentEndsInTheNextStateAndIsBoughtOffWithRubies()
+	{
+		World();
+		EntityGardenBed bed = Entity<EntityGardenBed>("bed", 1f, 1f);
+		States(bed,
+			State("empty", "", PlaintState.EMPTY),
+			State("sown", "ripe", PlaintState.GROW, 2),
+			State("slow", "ripe", PlaintState.GROW, 4000),
+			State("ripe", "ripe", PlaintState.READY));
+		Start();
+
+		Assert.True(bed.setJob("sown"));
+		long end = bed.currentTimer;
+		Assert.InRange(end - Clocks.time, 1, 2);
+		WaitClock(end - 2);
+		Assert.Equal("sown", bed.currentState.name);
+		Assert.InRange(bed.percent, 1f, 99f);
+		WaitClock(end - 1);
+		Assert.Equal("ripe", bed.currentState.name);
+		Assert.Equal(-1, bed.currentTimer);
+		bed.NextState();
+		Assert.Equal("ripe", bed.currentState.name);
+
+		bed.ChangeState("slow");
+		Assert.Equal(3, bed.boostPrice());
+		bed.boost();
+		Frames.Step();
+		Assert.Equal(7, Count("ruby"));
+		Assert.Equal("ripe", bed.currentState.name);
+	}
+
+	[Fact]
+	public void ACropThatDoesNotFitTheGranaryWaitsUntilItIsEnlarged()
+	{
+		World();
+		EntityGardenBed field = Entity<EntityGardenBed>("field", 3f, 3f);
+		States(field, State("ripe", "empty", PlaintState.READY, drops: Drops("corn", 30)), State("empty", "", PlaintState.EMPTY));
+		Start();
+
+		Tap(field.transform.position);
+		Assert.Equal(5, Count("corn"));
+		Assert.Equal("ripe", field.currentState.name);
+		Assert.True(hub.storeInc.visible);
+		Assert.Equal("Granary 26 / 50", hub.storeInc.capacityLabel.text);
+		GUID.instance.HideStoreInc();
+		Assert.True(EntityStorageSeeds.instance.upGrade());
+		Tap(field.transform.position);
+		Assert.Equal(35, Count("corn"));
+		Assert.Equal("empty", field.currentState.name);
+	}
+
+	[Fact]
+	public void WithoutTheItemsAStateNeedsNothingIsTakenAndTheShortageIsShown()
+	{
+		World();
+		Orchard("[{'asset':'bed','X':1,'Z':1,'s':'empty'},{'asset':'oak','X':-3,'Z':1}]");
+		Start();
+		EntityBase bed = PlayerEntities.getEnteties("bed")[0];
+		EntityBase oak = PlayerEntities.getEnteties("oak")[0];
+		PlayerItems.RemoveItem("corn", 5);
+		PlayerItems.RemoveItem("icon_axe", 1);
+
+		Assert.False(bed.setJob("sown"));
+		Assert.Equal("empty", bed.currentState.name);
+		Assert.True(hub.naw.visible);
+		Assert.Single(hub.naw.Items.getItems());
+		GUID.instance.closeNAW();
+		Tap(oak.transform.position);
+		Assert.Equal("idle", oak.currentState.name);
+		Assert.Equal(100, Count("coin"));
+		Assert.True(hub.naw.visible);
+	}
+
+	[Fact]
+	public void AFarmSavedBySerializeComesBackThroughLoadParameters()
+	{
+		World();
+		Orchard("[{'asset':'bed','X':1,'Z':1,'ID':1200,'s':'empty'},{'asset':'apple_tree','X':4,'Z':2,'ID':1201},{'asset':'oak','X':-3,'Z':1,'ID':1202}]");
+		Start();
+		Frames.Run(0.5f);
+		PlayerEntities.getEnteties("bed")[0].setJob("sown");
+		long timer = PlayerEntities.getEnteties("bed")[0].currentTimer;
+		Tap(new Vector3(4f, 0f, 2f));
+		Tap(new Vector3(-3f, 0f, 1f));
+		Frames.Run(2f);
+		string save = PlayerEntities.instance.serializedEntities;
+
+		World();
+		Orchard(save);
+		Start();
+		EntityBase bed = PlayerEntities.getEnteties("bed")[0];
+		Assert.Equal(1200, bed.ID);
+		Assert.True(bed.transform.position == new Vector3(1f, 0f, 1f));
+		Assert.Equal("sown", bed.currentState.name);
+		Assert.Equal(timer, bed.currentTimer);
+		EntityTree tree = (EntityTree)PlayerEntities.getEnteties("apple_tree")[0];
+		EntityFruit fruit = Assert.Single(tree.GetComponentsInChildren<EntityFruit>());
+		Assert.Same(tree.gameObject, fruit.myBuildingObject);
+		Assert.Equal(1, tree.currentState.droppedCount);
+		EntityGarbage oak = (EntityGarbage)PlayerEntities.getEnteties("oak")[0];
+		Assert.Equal("idle_stump", oak.currentState.name);
+		Assert.False(oak.top.activeSelf);
+		Assert.All(PlayerEntities.getEnteties(string.Empty), e => Assert.True(e.ID < EntityBase.nextID));
+	}
+}
+
+/// <summary>
+/// The part of the main scene the farm jobs touch: camera, input, the GUI hub with its drop icons
+/// and shortage, storage and upgrade windows, the player with his items and entities, the two
+/// storages and the town desk. World() builds it inactive; a test adds entities and windows, then
+/// Start() wakes everything, gives the new player's items and loads the farm as the game does.
+/// </summary>
+static class FarmScene
+{
+	public static GameObject view, gui, farm, town;
+	public static GUID hub;
+	static GameObject prefabs;
+	static Control control;
+	static List<GameObject> roots = new List<GameObject>();
+	static readonly Type[] parts = {
+		typeof(UILabel), typeof(UISprite), typeof(ButtonClick), typeof(RubyButton), typeof(StoreProgressBar),
+		typeof(UpgradeButton), typeof(UpIncButton), typeof(StaticMovieClipBehaviour)
+	};
+
+	public static void World()
+	{
+		TestWorld.Reset();
+		UnityEngine.Random.seed = 7;
+		Training.Active = false;
+		Profile.loaded = false;
+		Profile.MyFarm = true;
+		Control.Enable();
+		Control.enableTargetChange = true;
+		Input.SetMouseButton(0, false);
+		EntityStorageSeeds.Serialized = EntityStorageToolsAndProds.Serialized = string.Empty;
+		Sections.SerializedObjects = Terrains.SerializedObjects = string.Empty;
+		Mobs.mobs.Clear();
+		if (QuestTable.prices.Count == 0)
+			QuestTable.Load();
+		roots.Clear();
+
+		view = Root("Camera");
+		view.tag = "MainCamera";
+		view.transform.position = new Vector3(0f, 20f, 0f);
+		view.AddComponent<Camera>();
+		Root("UI Root").AddComponent<UIRoot>();
+		prefabs = Root("Prefabs");
+		prefabs.AddComponent<MyObjects>().gameObjects = new GameObject[0];
+		GameObject game = Root("Game");
+		control = game.AddComponent<Control>();
+		game.AddComponent<Entities>().prefabs = prefabs.GetComponent<MyObjects>();
+		GameObject sound = Child(game, "Sound");
+		sound.AddComponent<AudioSource>();
+		sound.AddComponent<SoundControl>().toolsSounds = new AudioClip[0];
+		farm = Root("Player");
+		farm.AddComponent<Player>();
+		farm.AddComponent<PlayerItems>();
+		farm.AddComponent<PlayerEntities>();
+
+		gui = Root("GUI");
+		hub = gui.AddComponent<GUID>();
+		hub.GUIButtons = new[] { Child(gui, "ButtonsLeft"), Child(gui, "ButtonsRight") };
+		DropContainer drops = hub.DropContainer = Child(gui, "DropContainer").AddComponent<DropContainer>();
+		drops.iconPrefab = Child(drops.gameObject, "icon");
+		drops.iconPrefab.AddComponent<UISprite>();
+		drops.iconPrefab.SetActive(false);
+		drops.coinTarget = Child(drops.gameObject, "coin").transform;
+		drops.rubyTarget = Child(drops.gameObject, "ruby").transform;
+		drops.expTarget = Child(drops.gameObject, "exp").AddComponent<ExpIcon>().transform;
+		drops.storeTarget = Child(drops.gameObject, "store").AddComponent<StoreIcon>().transform;
+		hub.naw = Window<NAWindow>("NAWindow");
+		hub.storeInc = Window<StoreInc>("StoreInc");
+		Store store = Window<Store>("Store");
+		store.itemsPanel.AddComponent<UIPanel>();
+		Child(store.itemsPanel, "grid").AddComponent<UIGrid>();
+		store.itemPrefab = new GameObject("StoreItem");
+		Wire(store.itemPrefab.AddComponent<StoreItem>());
+		hub.storeObject = store.gameObject;
+
+		town = Root("World");
+		Child(town, "desk").AddComponent<DeskBuilding>();
+		Entity<EntityStorageSeeds>("granary", -8f, 8f, town);
+		Entity<EntityStorageToolsAndProds>("warehouse", -8f, -8f, town);
+	}
+
+	public static void Start()
+	{
+		foreach (GameObject root in roots)
+			if (root != prefabs)
+				root.SetActive(true);
+		Control.instance.ChangeCurrentTarget(null);
+		PlayerItems.Unserialize();
+		if (Sections.instance != null)
+			Sections.instance.loadData();
+		if (Terrains.instance != null)
+			Terrains.instance.doLoadData(new JSONObject(Terrains.SerializedObjects));
+		Frames.Step();
+		Entities.postLoader(null);
+		Frames.Step();
+	}
+
+	public static void Orchard(string pSave)
+	{
+		EntityGardenBed bed = Prefab<EntityGardenBed>("bed");
+		bed.gameObject.AddComponent<BoxCollider>();
+		States(bed,
+			State("empty", "", PlaintState.EMPTY),
+			State("sown", "ripe", PlaintState.GROW, 3600, Price("corn", 1)),
+			State("ripe", "empty", PlaintState.READY, drops: Drops("corn", 3)));
+		EntityFruit apple = Prefab<EntityFruit>("apple");
+		apple.texturedObject = View(apple.gameObject, "apple");
+		apple.myBuilding = "apple_tree";
+		States(apple,
+			State("fruit", "ripe", PlaintState.SOW),
+			State("ripe", "picked", PlaintState.READY, drops: Drops("honey", 2)),
+			State("picked", "", PlaintState.HARVEST));
+		EntityTree tree = Prefab<EntityTree>("apple_tree");
+		tree.gameObject.AddComponent<BoxCollider>();
+		tree.itemName = "apple";
+		tree.StackSlotMax = 2;
+		States(tree, State("grow", "", PlaintState.NONE), State("dead", "", PlaintState.NONE));
+		tree.states[0].countCanDrop = 2;
+		Place(tree.gameObject, 0.3f);
+		Place(tree.gameObject, -0.3f);
+		EntityGarbage oak = Prefab<EntityGarbage>("oak");
+		oak.gameObject.AddComponent<BoxCollider>();
+		oak.top = Child(oak.gameObject, "top");
+		View(oak.gameObject, "oak");
+		States(oak,
+			State("idle", "cut", PlaintState.READY, drops: Drops("coin", 5), view: "idle"),
+			State("cut", "idle_stump", PlaintState.GROW, needs: Price("icon_axe", 1), view: "cut"),
+			State("idle_stump", "dig", PlaintState.READY, drops: Drops("coin", 3), view: "stump"),
+			State("dig", "", PlaintState.HARVEST, needs: Price("icon_shovel", 1), view: "dig"));
+		Save(pSave);
+	}
+
+	public static void Save(string pSave)
+	{
+		farm.GetComponent<PlayerEntities>().serializedEntities = Json(pSave);
+	}
+
+	public static int Count(string pItem)
+	{
+		return PlayerItems.itemCount(pItem);
+	}
+
+	public static string Json(string pText)
+	{
+		return pText.Replace('\'', '"');
+	}
+
+	public static T Prefab<T>(string pName) where T : EntityBase
+	{
+		return Prefab(pName).AddComponent<T>();
+	}
+
+	public static GameObject Prefab(string pName)
+	{
+		GameObject go = Child(prefabs, pName);
+		MyObjects objects = prefabs.GetComponent<MyObjects>();
+		List<GameObject> list = new List<GameObject>(objects.gameObjects);
+		list.Add(go);
+		objects.gameObjects = list.ToArray();
+		return go;
+	}
+
+	public static T Entity<T>(string pName, float x, float z, GameObject pParent = null) where T : EntityBase
+	{
+		GameObject go = Child(pParent ?? farm, pName);
+		go.transform.position = new Vector3(x, 0f, z);
+		go.AddComponent<BoxCollider>();
+		return go.AddComponent<T>();
+	}
+
+	public static GameObject View(GameObject pEntity, string pSwf)
+	{
+		GameObject go = Child(pEntity, "view");
+		SpriteSheetMovieClipBehaviour clip = go.AddComponent<SpriteSheetMovieClipBehaviour>();
+		clip.swf = clip.symbolName = pSwf;
+		pEntity.GetComponent<EntityBase>().player = go.AddComponent<StatePlayerMC>();
+		return go;
+	}
+
+	public static void Place(GameObject pHolder, float x)
+	{
+		Child(pHolder, "place").AddComponent<positioner>().transform.localPosition = new Vector3(x, 0f, 0f);
+	}
+
+	public static T Visitor<T>(string pName, float fromX, float toX, float z) where T : EntityBase
+	{
+		T visitor = Entity<T>(pName, fromX, z, town);
+		View(visitor.gameObject, "visitor");
+		States(visitor, State("start", "", PlaintState.NONE), State("wait", "back", PlaintState.EMPTY), State("back", "", PlaintState.NONE));
+		visitor.states[0].AutoChangeType = changeViewType.MOVING;
+		visitor.states[2].AutoChangeType = changeViewType.MOVINGBACK;
+		Path(visitor.gameObject, new Vector3(fromX, 0f, z), new Vector3(toX, 0f, z));
+		return visitor;
+	}
+
+	public static void Nest()
+	{
+		States(Entity<EntityGardenBed>("nest", -6f, -6f), State("full", "", PlaintState.READY, drops: Drops("egg", 1)));
+	}
+
+	public static void States(EntityBase pEntity, params EntityStateType[] pStates)
+	{
+		pEntity.states = pStates;
+		pEntity.defaultState = pStates[0].name;
+	}
+
+	public static EntityStateType State(string pName, string pNext, PlaintState pKind, int timer = 0, ItemPrice[] needs = null, EntityDropItem[] drops = null, string view = "")
+	{
+		EntityStateType state = new EntityStateType();
+		state.name = pName;
+		state.nextState = pNext;
+		state.plaintState = pKind;
+		state.timer = timer;
+		state.requiredItems = needs ?? new ItemPrice[0];
+		state.dropItems = drops ?? new EntityDropItem[0];
+		if (view != string.Empty)
+		{
+			SituationView sit = new SituationView();
+			sit.name = view;
+			sit.situation = AnimationSituation.DEFAULT;
+			sit.animation = AnimationType.FRAME;
+			sit.views = new[] { new PercentView() };
+			sit.views[0].name = view;
+			state.situations = new[] { sit };
+		}
+		return state;
+	}
+
+	public static EntityDropItem[] Drops(string pItem, int pCount)
+	{
+		EntityDropItem drop = new EntityDropItem(pItem);
+		drop.chance = 100;
+		drop.minCount = drop.maxCount = pCount;
+		return new[] { drop };
+	}
+
+	public static ItemPrice[] Price(string pItem, int pCount)
+	{
+		return new[] { new ItemPrice(pItem, pCount) };
+	}
+
+	public static void Ground()
+	{
+		GameObject go = Child(town, "ground");
+		go.layer = LayerMask.NameToLayer("ground");
+		go.transform.position = new Vector3(0f, -0.5f, 0f);
+		go.AddComponent<BoxCollider>().size = new Vector3(200f, 1f, 200f);
+		control.groundMask = 1 << go.layer;
+		control.gameObject.AddComponent<ControlMoveTarget>();
+	}
+
+	public static void Ship()
+	{
+		GameObject go = Child(town, "ship");
+		go.AddComponent<AudioSource>();
+		Child(go, "sprite").AddComponent<SpriteSheetMovieClipBehaviour>();
+		go.AddComponent<ShipController>().shipSprite = Child(go, "hull");
+		hub.wharfWindow = Window<WharfWindow>("WharfWindow");
+	}
+
+	public static GameObject Quarters()
+	{
+		GameObject go = Child(town, "Sections");
+		go.AddComponent<Sections>();
+		return go;
+	}
+
+	public static void Path(GameObject pWalker, params Vector3[] pPoints)
+	{
+		Pather path = pWalker.AddComponent<Pather>();
+		path.speed = 4f;
+		path.points = new Transform[pPoints.Length];
+		for (int i = 0; i < pPoints.Length; i++)
+		{
+			path.points[i] = Child(town, "point" + i).transform;
+			path.points[i].position = pPoints[i];
+		}
+	}
+
+	public static QuestWindow QuestWindow()
+	{
+		QuestWindow window = hub.questWindow = Window<QuestWindow>("QuestWindow");
+		window.fill.transform.parent = Child(window.gameObject, "bar").transform;
+		window.butRej.transform.parent = Child(window.gameObject, "reject").transform;
+		return window;
+	}
+
+	public static RubyButton TaskMenu()
+	{
+		GameObject go = Child(gui, "TaskMenu");
+		go.SetActive(false);
+		TaskMenu menu = control.taskMenu = go.AddComponent<TaskMenu>();
+		menu.rubyIcon = Child(go, "ruby").AddComponent<UISprite>();
+		return Wire(menu.rubyIcon.gameObject.AddComponent<RubyButton>());
+	}
+
+	public static void Click(GameObject pButton)
+	{
+		pButton.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		pButton.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		pButton.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+	}
+
+	public static void Tap(Vector3 pWorld)
+	{
+		Point(pWorld);
+		Input.SetMouseButton(0, true);
+		Frames.Step();
+		Input.SetMouseButton(0, false);
+		Frames.Step();
+	}
+
+	public static void Point(Vector3 pWorld)
+	{
+		Vector3 cam = Camera.main.transform.position;
+		Input.mousePosition = new Vector3(Screen.width / 2f + pWorld.x - cam.x, Screen.height / 2f + pWorld.z - cam.z, 0f);
+	}
+
+	public static void WaitClock(long pTime)
+	{
+		while (Clocks.time <= pTime)
+		{
+			Frames.Step();
+			Thread.Sleep(20);
+		}
+		Frames.Step(2);
+	}
+
+	public static T Window<T>(string pName) where T : MonoBehaviour
+	{
+		GameObject go = Child(gui, pName);
+		go.SetActive(false);
+		T window = Wire(go.AddComponent<T>());
+		foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public))
+		{
+			if (f.FieldType != typeof(IncItemsContainer) || f.GetValue(window) != null)
+				continue;
+			IncItemsContainer list = Child(go, f.Name).AddComponent<IncItemsContainer>();
+			list.itemPrefab = new GameObject("row");
+			list.itemPrefab.SetActive(false);
+			Wire(list.itemPrefab.AddComponent<IncItem>());
+			f.SetValue(window, list);
+		}
+		return window;
+	}
+
+	static T Wire<T>(T c) where T : Component
+	{
+		foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+		{
+			if (f.GetValue(c) != null || f.Name.EndsWith("Prefab"))
+				continue;
+			if (f.FieldType == typeof(GameObject))
+				f.SetValue(c, Child(c.gameObject, f.Name));
+			else if (Array.IndexOf(parts, f.FieldType) >= 0)
+				f.SetValue(c, Wire(Child(c.gameObject, f.Name).AddComponent(f.FieldType)));
+		}
+		return c;
+	}
+
+	static GameObject Root(string pName)
+	{
+		GameObject go = new GameObject(pName);
+		go.SetActive(false);
+		roots.Add(go);
+		return go;
+	}
+
+	public static GameObject Child(GameObject pParent, string pName)
+	{
+		GameObject go = new GameObject(pName);
+		go.transform.parent = pParent.transform;
+		return go;
+	}
+}
