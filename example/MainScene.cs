@@ -25,8 +25,9 @@ public static class MainScene
 	}
 
 	/// <summary>
-	/// The start scene: Game with the profile, the player, the input, the GUI with its windows and
-	/// the car, the preloader and the entity prefabs. Game.Start runs on the next frame.
+	/// The start scene: Game with the profile, the player, the input, the GUI with its windows, the
+	/// tutorial's window and arrow, and the car, the preloader and the entity prefabs. Game.Start
+	/// runs on the next frame.
 	/// </summary>
 	public static Game Build()
 	{
@@ -77,6 +78,12 @@ public static class MainScene
 		hub.bonusWindow = Window<DailyBonus>(gui, "DailyBonus");
 		hub.rateWnd = Window<RateWindow>(gui, "RateWindow");
 		hub.buyTerrWND = Window<TerrainBuyWindow>(gui, "MessageWindow");
+		hub.traningWindow = Window<TraningWindow>(gui, "TraningWindow");
+		Add<TraningButtonClose>(hub.traningWindow.Button);
+		hub.BgFill = Add<UIFilledSprite>(Child(gui, "BgFill"));
+		hub.BgFill.gameObject.SetActive(false);
+		GameObject arrow = Child(gui, "TArrow");
+		Add<TArrow>(arrow).arrow = Child(arrow, "arrow");
 		GameObject car = Root("Car");
 		hub.Car = Add<EntityCar>(car);
 
@@ -106,15 +113,21 @@ public static class MainScene
 	}
 
 	/// <summary>
-	/// The "main" scene: the town quarters with the delivery desk, the farm's plots, the mobs, the
-	/// two storages and the camera over the farm.
+	/// The "main" scene: the train on its rails, the town quarters with the delivery desk and the
+	/// station, the farm's plots, the mobs, the two storages and the camera over the farm.
 	/// </summary>
 	static void BuildMain()
 	{
 		GameObject world = Root("World");
+		GameObject rails = Child(world, "Train");
+		Add<AudioSource>(rails);
+		TrainController train = Add<TrainController>(rails);
+		train.trainSprite = Child(rails, "train");
+		Add<SpriteSheetMovieClipBehaviour>(train.trainSprite);
 		GameObject town = Child(world, "Sections");
 		Add<Sections>(town);
 		Add<DeskBuilding>(Child(town, "desk"));
+		Add<EntityTrain>(Child(town, "train"));
 		Add<Mobs>(Child(world, "Mobs"));
 		GameObject terrains = Child(world, "Terrains");
 		Add<Terrains>(terrains);
@@ -150,7 +163,7 @@ public static class MainScene
 	/// <summary>
 	/// A hidden window whose widget, button and object fields each hold a child of that kind.
 	/// </summary>
-	static T Window<T>(GameObject pParent, string pName) where T : MonoBehaviour
+	public static T Window<T>(GameObject pParent, string pName) where T : MonoBehaviour
 	{
 		GameObject go = Child(pParent, pName);
 		go.SetActive(false);
@@ -174,14 +187,14 @@ public static class MainScene
 		return go;
 	}
 
-	static GameObject Root(string pName)
+	public static GameObject Root(string pName)
 	{
 		GameObject go = new GameObject(pName);
 		go.SetActive(false);
 		return go;
 	}
 
-	static GameObject Child(GameObject pParent, string pName)
+	public static GameObject Child(GameObject pParent, string pName)
 	{
 		GameObject go = new GameObject(pName);
 		go.transform.parent = pParent.transform;

@@ -24,6 +24,7 @@ public static class Program
 
 			Console.WriteLine(saved ? "Saved player (" + Application.persistentDataPath + ")" : "New player");
 			Console.WriteLine("level " + Player.instance.level + ", experience " + Player.instance.experience);
+			Console.WriteLine("tutorial " + (Training.Active ? ((TranStateNums)Player.instance.tutstep).ToString() : "done"));
 			Console.WriteLine("coins " + PlayerItems.itemCount(PlayerItems.coinName) + ", rubies " + PlayerItems.itemCount(PlayerItems.rubyName));
 			Console.WriteLine("items:");
 			foreach (string item in PlayerItems.instance.itemsKeys())

@@ -178,7 +178,7 @@ public class Control : MonoBehaviour
 
 	/// <summary>
 	/// The target's menu: a ready entity is harvested, a growing one shows its timer and task menu,
-	/// a waiting visitor shows its request.
+	/// a waiting visitor shows its request, an empty one the seed menu of its jobs.
 	/// </summary>
 	public void doShowMenu()
 	{
@@ -208,6 +208,11 @@ public class Control : MonoBehaviour
 			Training.changeState(EnableAction.ENTITY_SEED_SHOW, entity.gameObject);
 			if (entity.WhoAmI == EntityTypes.MOB)
 				GUID.instance.showMobQuest(entity);
+			else if (entity.menu.Length > 0)
+			{
+				GUID.SeedMenu.init(entity.menu, entity.WhoAmI);
+				GUID.SeedMenu.visible = true;
+			}
 			break;
 		}
 	}
@@ -231,6 +236,8 @@ public class Control : MonoBehaviour
 			taskMenu.Hide();
 		if (timerBar != null && timerBar.gameObject.activeSelf)
 			timerBar.close();
+		if (opened(GUID.SeedMenu))
+			GUID.SeedMenu.visible = false;
 	}
 
 	static bool opened(Component window)

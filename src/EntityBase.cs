@@ -17,6 +17,10 @@ public abstract class EntityBase : MonoBehaviour
 	public static int nextID = 1000;
 
 	public EntityStateType[] states = new EntityStateType[0];
+	/// <summary>
+	/// The jobs the seed menu offers while the entity is empty.
+	/// </summary>
+	public menuState[] menu = new menuState[0];
 	public string defaultState = string.Empty;
 	public GameObject texturedObject;
 	public StatePlayer player;

@@ -89,10 +89,12 @@ public class Player : MonoBehaviour
 		JSONObject data = new JSONObject(instance.serializedProfile);
 		instance.level = data.HasField("lvl") ? (int)data.GetField("lvl").n : 1;
 		instance.experience = data.HasField("exp") ? (int)data.GetField("exp").n : 0;
-		instance.tutstep = data.HasField("tut") ? (int)data.GetField("tut").n : 0;
+		instance.tutstep = data.HasField("tut") ? (int)data.GetField("tut").n : (int)TranStateNums.TRAIN_FOLLOW;
 		lastBonusDay = data.HasField("bd") ? data.GetField("bd").str : string.Empty;
 		BonusDayNo = data.HasField("bdn") ? (int)data.GetField("bdn").n : 0;
 		needLike = data.HasField("like") ? data.GetField("like").b : true;
+		if (instance.tutstep != (int)TranStateNums.NONE)
+			Training.resume((TranStateNums)instance.tutstep);
 	}
 
 	public static string Serialize()

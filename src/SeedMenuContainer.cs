@@ -22,13 +22,9 @@ public class SeedMenuContainer : MonoBehaviour
 	private List<EntityBase> served = new List<EntityBase>();
 	private int jobsDone;
 
-	void Awake()
-	{
-		SeedItemsPos.arrowController = arrows;
-	}
-
 	public void init(menuState[] states, EntityTypes whoCall)
 	{
+		SeedItemsPos.arrowController = arrows;
 		int count = Mathf.Min(Mathf.Min(states.Length, items.Length), (int)SeedItemsPos.ITEMS_TEMPLATE.NINE);
 		SeedItemsPos layout = SeedItemsPos.GetData(Template(count));
 		for (int i = 0; i < items.Length; i++)

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -19,18 +18,18 @@ public class MiniGameTests : IDisposable
 		EntityCasino.IsFirstGame = true;
 		CasinoWindow window = MiniGameScene.casinoWindow;
 
-		MiniGameScene.Tap(MiniGameScene.casinoBuilding.transform.position + new Vector3(1f, 0f, 1f));
+		TestWorld.Tap(MiniGameScene.casinoBuilding.transform.position + new Vector3(1f, 0f, 1f));
 		Assert.True(window.visible);
 		Assert.Equal("Spin the wheel and win prizes.", window.windowText.text);
 		Assert.Equal("50", window.spinButton.costLabel.text);
 
-		MiniGameScene.Click(window.spinButton.gameObject);
+		TestWorld.Click(window.spinButton.gameObject);
 		Assert.Equal(150, PlayerItems.itemCount(PlayerItems.coinName));
 		int exp = Player.instance.experience;
 		int frames = MiniGameScene.StepWhile(() => window.motivationContainer.activeSelf, 60);
 		Assert.InRange(frames, 15, 20);
 		Assert.Equal(383.1875f, window.slot_3.GetPositionY());
-		MiniGameScene.Step(5);
+		Frames.Step(5);
 		Assert.Equal(383.1875f, window.slot_3.GetPositionY());
 
 		CasinoStuff.STUFF_TYPE prize = window.lastWinStuff_1.StuffType;
@@ -40,7 +39,7 @@ public class MiniGameTests : IDisposable
 		else if (prize.ToString().StartsWith("RUBY")) Assert.True(PlayerItems.itemCount(PlayerItems.rubyName) > 0);
 		else Assert.True(Player.instance.experience > exp);
 
-		MiniGameScene.Click(MiniGameScene.casinoClose);
+		TestWorld.Click(MiniGameScene.casinoClose);
 		Assert.False(window.visible);
 		Assert.True(Control.enableControl);
 		Assert.False(MiniGameScene.casinoBuilding.freeSpinLabel.activeSelf);
@@ -61,22 +60,22 @@ public class MiniGameTests : IDisposable
 		Assert.False(MiniGameScene.OnCasino(chest.transform.position));
 		Assert.DoesNotContain(Chestprocessor.feelPlaces(MiniGameScene.chests.chestSquare), p => MiniGameScene.OnCasino(MiniGameScene.Place(p)));
 
-		MiniGameScene.Tap(chest.transform.position);
+		TestWorld.Tap(chest.transform.position);
 		ChestWindow window = MiniGameScene.chests.window;
 		Assert.True(window.visible);
 		Assert.Equal("coin", window.icons[0].spriteName);
 		Assert.Equal(friend.chest.dropItems[1].count.ToString(), window.counts[1].text);
 		Assert.True(window.buttons[2].gameObject.activeSelf);
 
-		MiniGameScene.Click(window.buttons[2].gameObject);
+		TestWorld.Click(window.buttons[2].gameObject);
 		Assert.Equal(17, PlayerItems.itemCount(PlayerItems.rubyName));
 		Assert.Equal(3, friend.chest.opened.Length);
 		ItemPrice bought = friend.chest.dropItems[friend.chest.opened[2] - '0'];
 		int before = PlayerItems.itemCount(bought.typeName);
 		int exp = Player.instance.experience;
 
-		MiniGameScene.Click(window.closeButton.gameObject);
-		MiniGameScene.Step(30);
+		TestWorld.Click(window.closeButton.gameObject);
+		Frames.Step(30);
 		Assert.False(window.visible);
 		Assert.Equal(friend.chest.dropItems[0].count, PlayerItems.itemCount(PlayerItems.coinName));
 		Assert.Equal(exp + friend.chest.dropItems[1].count, Player.instance.experience);
@@ -99,7 +98,7 @@ public class MiniGameTests : IDisposable
 		foreach (hiddenGameObject ho in HiddenObjectProcessor.HObjects.ToArray())
 		{
 			Assert.False(MiniGameScene.OnCasino(ho.transform.position));
-			MiniGameScene.Tap(ho.transform.position);
+			TestWorld.Tap(ho.transform.position);
 			Assert.True(ho == null);
 		}
 
@@ -119,7 +118,7 @@ public class MiniGameTests : IDisposable
 		Assert.Equal(new[] { "bush_clever", "bush_knapweed" }, shown.Select(f => f.spriteName));
 		Assert.All(shown, f => Assert.False(MiniGameScene.OnCasino(f.transform.position)));
 
-		MiniGameScene.Tap(shown[0].transform.position);
+		TestWorld.Tap(shown[0].transform.position);
 		Assert.Equal(1, PlayerItems.itemCount("f_clever"));
 		Assert.True(shown[0] == null);
 		Assert.Contains("bush_clever", FlowersProcessor.serialized);
@@ -152,10 +151,10 @@ public class MiniGameTests : IDisposable
 	{
 		MiniGameScene.World(30, 0);
 		CasinoWindow window = MiniGameScene.casinoWindow;
-		MiniGameScene.Tap(MiniGameScene.casinoBuilding.transform.position + new Vector3(1f, 0f, 1f));
+		TestWorld.Tap(MiniGameScene.casinoBuilding.transform.position + new Vector3(1f, 0f, 1f));
 
-		MiniGameScene.Click(window.spinButton.gameObject);
-		MiniGameScene.Step(30);
+		TestWorld.Click(window.spinButton.gameObject);
+		Frames.Step(30);
 		Assert.Equal(30, PlayerItems.itemCount(PlayerItems.coinName));
 		Assert.Equal(0, CasinoGameLogic.SpinsInSession);
 		Assert.True(window.motivationContainer.activeSelf);
@@ -169,12 +168,12 @@ public class MiniGameTests : IDisposable
 		MiniGameScene.World(100, 0);
 		EntityCasino.IsFreeGame = true;
 		CasinoWindow window = MiniGameScene.casinoWindow;
-		MiniGameScene.Step();
+		Frames.Step();
 		Assert.True(MiniGameScene.casinoBuilding.freeSpinLabel.activeSelf);
-		MiniGameScene.Tap(MiniGameScene.casinoBuilding.transform.position + new Vector3(1f, 0f, 1f));
+		TestWorld.Tap(MiniGameScene.casinoBuilding.transform.position + new Vector3(1f, 0f, 1f));
 		Assert.Equal("Free", window.spinButton.costLabel.text);
 
-		MiniGameScene.Click(window.spinButton.gameObject);
+		TestWorld.Click(window.spinButton.gameObject);
 		Assert.Equal(100, PlayerItems.itemCount(PlayerItems.coinName));
 		Assert.Equal(1, CasinoGameLogic.SpinsInSession);
 		MiniGameScene.StepWhile(() => window.motivationContainer.activeSelf, 60);
@@ -182,7 +181,7 @@ public class MiniGameTests : IDisposable
 		Assert.Equal("50", window.spinButton.costLabel.text);
 
 		int coins = PlayerItems.itemCount(PlayerItems.coinName);
-		MiniGameScene.Click(window.spinButton.gameObject);
+		TestWorld.Click(window.spinButton.gameObject);
 		Assert.Equal(coins - 50, PlayerItems.itemCount(PlayerItems.coinName));
 	}
 
@@ -193,14 +192,14 @@ public class MiniGameTests : IDisposable
 		Friend friend = MiniGameScene.Chests();
 		Profile.MyFarm = false;
 		Entities.postLoader(friend);
-		MiniGameScene.Tap(MiniGameScene.chests.chest.transform.position);
+		TestWorld.Tap(MiniGameScene.chests.chest.transform.position);
 		ChestWindow window = MiniGameScene.chests.window;
 
 		for (int i = 0; i < 10; i++)
 		{
 			chestButton open = window.buttons.FirstOrDefault(b => b.gameObject.activeSelf && b.rubyButton.activeSelf);
 			if (open == null) break;
-			MiniGameScene.Click(open.gameObject);
+			TestWorld.Click(open.gameObject);
 		}
 		string opened = friend.chest.opened;
 		Assert.Equal(opened.Length, opened.Distinct().Count());
@@ -214,10 +213,10 @@ public class MiniGameTests : IDisposable
 			expected[drop.typeName] += drop.count;
 		}
 
-		MiniGameScene.Click(window.closeButton.gameObject);
-		MiniGameScene.Click(window.closeButton.gameObject);
+		TestWorld.Click(window.closeButton.gameObject);
+		TestWorld.Click(window.closeButton.gameObject);
 		Entities.postLoader(friend);
-		MiniGameScene.Step(30);
+		Frames.Step(30);
 		Assert.Null(MiniGameScene.chests.chest);
 		Assert.All(expected, e => Assert.Equal(e.Value, MiniGameScene.Count(e.Key)));
 	}
@@ -229,11 +228,11 @@ public class MiniGameTests : IDisposable
 		MiniGameScene.Farm();
 		MiniGameScene.StartRound();
 		hiddenGameObject found = HiddenObjectProcessor.HObjects[0];
-		MiniGameScene.Tap(found.transform.position);
+		TestWorld.Tap(found.transform.position);
 		Assert.Equal(2, HiddenObjectProcessor.HObjects.Count);
 
 		HiddenObjectProcessor.timeStatus = 1 - Clocks.time;
-		MiniGameScene.Step();
+		Frames.Step();
 		Assert.Equal(0, PlayerItems.itemCount("honey"));
 		Assert.Equal(3, HiddenObjectProcessor.HObjects.Count);
 		Assert.True(HiddenObjectProcessor.timeStatus < -Clocks.time);
@@ -259,8 +258,8 @@ static class MiniGameScene
 
 	public static void World(int coins, int rubies)
 	{
+		TestWorld.Reset();
 		Leave();
-		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "minigames-" + Guid.NewGuid().ToString("N"));
 		UnityEngine.Random.seed = 11;
 		Control.GUIClick = false;
 		Training.Active = false;
@@ -269,7 +268,6 @@ static class MiniGameScene
 		CasinoGameLogic.looseCount = 0;
 		EntityCasino.IsFirstGame = false;
 		EntityCasino.IsFreeGame = false;
-		PlayerItems.ItemsUpdatedEvent -= ItemsUpdated;
 		PlayerItems.ItemsUpdatedEvent += ItemsUpdated;
 
 		GameObject cam = Root("Main Camera", new Vector3(0f, 50f, 0f));
@@ -314,7 +312,6 @@ static class MiniGameScene
 	/// <summary>Leaves the shared statics as a fresh game has them, for the tests that follow.</summary>
 	public static void Leave()
 	{
-		Frames.Reset();
 		Input.SetMouseButton(0, false);
 		Control.Enable();
 		Profile.MyFarm = true;
@@ -393,27 +390,6 @@ static class MiniGameScene
 	{
 		HiddenObjectProcessor.timeStatus = Clocks.time - 1;
 		Frames.Step();
-	}
-
-	public static void Tap(Vector3 world)
-	{
-		Input.mousePosition = new Vector3(world.x + Screen.width / 2f, world.z + Screen.height / 2f, 0f);
-		Input.SetMouseButton(0, true);
-		Frames.Step();
-		Input.SetMouseButton(0, false);
-		Frames.Step();
-	}
-
-	public static void Click(GameObject button)
-	{
-		button.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-		button.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-		button.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-	}
-
-	public static void Step(int n = 1)
-	{
-		Frames.Step(n);
 	}
 
 	public static int StepWhile(Func<bool> going, int max)

@@ -75,14 +75,14 @@ public class PlayerTests : IDisposable
 			PlayerItems.AddItem(it.itemName, it.count, null);
 		}
 		Assert.Contains(order.rewardItems, r => r.itemName == PlayerItems.coinName && r.count == coins);
-		PlayerScene.Click(board.StickerItems.itemsList[1]);
-		PlayerScene.Click(GUID.instance.boardObject.carIcon);
+		TestWorld.Click(board.StickerItems.itemsList[1]);
+		TestWorld.Click(GUID.instance.boardObject.carIcon);
 		Assert.False(GUID.instance.boardObject.visible);
 		foreach (QuestItem it in order.requiredItems)
 			Assert.Equal(had[it.itemName], PlayerItems.itemCount(it.itemName));
 
 		Frames.Step();
-		PlayerScene.Click(GUID.instance.Car);
+		TestWorld.Click(GUID.instance.Car);
 		Assert.Equal(100 + coins, PlayerItems.itemCount(PlayerItems.coinName));
 		Assert.Equal(carStateEnum.IDLE, GUID.instance.Car.carState);
 	}
@@ -91,19 +91,19 @@ public class PlayerTests : IDisposable
 	public void TheShopListsTheTableGoodsWithTheirLevelEntityAndCountConditions()
 	{
 		PlayerScene.Start();
-		PlayerScene.Click(GUID.instance.ShopButton);
+		TestWorld.Click(GUID.instance.ShopButton);
 		Shop shop = GUID.instance.shopObject;
 		Assert.True(shop.visible);
 		Assert.Equal("FARM", shop.currentPage);
 		Assert.True(PlayerScene.Good("garden_bed").countLabel.gameObject.activeSelf);
 
-		PlayerScene.Click(shop.GetComponentInChildren<ShopTab>());
+		TestWorld.Click(shop.GetComponentInChildren<ShopTab>());
 		Assert.Equal("Level too low", PlayerScene.Good("coop").lockLabel.text);
 		Assert.Equal("Building needed", PlayerScene.Good("bee").lockLabel.text);
 		Assert.True(PlayerScene.Good("hive").countLabel.gameObject.activeSelf);
 
 		PlayerScene.Place("[{\"asset\":\"hive\",\"X\":1,\"Z\":1},{\"asset\":\"hive\",\"X\":3,\"Z\":3}]");
-		PlayerScene.Click(shop.GetComponentInChildren<ShopTab>());
+		TestWorld.Click(shop.GetComponentInChildren<ShopTab>());
 		Assert.Equal("Limit reached", PlayerScene.Good("hive").lockLabel.text);
 		Assert.True(PlayerScene.Good("bee").countLabel.gameObject.activeSelf);
 	}
@@ -121,9 +121,9 @@ public class PlayerTests : IDisposable
 		Assert.Equal("ico_but_ok", corn.done.spriteName);
 		Assert.Same(corn, list.getItems()[0]);
 
-		PlayerScene.Click(corn);
+		TestWorld.Click(corn);
 		Assert.Equal("Done! Take the reward.", GUID.instance.storyWind.label.text);
-		PlayerScene.Click(GUID.instance.storyWind.closeButton);
+		TestWorld.Click(GUID.instance.storyWind.closeButton);
 		Assert.Equal(120, PlayerItems.itemCount(PlayerItems.coinName));
 		Assert.DoesNotContain(list.getItems(), it => it.quest.name == "SQ_CORN");
 		Assert.DoesNotContain(list.getItems(), it => it.quest.name == "SQ_HONEY");
@@ -162,28 +162,28 @@ public class PlayerTests : IDisposable
 		window.visible = true;
 		FBQuestItem login = window.buttons[0];
 
-		PlayerScene.Click(login);
+		TestWorld.Click(login);
 		Assert.Equal(10, PlayerItems.itemCount(PlayerItems.rubyName));
 		Assert.True(login.rewardText.gameObject.activeSelf);
 
 		FB.IsLoggedIn = true;
 		FB.UserId = "100";
-		PlayerScene.Click(login);
+		TestWorld.Click(login);
 		Assert.Equal(15, PlayerItems.itemCount(PlayerItems.rubyName));
 		Assert.True(login.doneFlag.gameObject.activeSelf);
 		Assert.False(login.collider.enabled);
 
-		PlayerScene.Click(window.buttons[2]);
+		TestWorld.Click(window.buttons[2]);
 		Assert.True(GUID.instance.friendsWindow.visible);
 		Assert.Equal(15, PlayerItems.itemCount(PlayerItems.rubyName));
-		PlayerScene.Click(window.buttons[1]);
+		TestWorld.Click(window.buttons[1]);
 		Assert.Equal(20, PlayerItems.itemCount(PlayerItems.rubyName));
 
 		Frames.Step();
 		Profile.instance.SaveNow(false, true);
 		Frames.Step();
 		Assert.Contains("\"100\"", File.ReadAllText(PlayerScene.ServerFile("profiles/100/user_FB.txt")));
-		PlayerScene.Click(window.GetComponentInChildren<FBQuestClose>());
+		TestWorld.Click(window.GetComponentInChildren<FBQuestClose>());
 		Assert.False(window.visible);
 	}
 
@@ -196,7 +196,7 @@ public class PlayerTests : IDisposable
 		Assert.Equal("Special offer", offer.button.textLabel.text);
 		Assert.Equal("00:10", offer.button.timeLabel.text);
 
-		PlayerScene.Click(offer.button);
+		TestWorld.Click(offer.button);
 		Assert.True(GUID.instance.Bank.visible);
 		Assert.Equal(PlayerItems.rubyName, GUID.instance.Bank.item);
 		Assert.Equal(10, PlayerItems.itemCount(PlayerItems.rubyName));
@@ -213,9 +213,9 @@ public class PlayerTests : IDisposable
 		Friend ann = PlayerScene.Ann(server);
 		Friends.instance.friends[ann.FBid] = ann;
 
-		PlayerScene.Click(GUID.instance.friendsButton);
+		TestWorld.Click(GUID.instance.friendsButton);
 		VisitButton visit = Array.Find(GUID.instance.friendsMenu.GetComponentsInChildren<VisitButton>(), v => v.friend.friend == ann);
-		PlayerScene.Click(visit);
+		TestWorld.Click(visit);
 		PlayerScene.StepUntil(() => !NetworkProfile.loading && !Profile.MyFarm);
 		Assert.Same(ann, Profile.curFriend);
 		Assert.Single(PlayerEntities.getEnteties("hive"));
@@ -223,7 +223,7 @@ public class PlayerTests : IDisposable
 		Assert.True(Terrains.instance.enTerrs[2]);
 		Assert.Equal("5", GUID.instance.facedQList.lostLabel.text);
 
-		PlayerScene.Click(GUID.instance.ShopButton);
+		TestWorld.Click(GUID.instance.ShopButton);
 		PlayerScene.StepUntil(() => Profile.MyFarm && Profile.loaded && !NetworkProfile.loading);
 		Frames.Step();
 		Assert.Single(PlayerEntities.getEnteties("garden_bed"));
@@ -238,15 +238,16 @@ public class PlayerTests : IDisposable
 		GameServer server = PlayerScene.Start(false);
 		string id = "tr" + SystemInfo.deviceUniqueIdentifier;
 		server.Put(id, "items", "[{\"type\":\"coin\",\"count\":777}]");
-		server.Put(id, "profile", "{\"lvl\":4,\"exp\":200}");
+		server.Put(id, "profile", "{\"lvl\":4,\"exp\":200,\"tut\":0}");
 		foreach (string key in new string[] { "entities", "mobs", "terrains", "sections", "quests", "story", "Friends", "car" })
 			server.Put(id, key, "[]");
 		server.Put(id, "lang", "en");
-		Training.Active = true;
+		TestWorld.SaveTutorialStep(TranStateNums.PLANTSEED_1);
 		Assert.True(MainScene.Load());
+		Assert.True(Training.Active);
 
 		PlayerScene.StepUntil(() => GUID.instance.rateWnd.visible);
-		PlayerScene.Click(GUID.instance.rateWnd.okButton);
+		TestWorld.Click(GUID.instance.rateWnd.okButton);
 		PlayerScene.StepUntil(() => Profile.loaded && !NetworkProfile.loading);
 		Assert.False(Training.Active);
 		Assert.Equal(4, Player.instance.level);
@@ -319,7 +320,7 @@ public class PlayerTests : IDisposable
 		order.requiredItems.Add(new QuestItem("honey", 2));
 		order.requiredItems.Add(new QuestItem("corn", 1));
 		GUID.instance.boardObject.showQuest(order);
-		PlayerScene.Click(GUID.instance.boardObject.carIcon);
+		TestWorld.Click(GUID.instance.boardObject.carIcon);
 		Assert.True(GUID.instance.naw.visible);
 		Assert.Equal(carStateEnum.IDLE, GUID.instance.Car.carState);
 		Assert.Equal(5, PlayerItems.itemCount("corn"));
@@ -371,7 +372,7 @@ public class PlayerTests : IDisposable
 
 /// <summary>
 /// The start scene of MainScene with the windows the player's jobs open, a server on 127.0.0.1
-/// and a fresh save folder.
+/// and a fresh save folder; Start loads a player past the tutorial.
 /// </summary>
 static class PlayerScene
 {
@@ -380,9 +381,7 @@ static class PlayerScene
 
 	public static GameServer Start(bool pLoad = true)
 	{
-		Frames.Reset();
-		folder = Path.Combine(Path.GetTempPath(), "player-" + Guid.NewGuid().ToString("N"));
-		Application.persistentDataPath = folder;
+		folder = TestWorld.Reset();
 		Training.Active = false;
 		FB.IsLoggedIn = false;
 		Mobs.mobs.Clear();
@@ -392,7 +391,10 @@ static class PlayerScene
 		MainScene.Build();
 		Windows();
 		if (pLoad)
+		{
+			TestWorld.SaveTutorialStep(TranStateNums.NONE);
 			Assert.True(MainScene.Load());
+		}
 		return server;
 	}
 
@@ -401,7 +403,6 @@ static class PlayerScene
 		if (server == null)
 			return;
 		Frames.Step();
-		PlayerItems.ItemsUpdatedEvent -= GUID.instance.facedQList.checkAll;
 		server.Stop();
 		server = null;
 		Directory.Delete(folder, true);
@@ -489,13 +490,6 @@ static class PlayerScene
 		return offer;
 	}
 
-	public static void Click(Component pButton)
-	{
-		pButton.gameObject.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-		pButton.gameObject.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-		pButton.gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-	}
-
 	/// <summary>
 	/// Puts saved entities on the shown farm, as a loaded save does.
 	/// </summary>
@@ -511,15 +505,7 @@ static class PlayerScene
 		GameObject gui = hub.gameObject;
 		gui.AddComponent<UIRoot>();
 
-		DropContainer drops = Ui<DropContainer>(gui, "Drops");
-		drops.iconPrefab = Child(drops.gameObject, "icon");
-		drops.iconPrefab.SetActive(false);
-		drops.iconPrefab.AddComponent<UISprite>();
-		drops.coinTarget = Child(drops.gameObject, "coins").transform;
-		drops.rubyTarget = Child(drops.gameObject, "rubies").transform;
-		drops.expTarget = Child(drops.gameObject, "exp").AddComponent<ExpIcon>().transform;
-		drops.storeTarget = Child(drops.gameObject, "store").AddComponent<StoreIcon>().transform;
-		hub.DropContainer = drops;
+		TestWorld.Drops();
 
 		hub.naw.Items = Ui<IncItemsContainer>(hub.naw.gameObject, "Items");
 		IncItem row = Ui<IncItem>(hub.naw.Items.gameObject, "Row", false);
@@ -530,9 +516,6 @@ static class PlayerScene
 		hub.Bank = Ui<BankWindow>(gui, "Bank", false);
 		hub.storyWind = Ui<StoryWindow>(gui, "Story", false);
 		hub.friendsWindow = Ui<FriendsWindow>(gui, "Invite", false);
-		hub.traningWindow = Ui<TraningWindow>(gui, "Training", false);
-		hub.BgFill = Ui<UIFilledSprite>(gui, "BgFill", false);
-		Ui<TArrow>(gui, "Arrow");
 
 		Board board = Ui<Board>(gui, "Board", false);
 		BoardDelivery delivery = Ui<BoardDelivery>(board.gameObject, null);
@@ -563,7 +546,7 @@ static class PlayerScene
 	/// </summary>
 	public static T Ui<T>(GameObject pParent, string pName, bool pActive = true) where T : Component
 	{
-		GameObject go = pName == null ? pParent : Child(pParent, pName);
+		GameObject go = pName == null ? pParent : MainScene.Child(pParent, pName);
 		if (pName != null)
 			go.SetActive(false);
 		T c = go.AddComponent<T>();
@@ -576,19 +559,12 @@ static class PlayerScene
 			else if (f.FieldType.IsArray)
 				f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
 			else if (f.FieldType == typeof(GameObject))
-				f.SetValue(c, Child(go, f.Name));
+				f.SetValue(c, MainScene.Child(go, f.Name));
 			else if (typeof(UIWidget).IsAssignableFrom(f.FieldType) || f.FieldType == typeof(ButtonClick) || f.FieldType == typeof(StoreButtonTween))
-				f.SetValue(c, Child(go, f.Name).AddComponent(f.FieldType));
+				f.SetValue(c, MainScene.Child(go, f.Name).AddComponent(f.FieldType));
 		}
 		if (pName != null && pActive)
 			go.SetActive(true);
 		return c;
-	}
-
-	public static GameObject Child(GameObject pParent, string pName)
-	{
-		GameObject go = new GameObject(pName);
-		go.transform.parent = pParent.transform;
-		return go;
 	}
 }

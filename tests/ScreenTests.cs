@@ -1,5 +1,4 @@
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -48,7 +47,7 @@ public class ScreenTests
 	public void AGrowingBedShowsItsTimerBarWithTheBoostPriceAndTheBoostRipensIt()
 	{
 		ScreenScene.Loaded();
-		ScreenScene.Drops();
+		TestWorld.Drops();
 		TimerBar bar = ScreenScene.Ui<TimerBar>("TimerBar");
 		bar.gameObject.AddComponent<TimeBarTween>();
 		bar.FillMaxWitdh = 300f;
@@ -56,7 +55,7 @@ public class ScreenTests
 		EntityGardenBed bed = ScreenScene.Bed();
 
 		Assert.True(bed.setJob("wheat"));
-		ScreenScene.Tap(bed.gameObject);
+		TestWorld.Tap(bed.transform.position);
 		Frames.Run(0.5f);
 
 		Assert.True(bar.gameObject.activeSelf);
@@ -108,7 +107,7 @@ public class ScreenTests
 	public void AGainedItemFliesToItsIconWhichPulsesOrPopsAway()
 	{
 		ScreenScene.Loaded();
-		DropContainer drops = ScreenScene.Drops();
+		DropContainer drops = TestWorld.Drops();
 		GameObject field = ScreenScene.Farm("field");
 		field.SetActive(true);
 
@@ -130,12 +129,13 @@ public class ScreenTests
 	public void AtLevelFifteenTheDockTutorialPointsAtTheWharfAndEndsWhenTheWharfIsChosen()
 	{
 		ScreenScene.Loaded();
-		TraningWindow window = ScreenScene.Tutorial();
+		TraningWindow window = GUID.instance.traningWindow;
+		GUID.instance.LevelUpWindow = ScreenScene.Ui<LUWindow>("LevelUpWindow");
 		EntityWharf wharf = ScreenScene.Wharf();
 		PlayerItems.AddItem(PlayerItems.experienceName, 4100, null);
 		Assert.Equal(15, Player.instance.level);
 
-		ScreenScene.Click(GUID.instance.LevelUpWindow.okButton.gameObject);
+		TestWorld.Click(GUID.instance.LevelUpWindow.okButton.gameObject);
 		Assert.True(Training.Active);
 		Assert.True(window.visible);
 		Assert.Equal(Language.GetValue("WHARF_TRAINING"), window.UItext.text);
@@ -188,12 +188,10 @@ public class ScreenTests
 	[Fact]
 	public void ASavedTutorialStepResumesAtItsSectionAndTheCloseButtonMovesItOn()
 	{
-		ScreenScene.Loaded();
-		TraningWindow window = ScreenScene.Tutorial();
-		Player.instance.tutstep = 76;
-		Training.Active = true;
-		Training.changeState(EnableAction.TO_TRAIN_FOLLOW);
+		ScreenScene.Loaded(TranStateNums.END_FIRST_TRANING_BYE);
+		TraningWindow window = GUID.instance.traningWindow;
 
+		Assert.True(Training.Active);
 		Assert.True(window.visible);
 		Assert.True(window.Button.activeSelf);
 		Assert.Equal(Language.GetValue("END_FIRST_TRANING_BYE"), window.UItext.text);
@@ -201,10 +199,10 @@ public class ScreenTests
 		Assert.True(Training.isEnabled(EnableAction.CAR_DESK_SWITCH));
 		Assert.False(Training.isEnabled(EnableAction.ENTITY_GET_TARGET));
 		Assert.False(Training.isEnabled(EnableAction.QUEST_OPEN));
-		Assert.False(Control.enableControl);
 
 		window.Button.SendMessage("OnPress", true);
 		Assert.True(Control.GUIClick);
+		Assert.False(Control.enableControl);
 		Assert.Equal(Language.GetValue("END_FIRST_TRANING"), window.UItext.text);
 		Assert.Equal("florist", window.face.spriteName);
 		Assert.Equal(77, Player.instance.tutstep);
@@ -219,11 +217,10 @@ public class ScreenTests
 	public void TheComixSlideFadesInOverTheBlackFillAndGoesAfterFiveSecondsAndArrowTemplatesShowTheirArrows()
 	{
 		ScreenScene.Loaded();
-		ScreenScene.Tutorial();
 		ComixSlides comix = GUID.instance.comixSlides = ScreenScene.Ui<ComixSlides>("Comix");
 		comix.spr = comix.gameObject.AddComponent<SpriteRenderer>();
 		comix.slides = new Sprite[] { new Sprite(), new Sprite() };
-		comix.text = ScreenScene.Child(comix.gameObject, "text").AddComponent<UILabel>();
+		comix.text = MainScene.Child(comix.gameObject, "text").AddComponent<UILabel>();
 
 		GUID.instance.ShowComix(2);
 		Frames.Run(0.25f);
@@ -313,13 +310,13 @@ public class ScreenTests
 	public void BackgroundObjectsDrawInTheirListedOrderAndTheSmokeIsHidden()
 	{
 		ScreenScene.Fresh();
-		GameObject world = ScreenScene.Root("Background");
+		GameObject world = MainScene.Root("Background");
 		BGObjects bg = world.AddComponent<BGObjects>();
-		bg.GameObjects = new GameObject[] { ScreenScene.Child(world, "sea"), ScreenScene.Child(world, "hills"), ScreenScene.Child(world, "mill") };
+		bg.GameObjects = new GameObject[] { MainScene.Child(world, "sea"), MainScene.Child(world, "hills"), MainScene.Child(world, "mill") };
 		foreach (GameObject go in bg.GameObjects)
 			go.AddComponent<Renderer>();
 		bg.GameObjects[2].AddComponent<GetQueue>();
-		bg.Smoke = ScreenScene.Child(world, "smoke");
+		bg.Smoke = MainScene.Child(world, "smoke");
 		world.SetActive(true);
 
 		string log = ScreenScene.Log(() => Frames.Step());
@@ -356,11 +353,11 @@ public class ScreenTests
 		Assert.Equal("hive", Entities.GetEntityPrefab("hive").name);
 		Assert.Null(Entities.GetEntityPrefab("barn"));
 
-		GameObject panel = ScreenScene.Root("Panel");
+		GameObject panel = MainScene.Root("Panel");
 		panel.AddComponent<TempScript>();
-		UILabel title = ScreenScene.Child(panel, "title").AddComponent<UILabel>();
+		UILabel title = MainScene.Child(panel, "title").AddComponent<UILabel>();
 		title.font = new GameObject("Arial").AddComponent<UIFont>();
-		UILabel price = ScreenScene.Child(panel, "price").AddComponent<UILabel>();
+		UILabel price = MainScene.Child(panel, "price").AddComponent<UILabel>();
 		price.font = new GameObject("Digits").AddComponent<UIFont>();
 		panel.SetActive(true);
 		Frames.Step();
@@ -377,24 +374,20 @@ public static class ScreenScene
 {
 	public static void Fresh()
 	{
-		if (GUID.instance != null)
-			PlayerItems.ItemsUpdatedEvent -= GUID.instance.facedQList.checkAll;
-		if (DeskBuilding.instance != null)
-			PlayerItems.ItemsUpdatedEvent -= DeskBuilding.instance.check;
-		IsoCameraMove.cameraAtPosition -= Training.AtPositionEvent;
-		Frames.Reset();
+		TestWorld.Reset();
 		Input.SetMouseButton(0, false);
-		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "ScreenTests", Path.GetRandomFileName());
 		Training.Active = false;
 		Profile.loaded = false;
 	}
 
 	/// <summary>
-	/// A new player's game, loaded by the example's start scene.
+	/// A new player's game at tutorial step pStep (by default past the tutorial), loaded by the
+	/// example's start scene.
 	/// </summary>
-	public static void Loaded()
+	public static void Loaded(TranStateNums pStep = TranStateNums.NONE)
 	{
 		Fresh();
+		TestWorld.SaveTutorialStep(pStep);
 		MainScene.Build();
 		Sounds();
 		Assert.True(MainScene.Load());
@@ -402,41 +395,11 @@ public static class ScreenScene
 	}
 
 	/// <summary>
-	/// An inactive GUI object whose widget, button and object fields each hold a child of that kind.
+	/// A hidden GUI object, under the GUI unless pParent is given, wired as MainScene wires its windows.
 	/// </summary>
-	public static T Ui<T>(string pName, GameObject pParent = null) where T : Component
+	public static T Ui<T>(string pName, GameObject pParent = null) where T : MonoBehaviour
 	{
-		GameObject go = Child(pParent ?? GUID.instance.gameObject, pName);
-		go.SetActive(false);
-		T ui = go.AddComponent<T>();
-		foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public))
-		{
-			if (f.GetValue(ui) != null)
-				continue;
-			if (f.FieldType == typeof(GameObject))
-				f.SetValue(ui, Child(go, f.Name));
-			else if (typeof(UIWidget).IsAssignableFrom(f.FieldType) || f.FieldType == typeof(ButtonClick))
-				f.SetValue(ui, Child(go, f.Name).AddComponent(f.FieldType));
-		}
-		return ui;
-	}
-
-	/// <summary>
-	/// The GUI's drop container: gained items fly to the experience or the store icon, coins and rubies to theirs.
-	/// </summary>
-	public static DropContainer Drops()
-	{
-		DropContainer drops = Ui<DropContainer>("Drops");
-		drops.iconPrefab = Child(drops.gameObject, "icon");
-		drops.iconPrefab.SetActive(false);
-		drops.iconPrefab.AddComponent<UISprite>();
-		drops.coinTarget = Child(drops.gameObject, "coins").transform;
-		drops.rubyTarget = Child(drops.gameObject, "rubies").transform;
-		drops.expTarget = Child(drops.gameObject, "exp").AddComponent<ExpIcon>().transform;
-		drops.storeTarget = Child(drops.gameObject, "store").AddComponent<StoreIcon>().transform;
-		drops.gameObject.SetActive(true);
-		GUID.instance.DropContainer = drops;
-		return drops;
+		return MainScene.Window<T>(pParent ?? GUID.instance.gameObject, pName);
 	}
 
 	/// <summary>
@@ -474,32 +437,18 @@ public static class ScreenScene
 	}
 
 	/// <summary>
-	/// The tutorial's GUI: the training window with its close button, the arrow, the black fill and the level-up window.
-	/// </summary>
-	public static TraningWindow Tutorial()
-	{
-		GUID hub = GUID.instance;
-		hub.traningWindow = Ui<TraningWindow>("TraningWindow");
-		hub.traningWindow.Button.AddComponent<TraningButtonClose>();
-		Ui<TArrow>("TArrow").gameObject.SetActive(true);
-		hub.BgFill = Ui<UIFilledSprite>("BgFill");
-		hub.LevelUpWindow = Ui<LUWindow>("LevelUpWindow");
-		hub.LevelUpWindow.newItems = new SimpleItem[0];
-		return hub.traningWindow;
-	}
-
-	/// <summary>
 	/// The wharf on the farm with its ship on the sea, and the windows they open.
 	/// </summary>
 	public static EntityWharf Wharf()
 	{
 		GUID.instance.wharfWindow = Ui<WharfWindow>("WharfWindow");
-		GUID.instance.wharfWindow.taskIcons = new WharfTaskItem[0];
-		GameObject sea = Vehicle("Ship");
+		MessageWindow();
+		GameObject sea = MainScene.Root("Ship");
+		sea.AddComponent<AudioSource>().clip = new AudioClip();
 		sea.AddComponent<ShipController>().shipSprite = Sheet(sea, "ship");
 		sea.SetActive(true);
 		EntityWharf wharf = Building<EntityWharf>("wharf");
-		wharf.texturedObject = Child(wharf.gameObject, "view");
+		wharf.texturedObject = MainScene.Child(wharf.gameObject, "view");
 		wharf.myTourists = new EntityTourist[0];
 		wharf.touristsTaskDone = new bool[0];
 		wharf.gameObject.SetActive(true);
@@ -508,26 +457,19 @@ public static class ScreenScene
 	}
 
 	/// <summary>
-	/// The train station with its train on the rails.
+	/// The scene's train with the sound it stops with.
 	/// </summary>
 	public static TrainController Station()
 	{
-		GameObject rails = Vehicle("Train");
-		TrainController train = rails.AddComponent<TrainController>();
-		train.trainSprite = Sheet(rails, "train");
-		rails.SetActive(true);
-		Building<EntityTrain>("train").gameObject.SetActive(true);
-		Frames.Step();
-		return train;
+		MessageWindow();
+		TrainController.Instance.audio.clip = new AudioClip();
+		return TrainController.Instance;
 	}
 
-	static GameObject Vehicle(string pName)
+	static void MessageWindow()
 	{
 		if (GUID.instance.messageWindow == null)
 			GUID.instance.messageWindow = Ui<MessageWindow>("MessageWindow");
-		GameObject go = Root(pName);
-		go.AddComponent<AudioSource>().clip = new AudioClip();
-		return go;
 	}
 
 	static T Building<T>(string pName) where T : EntityBase
@@ -538,33 +480,12 @@ public static class ScreenScene
 		return building;
 	}
 
-	public static void Click(GameObject pButton)
-	{
-		pButton.SendMessage("OnPress", true);
-		pButton.SendMessage("OnPress", false);
-		pButton.SendMessage("OnClick");
-	}
-
-	/// <summary>
-	/// The player's finger on the object in the world, pressed and lifted.
-	/// </summary>
-	public static void Tap(GameObject pGo)
-	{
-		Input.mousePosition = Camera.main.WorldToScreenPoint(pGo.transform.position);
-		Input.SetMouseButton(0, true);
-		Frames.Step();
-		Input.SetMouseButton(0, false);
-		Frames.Step();
-	}
-
 	/// <summary>
 	/// Builds the start scene again on the same save, as the player's next start does.
 	/// </summary>
 	public static void Restart()
 	{
-		PlayerItems.ItemsUpdatedEvent -= GUID.instance.facedQList.checkAll;
-		PlayerItems.ItemsUpdatedEvent -= DeskBuilding.instance.check;
-		Frames.Reset();
+		TestWorld.Reset(Application.persistentDataPath);
 		Profile.loaded = false;
 		MainScene.Build();
 		Sounds();
@@ -578,7 +499,7 @@ public static class ScreenScene
 	{
 		SoundControl sound = (SoundControl)Object.FindObjectsOfType(typeof(SoundControl))[0];
 		sound.music = new AudioClip();
-		sound.backSounds = new AudioSource[] { Child(sound.gameObject, "birds").AddComponent<AudioSource>() };
+		sound.backSounds = new AudioSource[] { MainScene.Child(sound.gameObject, "birds").AddComponent<AudioSource>() };
 		sound.backSounds[0].clip = new AudioClip();
 		sound.toolsSounds = new AudioClip[] { new AudioClip { name = "saw" }, new AudioClip { name = "axe" } };
 	}
@@ -604,7 +525,7 @@ public static class ScreenScene
 	/// </summary>
 	public static Anim Animated(string pSymbol)
 	{
-		GameObject go = Root(pSymbol);
+		GameObject go = MainScene.Root(pSymbol);
 		SpriteSheetMovieClipBehaviour sheet = go.AddComponent<SpriteSheetMovieClipBehaviour>();
 		sheet.swf = "farm";
 		sheet.symbolName = pSymbol;
@@ -614,25 +535,11 @@ public static class ScreenScene
 		return anim;
 	}
 
-	public static GameObject Root(string pName)
-	{
-		GameObject go = new GameObject(pName);
-		go.SetActive(false);
-		return go;
-	}
-
-	public static GameObject Child(GameObject pParent, string pName)
-	{
-		GameObject go = new GameObject(pName);
-		go.transform.parent = pParent.transform;
-		return go;
-	}
-
 	public static GameObject Farm(string pName = "entity")
 	{
 		if (PlayerEntities.instance == null)
-			Root("Player").AddComponent<PlayerEntities>().gameObject.SetActive(true);
-		GameObject go = Child(PlayerEntities.instance.gameObject, pName);
+			MainScene.Root("Player").AddComponent<PlayerEntities>().gameObject.SetActive(true);
+		GameObject go = MainScene.Child(PlayerEntities.instance.gameObject, pName);
 		go.SetActive(false);
 		return go;
 	}
@@ -645,10 +552,10 @@ public static class ScreenScene
 		GameObject go = Farm("pine");
 		go.AddComponent<BoxCollider>();
 		EntityGarbage tree = go.AddComponent<EntityGarbage>();
-		tree.top = Child(go, "top");
+		tree.top = MainScene.Child(go, "top");
 		if (pAnimator)
 		{
-			tree.texturedObject = Child(go, pSymbol);
+			tree.texturedObject = MainScene.Child(go, pSymbol);
 			tree.texturedObject.SetActive(false);
 			tree.texturedObject.AddComponent<Animation>();
 			tree.texturedObject.AddComponent<animate>();
@@ -671,7 +578,7 @@ public static class ScreenScene
 
 	public static GameObject Sheet(GameObject pParent, string pSymbol)
 	{
-		GameObject view = Child(pParent, "view");
+		GameObject view = MainScene.Child(pParent, "view");
 		SpriteSheetMovieClipBehaviour sheet = view.AddComponent<SpriteSheetMovieClipBehaviour>();
 		sheet.swf = "farm";
 		sheet.symbolName = pSymbol;

@@ -1,35 +1,13 @@
-using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
 
 public class StartTests
 {
-	static string NewSaveFolder()
-	{
-		Frames.Reset();
-		string folder = Path.Combine(Path.GetTempPath(), "start-" + Guid.NewGuid().ToString("N"));
-		Application.persistentDataPath = folder;
-		return folder;
-	}
-
-	/// <summary>
-	/// Frames.Reset runs no OnDestroy, so the scene's quest list and desk would keep listening to
-	/// the items after it is gone.
-	/// </summary>
-	static void Unload()
-	{
-		if (GUID.instance != null)
-			PlayerItems.ItemsUpdatedEvent -= GUID.instance.facedQList.checkAll;
-		if (DeskBuilding.instance != null)
-			PlayerItems.ItemsUpdatedEvent -= DeskBuilding.instance.check;
-		Frames.Reset();
-	}
-
 	[Fact]
-	public void ANewPlayerLoadsWithTheStartingKit()
+	public void ANewPlayerLoadsWithTheStartingKitAndStartsInTheTutorial()
 	{
-		string folder = NewSaveFolder();
+		string folder = TestWorld.Reset();
 		GameServer server = MainScene.StartServer(Path.Combine(folder, "server"));
 		try
 		{
@@ -44,12 +22,21 @@ public class StartTests
 			Assert.Equal(18, PlayerItems.instance.itemsKeys().Length);
 			Assert.Contains(GUID.instance.facedQList.getItems(), it => it.quest.name == "SQ_CORN");
 			Assert.True(PlayerPrefs.HasKey(Profile.PREFS_KEY));
+
+			Assert.True(Training.Active);
+			Assert.Equal((int)TranStateNums.TRAIN_FOLLOW, Player.instance.tutstep);
+			Assert.False(GUID.instance.traningWindow.visible);
+			TrainController train = TrainController.Instance;
+			Assert.Equal(TrainController.TrainState.ARRIVING, train.GetTrainState());
+			Assert.True(train.trainSprite.activeSelf);
+			float x = train.transform.localPosition.x;
+			Frames.Run(1f);
+			Assert.True(train.transform.localPosition.x < x);
 		}
 		finally
 		{
 			Frames.Step();
 			server.Stop();
-			Unload();
 			Directory.Delete(folder, true);
 		}
 	}
@@ -57,7 +44,7 @@ public class StartTests
 	[Fact]
 	public void ASecondStartReadsTheSaveBack()
 	{
-		string folder = NewSaveFolder();
+		string folder = TestWorld.Reset();
 		GameServer server = MainScene.StartServer(Path.Combine(folder, "server"));
 		try
 		{
@@ -68,7 +55,7 @@ public class StartTests
 			Game.instance.windowClosing(string.Empty);
 			Frames.Step();
 
-			Unload();
+			TestWorld.Reset(folder);
 			MainScene.Build();
 			Assert.True(MainScene.Load());
 
@@ -81,7 +68,6 @@ public class StartTests
 		{
 			Frames.Step();
 			server.Stop();
-			Unload();
 			Directory.Delete(folder, true);
 		}
 	}

@@ -25,7 +25,7 @@ public class WindowTests
 		Assert.Equal("bed needs more items.", g.naw.text.text);
 		Assert.Equal(Language.GetValue("TO_BANK"), g.naw.buttonLabel.text);
 
-		W.Click(g.naw.button);
+		TestWorld.Click(g.naw.button);
 		Frames.Run(0.9f);
 		Assert.False(g.naw.visible);
 		Assert.True(bank.visible);
@@ -48,8 +48,8 @@ public class WindowTests
 		int fired = 0;
 		button.init("corn", 1, 0);
 		button.ClickEvent += delegate { fired++; };
-		W.Click(button);
-		W.Click(button);
+		TestWorld.Click(button);
+		TestWorld.Click(button);
 		Assert.Equal(1, fired);
 		Assert.Equal(4, PlayerItems.itemCount("ruby"));
 
@@ -89,7 +89,7 @@ public class WindowTests
 		Assert.Equal("garden_bed x4", w.newItems[0].icon.spriteName + " " + w.newItems[0].label.text);
 		Assert.False(w.newItems[1].label.gameObject.activeSelf);
 
-		W.Click(w.okButton);
+		TestWorld.Click(w.okButton);
 		Frames.Run(0.5f);
 		Assert.False(w.visible);
 		Assert.True(g.facedQList.gameObject.activeSelf);
@@ -110,7 +110,7 @@ public class WindowTests
 		g.showRateWindow();
 		Assert.True(w.visible);
 		Assert.Equal(Language.GetValue("RATE_TEXT"), w.text.text);
-		W.Click(w.okButton);
+		TestWorld.Click(w.okButton);
 		Frames.Run(0.5f);
 		Assert.False(w.visible);
 		Assert.False(Player.needLike);
@@ -121,7 +121,7 @@ public class WindowTests
 		bool load = false;
 		g.showLoadNetProfileWindow(delegate { load = true; }, null);
 		Assert.Equal(Language.GetValue("PROFILE_LOAD_TEXT"), w.text.text);
-		W.Click(w.okButton);
+		TestWorld.Click(w.okButton);
 		Assert.True(load);
 	}
 
@@ -143,7 +143,7 @@ public class WindowTests
 		m.init("SHIP_NAME", "WHARF_DEP_MSG", "CLOSE");
 		m.visible = true;
 		Assert.Equal(Language.GetValue("WHARF_DEP_MSG"), m.text.text);
-		W.Click(m.button);
+		TestWorld.Click(m.button);
 		Frames.Run(0.5f);
 		Assert.False(m.visible);
 	}
@@ -158,12 +158,12 @@ public class WindowTests
 
 		g.ShowSettingsWindow(true);
 		Assert.Equal(Language.GetValue("MUSIC_OFF"), w.musicLabel.text);
-		W.Click(w.musicButton);
-		W.Click(w.soundButton);
+		TestWorld.Click(w.musicButton);
+		TestWorld.Click(w.soundButton);
 		Assert.True(SoundControl.instance.enableMusic);
 		Assert.False(SoundControl.instance.EnableSounds);
 		Assert.Equal(Language.GetValue("MUSIC_ON") + Language.GetValue("SOUND_OFF"), w.musicLabel.text + w.soundLabel.text);
-		W.Click(w.closeButton);
+		TestWorld.Click(w.closeButton);
 		Frames.Run(0.5f);
 		Assert.False(w.visible);
 	}
@@ -175,7 +175,7 @@ public class WindowTests
 		PresentWindow w = g.presents = W.Window<PresentWindow>();
 		g.showPresents();
 		Assert.Equal(Language.GetValue("PRESENTS"), w.label.text);
-		W.Click(w.closeButton);
+		TestWorld.Click(w.closeButton);
 		Assert.True(Control.GUIClick);
 		Frames.Run(0.5f);
 		Assert.False(w.visible);
@@ -193,7 +193,7 @@ public class WindowTests
 		g.showDailyBonusWindow();
 		Assert.True(w.visible);
 		Assert.Equal(Language.GetValue("DAILY_BONUS_TEXT", "3"), w.text.text);
-		W.Click(w.okButton);
+		TestWorld.Click(w.okButton);
 		Frames.Run(0.5f);
 		Assert.False(w.visible);
 		Assert.Equal(300, PlayerItems.itemCount("coin"));
@@ -214,8 +214,8 @@ public class WindowTests
 		Player.lastBonusDay = Day(-2);
 		Player.BonusDayNo = 3;
 		g.showDailyBonusWindow();
-		W.Click(w.okButton);
-		W.Click(w.okButton);
+		TestWorld.Click(w.okButton);
+		TestWorld.Click(w.okButton);
 		Frames.Run(0.5f);
 		Assert.Equal(100, PlayerItems.itemCount("coin"));
 		Assert.Equal(1, Player.BonusDayNo);
@@ -225,7 +225,7 @@ public class WindowTests
 		Player.lastBonusDay = Day(-1);
 		Player.BonusDayNo = 9;
 		g.showDailyBonusWindow();
-		W.Click(w.okButton);
+		TestWorld.Click(w.okButton);
 		Assert.Equal(5, PlayerItems.itemCount("ruby"));
 	}
 
@@ -237,19 +237,19 @@ public class WindowTests
 		BankOpener coins = W.Make<BankOpener>();
 		coins.RubyCoin = false;
 
-		W.Click(coins);
+		TestWorld.Click(coins);
 		Assert.True(bank.visible);
 		Assert.True(bank.coinTab.status);
 		Assert.Equal("5500 4.99", bank.countLabels[1].text + " " + bank.priceLabels[1].text);
 		Assert.False(bank.bonuses[0].gameObject.activeSelf);
 		Assert.Equal("icon_saw 2", bank.bonuses[1].sprite.spriteName + " " + bank.bonuses[1].label.text);
 
-		W.Click(bank.rubyTab);
+		TestWorld.Click(bank.rubyTab);
 		Assert.True(bank.rubyTab.status);
 		Assert.False(bank.coinTab.status);
 		Assert.Equal("20 icon_axe", bank.countLabels[0].text + " " + bank.bonuses[1].sprite.spriteName);
 
-		W.Click(bank.GetComponentInChildren<BankCloser>());
+		TestWorld.Click(bank.GetComponentInChildren<BankCloser>());
 		Frames.Run(0.5f);
 		Assert.False(bank.visible);
 		Assert.True(Control.enableControl);
@@ -264,7 +264,7 @@ public class WindowTests
 		Assert.True(w.visible);
 		Assert.False(Control.enableControl);
 		Assert.Equal(Language.GetValue("LAST_SEED_TEXT", "Corn"), w.text.text);
-		W.Click(w.cancelButton);
+		TestWorld.Click(w.cancelButton);
 		Frames.Run(0.5f);
 		Assert.False(w.visible);
 		Assert.True(Control.enableControl);
@@ -284,7 +284,7 @@ public class WindowTests
 		Assert.True(quest.seen);
 		Assert.Equal("corn", w.face.spriteName);
 		Assert.False(w.done.gameObject.activeSelf);
-		W.Click(w.closeButton);
+		TestWorld.Click(w.closeButton);
 		Frames.Run(0.5f);
 		Assert.False(w.visible);
 		Assert.True(Control.enableControl);
@@ -305,10 +305,10 @@ public class WindowTests
 		Func<string[]> goods = () => Array.ConvertAll(shop.itemsPanel.GetComponentsInChildren<ShopItem>(),
 			i => i.type.name + ":" + (i.lockLabel.gameObject.activeSelf ? i.lockLabel.text : "open"));
 
-		W.Click(g.ShopButton);
+		TestWorld.Click(g.ShopButton);
 		Assert.True(shop.visible);
 		Assert.Equal(new[] { "garden_bed:open" }, goods());
-		W.Click(shop.GetComponentInChildren<ShopTab>());
+		TestWorld.Click(shop.GetComponentInChildren<ShopTab>());
 		Assert.Equal(new[] { "coop:Level too low", "hive:open", "bee:Building needed" }, goods());
 		g.CloseShop();
 		Frames.Run(0.5f);
@@ -316,7 +316,7 @@ public class WindowTests
 
 		g.OpenShop("CRAFT");
 		Assert.Equal(new[] { "bakery:Level too low", "food_processor:Level too low" }, goods());
-		W.Click(g.ShopButton);
+		TestWorld.Click(g.ShopButton);
 		Frames.Run(0.5f);
 		Assert.False(shop.visible);
 	}
@@ -328,20 +328,20 @@ public class WindowTests
 		W.FriendList();
 		FriendsMenu menu = W.FriendsMenu(g);
 
-		W.Click(g.friendsButton);
+		TestWorld.Click(g.friendsButton);
 		List<FriendItem> friends = menu.friendsContainer.getItems();
 		Assert.True(menu.visible);
 		Assert.Equal(new[] { "Farmer", "Ann" }, friends.ConvertAll(f => f.nameLabel.text));
-		W.Click(g.friendsButton);
+		TestWorld.Click(g.friendsButton);
 		Frames.Run(0.5f);
 		Assert.False(menu.visible);
 
 		EntityShop shop = W.TownShop(g);
 		shop.OnClick();
 		SocialItem slot = g.townShopWindow.SocialItems[0];
-		W.Click(slot);
+		TestWorld.Click(slot);
 		Assert.True(menu.visible);
-		W.Click(friends[1]);
+		TestWorld.Click(friends[1]);
 		Frames.Run(0.5f);
 		Assert.Equal("ann", shop.workerIDs[0]);
 		Assert.Equal("Ann", slot.Name.text);
@@ -349,7 +349,7 @@ public class WindowTests
 
 		FriendsWindow invite = g.friendsWindow = W.Window<FriendsWindow>();
 		invite.visible = true;
-		W.Click(W.Make<FWClose>(invite.gameObject));
+		TestWorld.Click(W.Make<FWClose>(invite.gameObject));
 		Frames.Run(0.5f);
 		Assert.False(invite.visible);
 	}
@@ -366,7 +366,7 @@ public class WindowTests
 		List<StoreShopItem> goods = w.InStore.getItems();
 		Assert.Equal(new[] { "4", "0" }, goods.ConvertAll(i => i.count.text));
 
-		W.Click(w.GetComponentInChildren<DragMultButs>());
+		TestWorld.Click(w.GetComponentInChildren<DragMultButs>());
 		Assert.Equal("x2", w.InStore.multLabel.text);
 		GameObject corn = goods[0].gameObject;
 		corn.SendMessage("OnPress", true);
@@ -387,7 +387,7 @@ public class WindowTests
 		UnityEngine.Random.seed = 5;
 		Quests.quests.Clear();
 		W.Make<Quests>().questsCount = 2;
-		g.Car = W.Off("car").AddComponent<EntityCar>();
+		g.Car = MainScene.Root("car").AddComponent<EntityCar>();
 		BoardDelivery board = g.boardObject = W.Board();
 
 		g.OpenBoard();
@@ -400,7 +400,7 @@ public class WindowTests
 		stickers[1].gameObject.SendMessage("OnPress", true);
 		Assert.Same(Quests.quests[1], board.currentQuest);
 
-		W.Click(board.carIcon);
+		TestWorld.Click(board.carIcon);
 		Frames.Run(0.5f);
 		Assert.False(board.visible);
 		Assert.True(g.naw.visible);
@@ -425,9 +425,9 @@ public class WindowTests
 		Assert.Equal(new[] { "glass 5", "icon_pick 2" }, Array.ConvertAll(rows, r => r.icon.spriteName + " " + r.countLabel.text));
 		Assert.Equal(Language.GetValue("STORE", "7 / 50"), store.storeLabel.text);
 
-		W.Click(store.upgradeButton);
+		TestWorld.Click(store.upgradeButton);
 		Assert.True(Assert.Single(inc.IncItems.getItems()).okIcon.gameObject.activeSelf);
-		W.Click(inc.upStorageButton);
+		TestWorld.Click(inc.upStorageButton);
 		Frames.Run(0.5f);
 		Assert.False(inc.visible);
 		Assert.True(store.visible);
@@ -440,10 +440,11 @@ public class WindowTests
 		GUID g = W.World(x => x.SeedMenuObject = W.SeedMenu());
 		W.Gui(g);
 		EntityGardenBed bed = W.Bed(new ItemPrice("wheat", 1));
+		bed.menu = new[] { new menuState { name = "wheat", icon = "wheat" } };
 		PlayerItems.AddItem("wheat", 2, null);
 		SeedMenuContainer menu = GUID.SeedMenu;
-		menu.visible = true;
-		menu.init(new[] { new menuState { name = "wheat", icon = "wheat" } }, EntityTypes.GARDENBED);
+		TestWorld.Tap(bed.transform.position);
+		Assert.True(menu.visible);
 		GardenBedItem item = menu.items[0];
 		Assert.Equal("2", item.count.text);
 
@@ -552,9 +553,9 @@ static class WindowScene
 		if (QuestTable.prices.Count == 0) QuestTable.Load();
 		PlayerItems.ItemsUpdatedEvent += Noop;
 
-		GameObject root = Off("GUI");
+		GameObject root = MainScene.Root("GUI");
 		GUID g = root.AddComponent<GUID>();
-		g.GUIButtons = new[] { Child(root, "left"), Child(root, "right") };
+		g.GUIButtons = new[] { MainScene.Child(root, "left"), MainScene.Child(root, "right") };
 		root.AddComponent<Control>();
 		root.AddComponent<Player>();
 		root.AddComponent<PlayerItems>();
@@ -566,20 +567,6 @@ static class WindowScene
 		return g;
 	}
 
-	public static GameObject Off(string name)
-	{
-		GameObject go = new GameObject(name);
-		go.SetActive(false);
-		return go;
-	}
-
-	static GameObject Child(GameObject parent, string name)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		return go;
-	}
-
 	// Fills the public fields an editor would wire: labels, sprites, buttons and plain child objects.
 	static T Wire<T>(T c) where T : Component
 	{
@@ -588,16 +575,16 @@ static class WindowScene
 			Type t = f.FieldType;
 			if (f.GetValue(c) != null || f.Name.EndsWith("Prefab")) continue;
 			if (t.IsArray) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
-			else if (t == typeof(GameObject)) f.SetValue(c, Child(c.gameObject, f.Name));
-			else if (t == typeof(Transform)) f.SetValue(c, Child(c.gameObject, f.Name).transform);
-			else if (Array.IndexOf(parts, t) >= 0) f.SetValue(c, Wire(Child(c.gameObject, f.Name).AddComponent(t)));
+			else if (t == typeof(GameObject)) f.SetValue(c, MainScene.Child(c.gameObject, f.Name));
+			else if (t == typeof(Transform)) f.SetValue(c, MainScene.Child(c.gameObject, f.Name).transform);
+			else if (Array.IndexOf(parts, t) >= 0) f.SetValue(c, Wire(MainScene.Child(c.gameObject, f.Name).AddComponent(t)));
 		}
 		return c;
 	}
 
 	public static T Make<T>(GameObject parent = null) where T : Component
 	{
-		GameObject go = Off(typeof(T).Name);
+		GameObject go = MainScene.Root(typeof(T).Name);
 		if (parent != null) go.transform.parent = parent.transform;
 		T c = Wire(go.AddComponent<T>());
 		go.SetActive(true);
@@ -606,21 +593,14 @@ static class WindowScene
 
 	public static T Window<T>() where T : Component
 	{
-		GameObject go = Off(typeof(T).Name);
+		GameObject go = MainScene.Root(typeof(T).Name);
 		go.AddComponent<ShowHideTweener>();
 		return Wire(go.AddComponent<T>());
 	}
 
-	public static void Click(Component c)
-	{
-		c.gameObject.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-		c.gameObject.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-		c.gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-	}
-
 	public static T Entity<T>(string name, params EntityStateType[] states) where T : EntityBase
 	{
-		GameObject go = Off(name);
+		GameObject go = MainScene.Root(name);
 		go.AddComponent<BoxCollider>();
 		T e = go.AddComponent<T>();
 		e.states = states;
@@ -641,7 +621,7 @@ static class WindowScene
 		cam.tag = "MainCamera";
 		cam.transform.position = new Vector3(0f, 10f, 0f);
 		cam.AddComponent<Camera>();
-		GameObject ui = Off("ui");
+		GameObject ui = MainScene.Root("ui");
 		ui.AddComponent<UIRoot>().manualHeight = Screen.height;
 		ui.AddComponent<DragDropRoot>();
 		ui.SetActive(true);
@@ -669,7 +649,7 @@ static class WindowScene
 		b.bonuses = new BankBonus[2];
 		for (int i = 0; i < 2; i++)
 		{
-			GameObject row = Child(b.gameObject, "row" + i);
+			GameObject row = MainScene.Child(b.gameObject, "row" + i);
 			b.countLabels[i] = Make<UILabel>(row);
 			b.priceLabels[i] = Make<UILabel>(row);
 			b.bonuses[i] = Make<BankBonus>(row);
@@ -724,7 +704,7 @@ static class WindowScene
 
 	public static BoardDelivery Board()
 	{
-		GameObject go = Off("board");
+		GameObject go = MainScene.Root("board");
 		go.AddComponent<ShowHideTweener>();
 		Board b = Wire(go.AddComponent<Board>());
 		b.StickerItems = Make<StickerItemsContainer>(go);
