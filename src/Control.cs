@@ -123,7 +123,10 @@ public class Control : MonoBehaviour
 
 		if (entity == null)
 		{
-			if (!HiddenObjectProcessor.hit())
+			Wall wall = go.GetComponent<Wall>();
+			if (wall != null)
+				GUID.instance.showTerrainWindow(wall.myTerr);
+			else if (!HiddenObjectProcessor.hit())
 				go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 			return;
 		}

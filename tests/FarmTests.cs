@@ -250,7 +250,9 @@ public class FarmTests : IDisposable
 	{
 		World();
 		GameObject fence = Prefab("Fence");
-		Child(fence, "wall").AddComponent<Wall>().myTerr = 1;
+		GameObject wall = Child(fence, "wall");
+		wall.AddComponent<Wall>().myTerr = 1;
+		wall.AddComponent<BoxCollider>();
 		Terrains terrains = Child(town, "Terrains").AddComponent<Terrains>();
 		terrains.isForSale[1] = true;
 		closedTerrain plot = Child(terrains.gameObject, "Terrain1").AddComponent<closedTerrain>();
@@ -266,7 +268,7 @@ public class FarmTests : IDisposable
 
 		Tap(bed.transform.position);
 		Assert.Null(Control.currentTargetEntity);
-		GUID.instance.showTerrainWindow(1);
+		Tap(terrains.fence.GetComponentInChildren<Wall>().transform.position);
 		Assert.True(window.visible);
 		Assert.Equal("50", window.price.text);
 		GUID.instance.hideTerrainWindow(true);
