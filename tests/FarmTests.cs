@@ -101,8 +101,7 @@ public class FarmTests : IDisposable
 		World();
 		Nest();
 		Child(town, "Mobs").AddComponent<Mobs>();
-		// The quest table lists what a visitor asks for under a building name; it names no mob.
-		EntityMOB mob = Visitor<EntityMOB>("board", 10f, 6f, 0f);
+		EntityMOB mob = Visitor<EntityMOB>("v_mexico_mob_1", 10f, 6f, 0f);
 		mob.minLevel = 1;
 		QuestWindow window = QuestWindow();
 		Start();
@@ -132,7 +131,7 @@ public class FarmTests : IDisposable
 		World();
 		Nest();
 		Ship();
-		EntityTourist tourist = Visitor<EntityTourist>("board", 16f, 12f, -10f);
+		EntityTourist tourist = Visitor<EntityTourist>("florist", 16f, 12f, -10f);
 		Bage bage = tourist.gameObject.AddComponent<Bage>();
 		bage.bubble = Child(tourist.gameObject, "bubble");
 		bage.icon = Child(bage.bubble, "icon").AddComponent<UISprite>();
