@@ -1,12 +1,10 @@
 [System.Serializable]
 public class ItemType
 {
-	public string name;
 	public ItemCategory category;
 
-	public ItemType(string pName, ItemCategory pCategory)
+	public ItemType(ItemCategory pCategory)
 	{
-		name = pName;
 		category = pCategory;
 	}
 }

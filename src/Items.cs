@@ -32,7 +32,7 @@ public static class Items
 				continue;
 			}
 			string category = TableBase.GetCell(cells, offs["category"], ItemCategory.HIDDEN.ToString());
-			types[name] = new ItemType(name, (ItemCategory)Enum.Parse(typeof(ItemCategory), category, true));
+			types[name] = new ItemType((ItemCategory)Enum.Parse(typeof(ItemCategory), category, true));
 		}
 	}
 }

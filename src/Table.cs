@@ -5,12 +5,10 @@ using System.Collections.Generic;
 /// </summary>
 public class Table
 {
-	public string name;
 	public List<string> lines = new List<string>();
 
-	public Table(string pName, string pText)
+	public Table(string pText)
 	{
-		name = pName;
 		foreach (string line in pText.Split('\n'))
 		{
 			lines.Add(line.TrimEnd('\r'));

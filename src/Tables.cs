@@ -16,9 +16,9 @@ public static class Tables
 			if (asset == null)
 			{
 				Debug.LogError("table not found: " + pName);
-				return new Table(pName, string.Empty);
+				return new Table(string.Empty);
 			}
-			tables[pName] = new Table(pName, asset.text);
+			tables[pName] = new Table(asset.text);
 		}
 		return tables[pName];
 	}

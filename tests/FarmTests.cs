@@ -364,6 +364,52 @@ public class FarmTests : IDisposable
 	}
 
 	[Fact]
+	public void ATownShopHiresAFriendTheCarTakesItsGoodsAndFetchesThePay()
+	{
+		World();
+		EntityCar car = Entity<EntityCar>("car", 8f, 8f, town);
+		Path(car.gameObject, new Vector3(8f, 0f, 8f), new Vector3(14f, 0f, 8f));
+		hub.Car = car;
+		EntityShop shop = Entity<EntityShop>("bakery", 4f, -4f, Quarters());
+		shop.myGoods = new[] { "egg" };
+		States(shop, State("idle", "", PlaintState.NONE), State("recipe_1", "sold", PlaintState.GROW), State("sold", "idle", PlaintState.READY));
+		TownShop window = TownShopWindow();
+		RubyButton boost = TaskMenu();
+		Start();
+		Friends.instance.unSerialize();
+		PlayerItems.AddItem("egg", 3, null);
+		PlayerItems.AddItem("ruby", 3, null);
+
+		Tap(shop.transform.position);
+		Click(window.SocialItems[0].gameObject);
+		Click(hub.friendsMenu.GetComponentInChildren<FriendItem>().gameObject);
+		Assert.Equal("fermer", shop.workerIDs[0]);
+		StoreShopItem egg = window.InStore.getItems()[0];
+		egg.SendMessage("OnPress", true);
+		egg.SendMessage("OnDrag", Vector2.zero);
+		egg.SendMessage("OnDrag", new Vector2(-300f, 0f));
+		egg.SendMessage("OnPress", false);
+		Assert.Equal("2", egg.count.text);
+		Click(window.GetComponentInChildren<StartRecButton>().gameObject);
+		Assert.False(window.visible);
+		Assert.Equal(2, Count("egg"));
+		Assert.Equal(carStateEnum.DELIVER, car.carState);
+		Frames.Run(3.2f);
+		Tap(car.transform.position);
+		Assert.Equal(100, Count("coin"));
+
+		Tap(shop.transform.position);
+		Click(boost.gameObject);
+		Frames.Step(2);
+		Tap(shop.transform.position);
+		Assert.Equal("idle", shop.currentState.name);
+		Frames.Run(3.2f);
+		Tap(car.transform.position);
+		Assert.Equal(110, Count("coin"));
+		Assert.Equal(2, Player.instance.experience);
+	}
+
+	[Fact]
 	public void ATapReachesTheEntityUnderItButAGuiPressOrADragDoesNot()
 	{
 		World();
@@ -785,6 +831,25 @@ static class FarmScene
 		QuestWindow window = hub.questWindow = Window<QuestWindow>("QuestWindow");
 		window.fill.transform.parent = Child(window.gameObject, "bar").transform;
 		window.butRej.transform.parent = Child(window.gameObject, "reject").transform;
+		return window;
+	}
+
+	public static TownShop TownShopWindow()
+	{
+		TownShop window = hub.townShopWindow = Window<TownShop>("TownShop");
+		window.SocialItems = new[] { Wire(Child(window.gameObject, "worker").AddComponent<SocialItem>()) };
+		window.TradeItems = Child(window.gameObject, "slots").AddComponent<SlotContainer>();
+		Wire(Child(window.TradeItems.gameObject, "slot").AddComponent<DragDropItem>()).tailIcons = new UISprite[0];
+		window.InStore = Wire(Child(window.gameObject, "goods").AddComponent<StoreShopItemsContainer>());
+		window.InStore.itemPrefab = new GameObject("good");
+		Wire(window.InStore.itemPrefab.AddComponent<StoreShopItem>());
+		Child(window.gameObject, "start").AddComponent<StartRecButton>();
+		hub.friendsMenu = Window<FriendsMenu>("FriendsMenu");
+		hub.friendsMenu.friendsContainer = Child(hub.friendsMenu.gameObject, "list").AddComponent<FriendItemsContainer>();
+		hub.friendsMenu.friendsContainer.itemPrefab = new GameObject("friend");
+		Wire(hub.friendsMenu.friendsContainer.itemPrefab.AddComponent<FriendItem>());
+		hub.friendsButton = Child(gui, "FriendsButton").AddComponent<FriendsDragButton>();
+		farm.AddComponent<Friends>();
 		return window;
 	}
 

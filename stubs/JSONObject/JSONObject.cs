@@ -14,8 +14,6 @@ public class JSONObject
 	public float n;
 	public bool b;
 
-	public int Count { get { return list.Count; } }
-
 	public JSONObject() { }
 
 	public JSONObject(Type t)

@@ -16,8 +16,6 @@ namespace UnityEngine
 
 		public static string persistentDataPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "save");
 
-		public static void LoadLevel(string name) { LoadLevelAdditive(name); }
-
 		public static void LoadLevelAdditive(string name)
 		{
 			Action build;

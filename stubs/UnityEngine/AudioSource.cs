@@ -6,7 +6,6 @@ namespace UnityEngine
 	{
 		public AudioClip clip { get; set; }
 		public bool mute { get; set; }
-		public float volume { get; set; } = 1f;
 		public float pitch { get; set; } = 1f;
 		public bool isPlaying { get; private set; }
 

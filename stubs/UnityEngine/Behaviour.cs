@@ -17,7 +17,5 @@ namespace UnityEngine
 				if (m != null) Frames.Guard(m.EnabledChanged);
 			}
 		}
-
-		public bool isActiveAndEnabled { get { return on && go != null && go.activeInHierarchy; } }
 	}
 }

@@ -10,11 +10,9 @@ namespace UnityEngine
 
 		public Bounds(Vector3 center, Vector3 size) { m_Center = center; m_Extents = size * 0.5f; }
 
-		public Vector3 center { get { return m_Center; } set { m_Center = value; } }
-		public Vector3 size { get { return m_Extents * 2f; } set { m_Extents = value * 0.5f; } }
-		public Vector3 extents { get { return m_Extents; } set { m_Extents = value; } }
-		public Vector3 min { get { return m_Center - m_Extents; } set { SetMinMax(value, max); } }
-		public Vector3 max { get { return m_Center + m_Extents; } set { SetMinMax(min, value); } }
+		public Vector3 size { get { return m_Extents * 2f; } }
+		public Vector3 min { get { return m_Center - m_Extents; } }
+		public Vector3 max { get { return m_Center + m_Extents; } }
 
 		public void SetMinMax(Vector3 min, Vector3 max)
 		{
@@ -29,18 +27,6 @@ namespace UnityEngine
 		}
 
 		public void Encapsulate(Vector3 point) { SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point)); }
-
-		public void Encapsulate(Bounds bounds)
-		{
-			Encapsulate(bounds.min);
-			Encapsulate(bounds.max);
-		}
-
-		public bool IntersectRay(Ray ray)
-		{
-			float distance;
-			return IntersectRay(ray, out distance);
-		}
 
 		public bool IntersectRay(Ray ray, out float distance)
 		{
@@ -68,9 +54,6 @@ namespace UnityEngine
 			distance = Math.Max(tMin, 0f);
 			return true;
 		}
-
-		public static bool operator ==(Bounds a, Bounds b) { return a.center == b.center && a.extents == b.extents; }
-		public static bool operator !=(Bounds a, Bounds b) { return !(a == b); }
 
 		public override bool Equals(object other) { return other is Bounds b && m_Center.Equals(b.m_Center) && m_Extents.Equals(b.m_Extents); }
 		public override int GetHashCode() { return HashCode.Combine(m_Center, m_Extents); }

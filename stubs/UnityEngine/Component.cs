@@ -1,6 +1,4 @@
 // Stand-in for UnityEngine.Component (Unity engine): a part of a GameObject; forwards lookups and messages to it.
-using System;
-
 namespace UnityEngine
 {
 	public class Component : Object
@@ -11,13 +9,9 @@ namespace UnityEngine
 		public Transform transform { get { return go.transform; } }
 
 		public override string name { get { return go.name; } set { go.name = value; } }
-		public string tag { get { return go.tag; } set { go.tag = value; } }
+		public string tag { get { return go.tag; } }
 
-		public bool CompareTag(string tag) { return go.tag == tag; }
-
-		public Component GetComponent(Type type) { return go.GetComponent(type); }
 		public T GetComponent<T>() where T : Component { return go.GetComponent<T>(); }
-		public Component GetComponent(string type) { return go.GetComponent(type); }
 		public T[] GetComponents<T>() where T : Component { return go.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() where T : Component { return go.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : Component { return go.GetComponentsInChildren<T>(includeInactive); }
@@ -27,14 +21,11 @@ namespace UnityEngine
 		public AudioSource audio { get { return go.audio; } }
 		public Animation animation { get { return go.animation; } }
 
-		public void SendMessage(string methodName) { go.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
 		public void SendMessage(string methodName, SendMessageOptions options) { go.SendMessage(methodName, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { go.SendMessage(methodName, value, options); }
 
 		public void BroadcastMessage(string methodName) { go.BroadcastMessage(methodName); }
-		public void BroadcastMessage(string methodName, object parameter) { go.BroadcastMessage(methodName, parameter); }
 		public void BroadcastMessage(string methodName, SendMessageOptions options) { go.BroadcastMessage(methodName, options); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { go.BroadcastMessage(methodName, parameter, options); }
 	}
 }

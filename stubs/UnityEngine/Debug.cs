@@ -6,10 +6,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Console.Out.WriteLine(message); }
-		public static void Log(object message, Object context) { Console.Out.WriteLine(message); }
-		public static void LogWarning(object message) { Console.Out.WriteLine("Warning: " + message); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
-		public static void LogError(object message, Object context) { LogError(message); }
 	}
 }

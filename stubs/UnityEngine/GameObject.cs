@@ -143,7 +143,6 @@ namespace UnityEngine
 		}
 
 		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
 		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
 
 		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
@@ -172,25 +171,6 @@ namespace UnityEngine
 				if (Frames.Call(c, methodName, value, true)) received = true;
 			}
 			return received;
-		}
-
-		public static GameObject Find(string name)
-		{
-			bool rooted = name.StartsWith("/");
-			string[] path = name.TrimStart('/').Split('/');
-			foreach (GameObject go in all)
-			{
-				if (!go.activeInHierarchy) continue;
-				Transform t = go.trans;
-				int i = path.Length - 1;
-				while (i >= 0 && t != null && t.name == path[i])
-				{
-					t = t.parent;
-					i--;
-				}
-				if (i < 0 && (!rooted || t == null)) return go;
-			}
-			return null;
 		}
 	}
 }

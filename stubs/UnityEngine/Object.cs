@@ -18,8 +18,6 @@ namespace UnityEngine
 
 		public virtual string name { get { return objectName; } set { objectName = value; } }
 
-		public int GetInstanceID() { return id; }
-
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 		public override bool Equals(object other) { return other is Object o ? this == o : other == null && destroyed; }
 		public override int GetHashCode() { return id; }

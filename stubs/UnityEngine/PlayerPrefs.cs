@@ -29,8 +29,6 @@ namespace UnityEngine
 						foreach (var kv in read)
 						{
 							if (kv.Value.ValueKind == JsonValueKind.String) values[kv.Key] = kv.Value.GetString();
-							else if (kv.Value.TryGetInt32(out int i)) values[kv.Key] = i;
-							else if (kv.Value.ValueKind == JsonValueKind.Number) values[kv.Key] = kv.Value.GetSingle();
 						}
 					}
 				}
@@ -45,8 +43,6 @@ namespace UnityEngine
 		}
 
 		public static void SetString(string key, string value) { Set(key, value ?? string.Empty); }
-		public static void SetInt(string key, int value) { Set(key, value); }
-		public static void SetFloat(string key, float value) { Set(key, value); }
 
 		public static string GetString(string key) { return GetString(key, string.Empty); }
 		public static string GetString(string key, string defaultValue)
@@ -55,33 +51,7 @@ namespace UnityEngine
 			return Values.TryGetValue(key, out v) && v is string s ? s : defaultValue;
 		}
 
-		public static int GetInt(string key) { return GetInt(key, 0); }
-		public static int GetInt(string key, int defaultValue)
-		{
-			object v;
-			return Values.TryGetValue(key, out v) && v is int i ? i : defaultValue;
-		}
-
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
-		public static float GetFloat(string key, float defaultValue)
-		{
-			object v;
-			if (!Values.TryGetValue(key, out v)) return defaultValue;
-			return v is float f ? f : v is int i ? i : defaultValue;
-		}
-
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-
-		public static void DeleteKey(string key)
-		{
-			if (Values.Remove(key)) Save();
-		}
-
-		public static void DeleteAll()
-		{
-			Values.Clear();
-			Save();
-		}
 
 		public static void Save()
 		{

@@ -9,8 +9,6 @@ namespace UnityEngine
 		Material[] shared = { new Material() };
 		[NonSerialized] bool instanced;
 
-		public bool enabled { get; set; } = true;
-
 		public Material sharedMaterial
 		{
 			get { return shared.Length > 0 ? shared[0] : null; }

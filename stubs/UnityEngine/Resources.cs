@@ -9,8 +9,6 @@ namespace UnityEngine
 	{
 		static readonly string[] textExtensions = { ".txt", ".json", ".csv", ".bytes", ".xml", string.Empty };
 
-		public static Object Load(string path) { return Load(path, typeof(Object)); }
-
 		public static Object Load(string path, Type systemTypeInstance)
 		{
 			if (systemTypeInstance != null && systemTypeInstance != typeof(Object) && systemTypeInstance != typeof(TextAsset)) return null;
@@ -22,8 +20,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-
-		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 
 		public static Object[] FindObjectsOfTypeAll(Type type) { return Object.FindAll(type, true); }
 	}

@@ -7,15 +7,11 @@ namespace UnityEngine
 	{
 		byte[] data = new byte[0];
 
-		public TextAsset() { }
-
 		internal TextAsset(string name, byte[] data)
 		{
 			this.name = name;
 			this.data = data;
 		}
-
-		public byte[] bytes { get { return data; } }
 
 		public string text { get { return new UTF8Encoding(false).GetString(data).TrimStart('\uFEFF'); } }
 

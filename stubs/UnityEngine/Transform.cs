@@ -46,23 +46,9 @@ namespace UnityEngine
 			localScl = scale;
 		}
 
-		public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
-
-		public Transform Find(string name)
-		{
-			Transform t = this;
-			foreach (string part in name.Split('/'))
-			{
-				Transform next = null;
-				foreach (Transform child in t.children) if (child.name == part) { next = child; break; }
-				if (next == null) return null;
-				t = next;
-			}
-			return t;
-		}
 
 		public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
 		public Quaternion localRotation { get { return localRot; } set { localRot = Normalized(value); } }
@@ -81,16 +67,10 @@ namespace UnityEngine
 			set { localRot = parentTransform == null ? Normalized(value) : Quaternion.Inverse(parentTransform.rotation) * Normalized(value); }
 		}
 
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-
 		internal Vector3 lossyScale
 		{
 			get { return parentTransform == null ? localScl : Vector3.Scale(parentTransform.lossyScale, localScl); }
 		}
-
-		public Vector3 forward { get { return rotation * Vector3.forward; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
 
 		public Vector3 TransformPoint(Vector3 point)
 		{

@@ -8,7 +8,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-	public class WWW : IDisposable
+	public class WWW
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 
@@ -58,13 +58,8 @@ namespace UnityEngine
 			m_Done = true;
 		}
 
-		public string url { get { return m_Url; } }
 		public bool isDone { get { return m_Done; } }
-		public float progress { get { return m_Done ? 1f : 0f; } }
 		public string error { get { return m_Done ? m_Error : null; } }
-		public byte[] bytes { get { return m_Done ? m_Bytes : new byte[0]; } }
 		public string text { get { return m_Done ? new UTF8Encoding(false).GetString(m_Bytes).TrimStart('\uFEFF') : string.Empty; } }
-
-		public void Dispose() { }
 	}
 }
