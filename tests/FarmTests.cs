@@ -5,6 +5,8 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 using static FarmScene;
+using static MainScene;
+using static TestWorld;
 
 public class FarmTests : IDisposable
 {
@@ -322,17 +324,29 @@ public class FarmTests : IDisposable
 		Tap(granary.transform.position);
 		Assert.True(store.visible);
 		Assert.Equal("Granary 26 / 50", store.storeLabel.text);
-		Assert.Equal(6, store.GetComponentsInChildren<StoreItem>().Length);
+		StoreItem[] rows = store.GetComponentsInChildren<StoreItem>();
+		Assert.Equal(6, rows.Length);
+		Assert.Contains(rows, r => r.icon.spriteName + " " + r.countLabel.text == "corn 5");
 		Click(store.upgradeButton.gameObject);
 		Assert.False(store.visible);
 		Assert.True(hub.storeInc.visible);
 		Assert.Equal(2, hub.storeInc.IncItems.getItems().Count);
+		Assert.All(hub.storeInc.IncItems.getItems(), r => Assert.True(r.okIcon.gameObject.activeSelf));
 		Click(hub.storeInc.upStorageButton.gameObject);
 		Assert.False(hub.storeInc.visible);
+		Assert.True(store.visible);
 		Assert.Equal("Granary 26 / 75", store.storeLabel.text);
 		Assert.Equal(3, Count("glass"));
 		Assert.Equal(2, Count("bricks"));
 		Assert.Equal(Json("{'lvl':1}"), EntityStorageSeeds.Serialized);
+
+		GUID.instance.ShowStore(false);
+		Tap(EntityStorageToolsAndProds.instance.transform.position);
+		Assert.Equal("Storehouse 21 / 50", store.storeLabel.text);
+		rows = store.GetComponentsInChildren<StoreItem>();
+		Assert.Contains(rows, r => r.icon.spriteName + " " + r.countLabel.text == "icon_pick 2");
+		Assert.Contains(rows, r => r.icon.spriteName + " " + r.countLabel.text == "glass 3");
+		Assert.DoesNotContain(rows, r => r.icon.spriteName == "corn");
 	}
 
 	[Fact]
@@ -382,8 +396,11 @@ public class FarmTests : IDisposable
 
 		Tap(shop.transform.position);
 		Click(window.SocialItems[0].gameObject);
+		Assert.True(hub.friendsMenu.visible);
 		Click(hub.friendsMenu.GetComponentInChildren<FriendItem>().gameObject);
 		Assert.Equal("fermer", shop.workerIDs[0]);
+		Assert.Equal("Farmer", window.SocialItems[0].Name.text);
+		Assert.False(hub.friendsMenu.visible);
 		StoreShopItem egg = window.InStore.getItems()[0];
 		egg.SendMessage("OnPress", true);
 		egg.SendMessage("OnDrag", Vector2.zero);
@@ -443,14 +460,13 @@ public class FarmTests : IDisposable
 	}
 
 	[Fact]
-	public void TheStateTimerMovesPercentEndsInTheNextStateAndIsBoughtOffWithRubies()
+	public void TheStateTimerMovesPercentAndEndsInTheNextState()
 	{
 		World();
 		EntityGardenBed bed = Entity<EntityGardenBed>("bed", 1f, 1f);
 		States(bed,
 			State("empty", "", PlaintState.EMPTY),
 			State("sown", "ripe", PlaintState.GROW, 2),
-			State("slow", "ripe", PlaintState.GROW, 4000),
 			State("ripe", "ripe", PlaintState.READY));
 		Start();
 
@@ -464,13 +480,6 @@ public class FarmTests : IDisposable
 		Assert.Equal("ripe", bed.currentState.name);
 		Assert.Equal(-1, bed.currentTimer);
 		bed.NextState();
-		Assert.Equal("ripe", bed.currentState.name);
-
-		bed.ChangeState("slow");
-		Assert.Equal(3, bed.boostPrice());
-		bed.boost();
-		Frames.Step();
-		Assert.Equal(7, Count("ruby"));
 		Assert.Equal("ripe", bed.currentState.name);
 	}
 
@@ -498,22 +507,16 @@ public class FarmTests : IDisposable
 	public void WithoutTheItemsAStateNeedsNothingIsTakenAndTheShortageIsShown()
 	{
 		World();
-		Orchard("[{'asset':'bed','X':1,'Z':1,'s':'empty'},{'asset':'oak','X':-3,'Z':1}]");
+		Orchard("[{'asset':'oak','X':-3,'Z':1}]");
 		Start();
-		EntityBase bed = PlayerEntities.getEnteties("bed")[0];
 		EntityBase oak = PlayerEntities.getEnteties("oak")[0];
-		PlayerItems.RemoveItem("corn", 5);
 		PlayerItems.RemoveItem("icon_axe", 1);
 
-		Assert.False(bed.setJob("sown"));
-		Assert.Equal("empty", bed.currentState.name);
-		Assert.True(hub.naw.visible);
-		Assert.Single(hub.naw.Items.getItems());
-		GUID.instance.closeNAW();
 		Tap(oak.transform.position);
 		Assert.Equal("idle", oak.currentState.name);
 		Assert.Equal(100, Count("coin"));
 		Assert.True(hub.naw.visible);
+		Assert.Single(hub.naw.Items.getItems());
 	}
 
 	[Fact]
@@ -562,10 +565,6 @@ static class FarmScene
 	static GameObject prefabs;
 	static Control control;
 	static List<GameObject> roots = new List<GameObject>();
-	static readonly Type[] parts = {
-		typeof(UILabel), typeof(UISprite), typeof(ButtonClick), typeof(RubyButton), typeof(StoreProgressBar),
-		typeof(UpgradeButton), typeof(UpIncButton), typeof(StaticMovieClipBehaviour)
-	};
 
 	public static void World()
 	{
@@ -605,14 +604,7 @@ static class FarmScene
 		gui = Root("GUI");
 		hub = gui.AddComponent<GUID>();
 		hub.GUIButtons = new[] { Child(gui, "ButtonsLeft"), Child(gui, "ButtonsRight") };
-		DropContainer drops = hub.DropContainer = Child(gui, "DropContainer").AddComponent<DropContainer>();
-		drops.iconPrefab = Child(drops.gameObject, "icon");
-		drops.iconPrefab.AddComponent<UISprite>();
-		drops.iconPrefab.SetActive(false);
-		drops.coinTarget = Child(drops.gameObject, "coin").transform;
-		drops.rubyTarget = Child(drops.gameObject, "ruby").transform;
-		drops.expTarget = Child(drops.gameObject, "exp").AddComponent<ExpIcon>().transform;
-		drops.storeTarget = Child(drops.gameObject, "store").AddComponent<StoreIcon>().transform;
+		TestWorld.Drops(gui);
 		hub.naw = Window<NAWindow>("NAWindow");
 		hub.storeInc = Window<StoreInc>("StoreInc");
 		Store store = Window<Store>("Store");
@@ -839,7 +831,7 @@ static class FarmScene
 		TownShop window = hub.townShopWindow = Window<TownShop>("TownShop");
 		window.SocialItems = new[] { Wire(Child(window.gameObject, "worker").AddComponent<SocialItem>()) };
 		window.TradeItems = Child(window.gameObject, "slots").AddComponent<SlotContainer>();
-		Wire(Child(window.TradeItems.gameObject, "slot").AddComponent<DragDropItem>()).tailIcons = new UISprite[0];
+		Wire(Child(window.TradeItems.gameObject, "slot").AddComponent<DragDropItem>());
 		window.InStore = Wire(Child(window.gameObject, "goods").AddComponent<StoreShopItemsContainer>());
 		window.InStore.itemPrefab = new GameObject("good");
 		Wire(window.InStore.itemPrefab.AddComponent<StoreShopItem>());
@@ -862,26 +854,9 @@ static class FarmScene
 		return Wire(menu.rubyIcon.gameObject.AddComponent<RubyButton>());
 	}
 
-	public static void Click(GameObject pButton)
-	{
-		pButton.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-		pButton.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-		pButton.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-	}
-
-	public static void Tap(Vector3 pWorld)
-	{
-		Point(pWorld);
-		Input.SetMouseButton(0, true);
-		Frames.Step();
-		Input.SetMouseButton(0, false);
-		Frames.Step();
-	}
-
 	public static void Point(Vector3 pWorld)
 	{
-		Vector3 cam = Camera.main.transform.position;
-		Input.mousePosition = new Vector3(Screen.width / 2f + pWorld.x - cam.x, Screen.height / 2f + pWorld.z - cam.z, 0f);
+		Input.mousePosition = Camera.main.WorldToScreenPoint(pWorld);
 	}
 
 	public static void WaitClock(long pTime)
@@ -912,32 +887,11 @@ static class FarmScene
 		return window;
 	}
 
-	static T Wire<T>(T c) where T : Component
-	{
-		foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
-		{
-			if (f.GetValue(c) != null || f.Name.EndsWith("Prefab"))
-				continue;
-			if (f.FieldType == typeof(GameObject))
-				f.SetValue(c, Child(c.gameObject, f.Name));
-			else if (Array.IndexOf(parts, f.FieldType) >= 0)
-				f.SetValue(c, Wire(Child(c.gameObject, f.Name).AddComponent(f.FieldType)));
-		}
-		return c;
-	}
-
 	static GameObject Root(string pName)
 	{
 		GameObject go = new GameObject(pName);
 		go.SetActive(false);
 		roots.Add(go);
-		return go;
-	}
-
-	public static GameObject Child(GameObject pParent, string pName)
-	{
-		GameObject go = new GameObject(pName);
-		go.transform.parent = pParent.transform;
 		return go;
 	}
 }

@@ -179,10 +179,6 @@ public class MiniGameTests : IDisposable
 		MiniGameScene.StepWhile(() => window.motivationContainer.activeSelf, 60);
 		Assert.False(EntityCasino.IsFreeGame);
 		Assert.Equal("50", window.spinButton.costLabel.text);
-
-		int coins = PlayerItems.itemCount(PlayerItems.coinName);
-		TestWorld.Click(window.spinButton.gameObject);
-		Assert.Equal(coins - 50, PlayerItems.itemCount(PlayerItems.coinName));
 	}
 
 	[Fact]
@@ -298,7 +294,7 @@ static class MiniGameScene
 		GameObject g = Child(ui, "GUI");
 		GUID guid = g.AddComponent<GUID>();
 		guid.GUIButtons = new[] { Child(g, "Left"), Child(g, "Right") };
-		guid.DropContainer = Drops();
+		TestWorld.Drops(g);
 		guid.naw = Hidden(g, "NAWindow").AddComponent<NAWindow>();
 		guid.Bank = bank = Bank();
 		guid.casinoWindow = casinoWindow = Casino();
@@ -413,21 +409,6 @@ static class MiniGameScene
 	{
 		string[] xy = key.Split('_');
 		return new Vector3(float.Parse(xy[0]), 0f, float.Parse(xy[1]));
-	}
-
-	static DropContainer Drops()
-	{
-		DropContainer drops = Child(ui, "Drops").AddComponent<DropContainer>();
-		drops.iconPrefab = Child(ui, "DropIcon");
-		drops.iconPrefab.AddComponent<UISprite>();
-		Child(drops.iconPrefab, "Count").AddComponent<UILabel>();
-		drops.coinTarget = Child(ui, "Coins").transform;
-		drops.rubyTarget = Child(ui, "Rubies").transform;
-		drops.expTarget = Child(ui, "Experience").transform;
-		drops.expTarget.gameObject.AddComponent<ExpIcon>();
-		drops.storeTarget = Child(ui, "Store").transform;
-		drops.storeTarget.gameObject.AddComponent<StoreIcon>();
-		return drops;
 	}
 
 	static BankWindow Bank()

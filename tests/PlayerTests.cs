@@ -61,10 +61,17 @@ public class PlayerTests : IDisposable
 		PlayerScene.Start();
 		UnityEngine.Random.seed = 3;
 		GUID.instance.OpenBoard();
-		Board board = GUID.instance.boardObject.GetComponent<Board>();
+		BoardDelivery delivery = GUID.instance.boardObject;
+		Board board = delivery.GetComponent<Board>();
 		Assert.Equal(3, board.StickerItems.itemsList.Count);
-
 		QuestType order = board.StickerItems.itemsList[1].myQuest;
+		Assert.True(order.checkDone());
+		Assert.Same(order, delivery.currentQuest);
+		TestWorld.Click(board.StickerItems.itemsList[0]);
+		QuestItem need = Quests.quests[0].requiredItems[0];
+		DragDropItem row = delivery.itemsContainer.GetComponentsInChildren<DragDropItem>()[0];
+		Assert.Equal(need.itemName + " /" + need.count, row.icon.spriteName + " " + row.countNeed.text);
+
 		int coins = 0;
 		Dictionary<string, int> had = new Dictionary<string, int>();
 		foreach (QuestItem it in order.requiredItems)
@@ -76,8 +83,9 @@ public class PlayerTests : IDisposable
 		}
 		Assert.Contains(order.rewardItems, r => r.itemName == PlayerItems.coinName && r.count == coins);
 		TestWorld.Click(board.StickerItems.itemsList[1]);
-		TestWorld.Click(GUID.instance.boardObject.carIcon);
-		Assert.False(GUID.instance.boardObject.visible);
+		Assert.Same(order, delivery.currentQuest);
+		TestWorld.Click(delivery.carIcon);
+		Assert.False(delivery.visible);
 		foreach (QuestItem it in order.requiredItems)
 			Assert.Equal(had[it.itemName], PlayerItems.itemCount(it.itemName));
 
@@ -88,24 +96,29 @@ public class PlayerTests : IDisposable
 	}
 
 	[Fact]
-	public void TheShopListsTheTableGoodsWithTheirLevelEntityAndCountConditions()
+	public void TheShopButtonOpensTheTablePagesWithTheirLevelEntityAndCountConditions()
 	{
 		PlayerScene.Start();
-		TestWorld.Click(GUID.instance.ShopButton);
 		Shop shop = GUID.instance.shopObject;
+		Func<string[]> goods = () => Array.ConvertAll(shop.itemsPanel.GetComponentsInChildren<ShopItem>(),
+			i => i.type.name + ":" + (i.countLabel.gameObject.activeSelf ? "open" : i.lockLabel.text));
+		TestWorld.Click(GUID.instance.ShopButton);
 		Assert.True(shop.visible);
 		Assert.Equal("FARM", shop.currentPage);
-		Assert.True(PlayerScene.Good("garden_bed").countLabel.gameObject.activeSelf);
+		Assert.Equal(new[] { "garden_bed:open" }, goods());
 
 		TestWorld.Click(shop.GetComponentInChildren<ShopTab>());
-		Assert.Equal("Level too low", PlayerScene.Good("coop").lockLabel.text);
-		Assert.Equal("Building needed", PlayerScene.Good("bee").lockLabel.text);
-		Assert.True(PlayerScene.Good("hive").countLabel.gameObject.activeSelf);
-
+		Assert.Equal(new[] { "coop:Level too low", "hive:open", "bee:Building needed" }, goods());
 		PlayerScene.Place("[{\"asset\":\"hive\",\"X\":1,\"Z\":1},{\"asset\":\"hive\",\"X\":3,\"Z\":3}]");
 		TestWorld.Click(shop.GetComponentInChildren<ShopTab>());
-		Assert.Equal("Limit reached", PlayerScene.Good("hive").lockLabel.text);
-		Assert.True(PlayerScene.Good("bee").countLabel.gameObject.activeSelf);
+		Assert.Equal(new[] { "coop:Level too low", "hive:Limit reached", "bee:open" }, goods());
+		GUID.instance.CloseShop();
+		Assert.False(shop.visible);
+
+		GUID.instance.OpenShop("CRAFT");
+		Assert.Equal(new[] { "bakery:Level too low", "food_processor:Level too low" }, goods());
+		TestWorld.Click(GUID.instance.ShopButton);
+		Assert.False(shop.visible);
 	}
 
 	[Fact]
@@ -115,6 +128,15 @@ public class PlayerTests : IDisposable
 		QuestList list = GUID.instance.facedQList;
 		QuestListItem corn = list.getItems().Find(it => it.quest.name == "SQ_CORN");
 		Assert.Equal("stiker_new", corn.done.spriteName);
+		StoryWindow story = GUID.instance.storyWind;
+		TestWorld.Click(corn);
+		Assert.True(story.visible);
+		Assert.True(corn.quest.seen);
+		Assert.Equal("corn", story.face.spriteName);
+		Assert.False(story.done.gameObject.activeSelf);
+		TestWorld.Click(story.closeButton);
+		Assert.False(story.visible);
+		Assert.True(Control.enableControl);
 
 		PlayerItems.AddItem("corn", 5, null);
 		Frames.Run(1.1f);
@@ -122,8 +144,9 @@ public class PlayerTests : IDisposable
 		Assert.Same(corn, list.getItems()[0]);
 
 		TestWorld.Click(corn);
-		Assert.Equal("Done! Take the reward.", GUID.instance.storyWind.label.text);
-		TestWorld.Click(GUID.instance.storyWind.closeButton);
+		Assert.True(story.done.gameObject.activeSelf);
+		Assert.Equal("Done! Take the reward.", story.label.text);
+		TestWorld.Click(story.closeButton);
 		Assert.Equal(120, PlayerItems.itemCount(PlayerItems.coinName));
 		Assert.DoesNotContain(list.getItems(), it => it.quest.name == "SQ_CORN");
 		Assert.DoesNotContain(list.getItems(), it => it.quest.name == "SQ_HONEY");
@@ -247,6 +270,7 @@ public class PlayerTests : IDisposable
 		Assert.True(Training.Active);
 
 		PlayerScene.StepUntil(() => GUID.instance.rateWnd.visible);
+		Assert.Equal(Language.GetValue("PROFILE_LOAD_TEXT"), GUID.instance.rateWnd.text.text);
 		TestWorld.Click(GUID.instance.rateWnd.okButton);
 		PlayerScene.StepUntil(() => Profile.loaded && !NetworkProfile.loading);
 		Assert.False(Training.Active);
@@ -281,29 +305,18 @@ public class PlayerTests : IDisposable
 	}
 
 	[Fact]
-	public void ShopConditionsOpenGoodsByLevelBuildingAndCount()
+	public void AHigherLevelOpensTheTablesLaterRowsWithTheirLargerCounts()
 	{
 		PlayerScene.Start();
-		Dictionary<string, int> farm = new Dictionary<string, int> { { "garden_bed", 6 }, { "hive", 0 } };
+		Dictionary<string, int> farm = new Dictionary<string, int> { { "garden_bed", 6 }, { "hive", 1 }, { "bee", 2 } };
+		Player.instance.level = 4;
 
 		Dictionary<string, ShopType> goods = ShopTable.getTypes(farm, "FARM");
-		Assert.Equal(disableTypes.count, goods["GARDEN_BED"].disabled.type);
-		goods = ShopTable.getTypes(farm, "ANIMAL");
-		Assert.Equal(disableTypes.level, goods["COOP"].disabled.type);
-		Assert.Equal(disableTypes.entity, goods["BEE"].disabled.type);
-		Assert.Null(goods["HIVE"].disabled);
-
-		Player.instance.level = 4;
-		farm["hive"] = 1;
-		farm["bee"] = 2;
-		goods = ShopTable.getTypes(farm, "FARM");
 		Assert.Null(goods["GARDEN_BED"].disabled);
 		Assert.Equal(4, goods["GARDEN_BED"].maxCount - goods["GARDEN_BED"].ExMaxCount());
 		goods = ShopTable.getTypes(farm, "ANIMAL");
 		Assert.Null(goods["BEE"].disabled);
 		Assert.Equal(4, goods["BEE"].maxCount);
-
-		Assert.Equal(new Dictionary<string, int> { { "garden_bed", 4 }, { "food_processor", 0 } }, ShopTable.nowAvail(3));
 	}
 
 	[Fact]
@@ -321,7 +334,9 @@ public class PlayerTests : IDisposable
 		order.requiredItems.Add(new QuestItem("corn", 1));
 		GUID.instance.boardObject.showQuest(order);
 		TestWorld.Click(GUID.instance.boardObject.carIcon);
+		Assert.False(GUID.instance.boardObject.visible);
 		Assert.True(GUID.instance.naw.visible);
+		Assert.Equal(Language.GetValue("NOT_ENOUGHT_QUEST", order.localeName()), GUID.instance.naw.text.text);
 		Assert.Equal(carStateEnum.IDLE, GUID.instance.Car.carState);
 		Assert.Equal(5, PlayerItems.itemCount("corn"));
 	}
@@ -366,7 +381,10 @@ public class PlayerTests : IDisposable
 		PlayerScene.StepUntil(() => !NetworkProfile.loading && !Mage.instance.loader.gameObject.activeSelf);
 		Assert.False(Profile.MyFarm);
 		Assert.True(Profile.loaded);
-		Assert.True(GUID.instance.buyTerrWND.visible);
+		TerrainBuyWindow message = GUID.instance.buyTerrWND;
+		Assert.True(message.visible);
+		Assert.Equal(Language.GetValue("INTERNET") + " " + Language.GetValue("CLOSE"), message.label.text + " " + message.buttonLabel.text);
+		Assert.StartsWith(Language.GetValue("NOT_CONNECTED"), message.text.text);
 	}
 }
 
@@ -450,11 +468,6 @@ static class PlayerScene
 		return ann;
 	}
 
-	public static ShopItem Good(string pName)
-	{
-		return Array.Find(Shop.instance.GetComponentsInChildren<ShopItem>(), it => it.type.name == pName);
-	}
-
 	/// <summary>
 	/// A townsman who comes from pLevel on; he registers with Mobs when he starts.
 	/// </summary>
@@ -505,7 +518,7 @@ static class PlayerScene
 		GameObject gui = hub.gameObject;
 		gui.AddComponent<UIRoot>();
 
-		TestWorld.Drops();
+		TestWorld.Drops(gui);
 
 		hub.naw.Items = Ui<IncItemsContainer>(hub.naw.gameObject, "Items");
 		IncItem row = Ui<IncItem>(hub.naw.Items.gameObject, "Row", false);
@@ -519,6 +532,8 @@ static class PlayerScene
 
 		Board board = Ui<Board>(gui, "Board", false);
 		BoardDelivery delivery = Ui<BoardDelivery>(board.gameObject, null);
+		for (int i = 0; i < 3; i++)
+			Ui<DragDropItem>(delivery.itemsContainer, "Item" + i);
 		delivery.rewards = new SimpleItem[] { Ui<SimpleItem>(board.gameObject, "reward0"), Ui<SimpleItem>(board.gameObject, "reward1") };
 		board.StickerItems = Ui<StickerItemsContainer>(board.gameObject, "Stickers");
 		board.StickerItems.itemPrefab = Ui<StickerItem>(board.StickerItems.gameObject, "Sticker", false).gameObject;

@@ -47,7 +47,7 @@ public class ScreenTests
 	public void AGrowingBedShowsItsTimerBarWithTheBoostPriceAndTheBoostRipensIt()
 	{
 		ScreenScene.Loaded();
-		TestWorld.Drops();
+		TestWorld.Drops(GUID.instance.gameObject);
 		TimerBar bar = ScreenScene.Ui<TimerBar>("TimerBar");
 		bar.gameObject.AddComponent<TimeBarTween>();
 		bar.FillMaxWitdh = 300f;
@@ -107,8 +107,9 @@ public class ScreenTests
 	public void AGainedItemFliesToItsIconWhichPulsesOrPopsAway()
 	{
 		ScreenScene.Loaded();
-		DropContainer drops = TestWorld.Drops();
+		DropContainer drops = TestWorld.Drops(GUID.instance.gameObject);
 		GameObject field = ScreenScene.Farm("field");
+		field.transform.position = new Vector3(3f, 0f, -2f);
 		field.SetActive(true);
 
 		PlayerItems.AddItem("experience", 5, field);
@@ -118,7 +119,12 @@ public class ScreenTests
 		Assert.Equal(Vector3.one, drops.expTarget.localScale);
 
 		PlayerItems.AddItem("corn", 2, field);
+		UISprite icon = Assert.Single(drops.GetComponentsInChildren<UISprite>());
+		Assert.Equal("corn +2", icon.spriteName + " " + icon.GetComponentInChildren<UILabel>().text);
+		Assert.Equal(TArrow.ConvertCoord(field.transform.position), icon.transform.localPosition);
+		Assert.False(drops.storeTarget.gameObject.activeSelf);
 		Frames.Run(1.2f);
+		Assert.Empty(drops.GetComponentsInChildren<UISprite>());
 		Assert.True(drops.storeTarget.gameObject.activeSelf);
 		Assert.True(drops.storeTarget.localScale.x < 1f);
 		Frames.Run(0.5f);
@@ -168,13 +174,17 @@ public class ScreenTests
 		Assert.Equal(TrainController.TrainState.STOP, train.GetTrainState());
 		Assert.Equal(-6.58f, train.transform.localPosition.x, 3);
 		Assert.True(train.audio.isPlaying);
-		Assert.Equal(Language.GetValue("TRAIN_ARR_MSG"), GUID.instance.messageWindow.text.text);
+		MessageWindow message = GUID.instance.messageWindow;
+		Assert.True(message.visible);
+		Assert.Equal(Language.GetValue("TRAIN_ARR_MSG"), message.text.text);
+		TestWorld.Click(message.button);
+		Assert.False(message.visible);
 
 		ship.SetShipState(ShipController.ShipState.ARRIVING);
 		Frames.Run(25f);
 		Assert.Equal(ShipController.ShipState.STOP, ship.GetShipState());
 		Assert.Equal(-4.58f, ship.transform.localPosition.x, 3);
-		Assert.Equal(Language.GetValue("WHARF_ARR_MSG"), GUID.instance.messageWindow.text.text);
+		Assert.Equal(Language.GetValue("WHARF_ARR_MSG"), message.text.text);
 
 		train.SetTrainState(TrainController.TrainState.DEPARTURE);
 		ship.SetShipState(ShipController.ShipState.DEPARTURE);
@@ -242,18 +252,24 @@ public class ScreenTests
 	}
 
 	[Fact]
-	public void SoundSettingsAreSavedWithTheProfileAndToolsSoundByName()
+	public void TheSettingsWindowSwitchesSoundsOffWhichIsSavedWithTheProfileAndToolsSoundByName()
 	{
 		ScreenScene.Loaded();
 		SoundControl sound = SoundControl.instance;
+		SettingsWindow settings = GUID.instance.settingsWindow = ScreenScene.Ui<SettingsWindow>("Settings");
 		Assert.True(sound.enableMusic);
 		Assert.True(sound.audio.isPlaying);
 		Assert.True(sound.backSounds[0].isPlaying);
 
-		SoundControl.EnableMusic(false);
-		sound.EnableSounds = false;
+		GUID.instance.ShowSettingsWindow(true);
+		Assert.Equal(Language.GetValue("MUSIC_ON"), settings.musicLabel.text);
+		TestWorld.Click(settings.musicButton);
+		TestWorld.Click(settings.soundButton);
+		Assert.Equal(Language.GetValue("MUSIC_OFF") + Language.GetValue("SOUND_OFF"), settings.musicLabel.text + settings.soundLabel.text);
 		Assert.False(sound.audio.isPlaying);
 		Assert.False(sound.backSounds[0].isPlaying);
+		TestWorld.Click(settings.closeButton);
+		Assert.False(settings.visible);
 		Game.instance.windowClosing(string.Empty);
 		Frames.Step();
 		ScreenScene.Restart();
@@ -330,14 +346,6 @@ public class ScreenTests
 	public void SmallGuiHelpersShowTheirItemsAndRecolourArialLabels()
 	{
 		ScreenScene.Loaded();
-		SimpleItem reward = ScreenScene.Ui<SimpleItem>("Reward");
-		reward.Init("corn", "x2");
-		Assert.Equal("corn", reward.icon.spriteName);
-		Assert.True(reward.label.gameObject.activeSelf);
-		Assert.Equal("x2", reward.label.text);
-		reward.Init("coin");
-		Assert.False(reward.label.gameObject.activeSelf);
-
 		ReqItem need = ScreenScene.Ui<ReqItem>("Need");
 		QuestItem honey = new QuestItem("honey", 3);
 		honey.haveCount = 1;

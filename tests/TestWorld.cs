@@ -61,20 +61,44 @@ public static class TestWorld
 	}
 
 	/// <summary>
-	/// The GUI's drop container: gained items fly to the experience or the store icon, coins and rubies to theirs.
+	/// The GUI's drop container under pGui: gained items fly to the experience or the store icon,
+	/// coins and rubies to theirs.
 	/// </summary>
-	public static DropContainer Drops()
+	public static DropContainer Drops(GameObject pGui)
 	{
-		DropContainer drops = MainScene.Window<DropContainer>(GUID.instance.gameObject, "Drops");
+		DropContainer drops = MainScene.Child(pGui, "Drops").AddComponent<DropContainer>();
 		drops.iconPrefab = MainScene.Child(drops.gameObject, "icon");
 		drops.iconPrefab.SetActive(false);
 		drops.iconPrefab.AddComponent<UISprite>();
+		MainScene.Child(drops.iconPrefab, "count").AddComponent<UILabel>();
 		drops.coinTarget = MainScene.Child(drops.gameObject, "coins").transform;
 		drops.rubyTarget = MainScene.Child(drops.gameObject, "rubies").transform;
 		drops.expTarget = MainScene.Child(drops.gameObject, "exp").AddComponent<ExpIcon>().transform;
 		drops.storeTarget = MainScene.Child(drops.gameObject, "store").AddComponent<StoreIcon>().transform;
-		drops.gameObject.SetActive(true);
-		GUID.instance.DropContainer = drops;
+		pGui.GetComponent<GUID>().DropContainer = drops;
 		return drops;
+	}
+
+	static readonly Type[] parts = {
+		typeof(UILabel), typeof(UISprite), typeof(ButtonClick), typeof(StoreButtonTween), typeof(RubyButton), typeof(StoreProgressBar),
+		typeof(UpgradeButton), typeof(UpIncButton), typeof(BankBonus), typeof(ArrowController), typeof(StaticMovieClipBehaviour)
+	};
+
+	/// <summary>
+	/// Fills the empty public fields an editor would wire: arrays empty, labels, sprites, buttons and
+	/// plain child objects each on a child of their own (prefab fields are left to the test).
+	/// </summary>
+	public static T Wire<T>(T c) where T : Component
+	{
+		foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+		{
+			Type t = f.FieldType;
+			if (f.GetValue(c) != null || f.Name.EndsWith("Prefab")) continue;
+			if (t.IsArray) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
+			else if (t == typeof(GameObject)) f.SetValue(c, MainScene.Child(c.gameObject, f.Name));
+			else if (t == typeof(Transform)) f.SetValue(c, MainScene.Child(c.gameObject, f.Name).transform);
+			else if (Array.IndexOf(parts, t) >= 0) f.SetValue(c, Wire(MainScene.Child(c.gameObject, f.Name).AddComponent(t)));
+		}
+		return c;
 	}
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 using W = WindowScene;
@@ -87,6 +86,7 @@ public class WindowTests
 		Assert.False(g.facedQList.gameObject.activeSelf);
 		Assert.Equal("3", w.levelLabel.text);
 		Assert.Equal("garden_bed x4", w.newItems[0].icon.spriteName + " " + w.newItems[0].label.text);
+		Assert.True(w.newItems[0].label.gameObject.activeSelf);
 		Assert.False(w.newItems[1].label.gameObject.activeSelf);
 
 		TestWorld.Click(w.okButton);
@@ -97,7 +97,7 @@ public class WindowTests
 	}
 
 	[Fact]
-	public void TheRateWindowAsksOnceAndTheProfileOfferCallsBackOnOk()
+	public void TheRateWindowAsksOnceAndSavesTheLike()
 	{
 		GUID g = W.World();
 		RateWindow w = g.rateWnd = W.Window<RateWindow>();
@@ -116,55 +116,6 @@ public class WindowTests
 		Assert.False(Player.needLike);
 		Assert.Contains("like", PlayerPrefs.GetString(Profile.PREFS_KEY));
 		g.showRateWindow();
-		Assert.False(w.visible);
-
-		bool load = false;
-		g.showLoadNetProfileWindow(delegate { load = true; }, null);
-		Assert.Equal(Language.GetValue("PROFILE_LOAD_TEXT"), w.text.text);
-		TestWorld.Click(w.okButton);
-		Assert.True(load);
-	}
-
-	[Fact]
-	public void AMessageHidesThePreloaderAndShowsItsTitleAndText()
-	{
-		GUID g = W.World();
-		TerrainBuyWindow w = g.buyTerrWND = W.Window<TerrainBuyWindow>();
-		preloader loader = W.Make<preloader>();
-		Frames.Step();
-
-		g.message("Title", "Text");
-		Frames.Step();
-		Assert.False(loader.gameObject.activeSelf);
-		Assert.True(w.visible);
-		Assert.Equal("Title Text " + Language.GetValue("CLOSE"), w.label.text + " " + w.text.text + " " + w.buttonLabel.text);
-
-		MessageWindow m = g.messageWindow = W.Window<MessageWindow>();
-		m.init("SHIP_NAME", "WHARF_DEP_MSG", "CLOSE");
-		m.visible = true;
-		Assert.Equal(Language.GetValue("WHARF_DEP_MSG"), m.text.text);
-		TestWorld.Click(m.button);
-		Frames.Run(0.5f);
-		Assert.False(m.visible);
-	}
-
-	[Fact]
-	public void TheSettingsWindowSwitchesMusicAndSound()
-	{
-		GUID g = W.World();
-		SettingsWindow w = g.settingsWindow = W.Window<SettingsWindow>();
-		W.Make<SoundControl>().gameObject.AddComponent<AudioSource>();
-		Frames.Step();
-
-		g.ShowSettingsWindow(true);
-		Assert.Equal(Language.GetValue("MUSIC_OFF"), w.musicLabel.text);
-		TestWorld.Click(w.musicButton);
-		TestWorld.Click(w.soundButton);
-		Assert.True(SoundControl.instance.enableMusic);
-		Assert.False(SoundControl.instance.EnableSounds);
-		Assert.Equal(Language.GetValue("MUSIC_ON") + Language.GetValue("SOUND_OFF"), w.musicLabel.text + w.soundLabel.text);
-		TestWorld.Click(w.closeButton);
-		Frames.Run(0.5f);
 		Assert.False(w.visible);
 	}
 
@@ -271,58 +222,7 @@ public class WindowTests
 	}
 
 	[Fact]
-	public void TheStoryWindowShowsTheQuestAsSeenAndWhetherItIsDone()
-	{
-		GUID g = W.World();
-		StoryWindow w = g.storyWind = W.Window<StoryWindow>();
-		g.facedQList = W.Make<QuestList>();
-		StoryQuest quest = new StoryQuest("first");
-		quest.addTask(StoryQuestType.GETITEM, "corn", string.Empty, 5, "corn");
-
-		g.openStory(quest);
-		Assert.True(w.visible);
-		Assert.True(quest.seen);
-		Assert.Equal("corn", w.face.spriteName);
-		Assert.False(w.done.gameObject.activeSelf);
-		TestWorld.Click(w.closeButton);
-		Frames.Run(0.5f);
-		Assert.False(w.visible);
-		Assert.True(Control.enableControl);
-
-		PlayerItems.AddItem("corn", 5, null);
-		g.openStory(quest);
-		Assert.True(w.done.gameObject.activeSelf);
-		Assert.Equal(Language.GetValue("STORY_DONE"), w.label.text);
-	}
-
-	[Fact]
-	public void TheShopButtonOpensTheShopWhosePagesListTheirGoods()
-	{
-		GUID g = W.World();
-		ShopTable.Load();
-		W.Make<PlayerEntities>();
-		Shop shop = W.Shop(g);
-		Func<string[]> goods = () => Array.ConvertAll(shop.itemsPanel.GetComponentsInChildren<ShopItem>(),
-			i => i.type.name + ":" + (i.lockLabel.gameObject.activeSelf ? i.lockLabel.text : "open"));
-
-		TestWorld.Click(g.ShopButton);
-		Assert.True(shop.visible);
-		Assert.Equal(new[] { "garden_bed:open" }, goods());
-		TestWorld.Click(shop.GetComponentInChildren<ShopTab>());
-		Assert.Equal(new[] { "coop:Level too low", "hive:open", "bee:Building needed" }, goods());
-		g.CloseShop();
-		Frames.Run(0.5f);
-		Assert.False(shop.visible);
-
-		g.OpenShop("CRAFT");
-		Assert.Equal(new[] { "bakery:Level too low", "food_processor:Level too low" }, goods());
-		TestWorld.Click(g.ShopButton);
-		Frames.Run(0.5f);
-		Assert.False(shop.visible);
-	}
-
-	[Fact]
-	public void TheFriendsPanelListsFriendsAndHiresOneForAnEmptyTownShopSlot()
+	public void TheFriendsPanelListsFriendsAndClosesByItsButtons()
 	{
 		GUID g = W.World();
 		W.FriendList();
@@ -334,17 +234,6 @@ public class WindowTests
 		Assert.Equal(new[] { "Farmer", "Ann" }, friends.ConvertAll(f => f.nameLabel.text));
 		TestWorld.Click(g.friendsButton);
 		Frames.Run(0.5f);
-		Assert.False(menu.visible);
-
-		EntityShop shop = W.TownShop(g);
-		shop.OnClick();
-		SocialItem slot = g.townShopWindow.SocialItems[0];
-		TestWorld.Click(slot);
-		Assert.True(menu.visible);
-		TestWorld.Click(friends[1]);
-		Frames.Run(0.5f);
-		Assert.Equal("ann", shop.workerIDs[0]);
-		Assert.Equal("Ann", slot.Name.text);
 		Assert.False(menu.visible);
 
 		FriendsWindow invite = g.friendsWindow = W.Window<FriendsWindow>();
@@ -380,61 +269,6 @@ public class WindowTests
 	}
 
 	[Fact]
-	public void TheDeliveryBoardShowsThePressedOrderAndSendsAShortOneToNotEnough()
-	{
-		GUID g = W.World();
-		g.naw = W.Naw();
-		UnityEngine.Random.seed = 5;
-		Quests.quests.Clear();
-		W.Make<Quests>().questsCount = 2;
-		g.Car = MainScene.Root("car").AddComponent<EntityCar>();
-		BoardDelivery board = g.boardObject = W.Board();
-
-		g.OpenBoard();
-		List<StickerItem> stickers = board.GetComponent<Board>().StickerItems.itemsList;
-		Assert.Equal(2, stickers.Count);
-		Assert.Same(Quests.quests[0], board.currentQuest);
-		QuestItem need = Quests.quests[0].requiredItems[0];
-		DragDropItem row = board.itemsContainer.GetComponentsInChildren<DragDropItem>()[0];
-		Assert.Equal(need.itemName + " /" + need.count, row.icon.spriteName + " " + row.countNeed.text);
-		stickers[1].gameObject.SendMessage("OnPress", true);
-		Assert.Same(Quests.quests[1], board.currentQuest);
-
-		TestWorld.Click(board.carIcon);
-		Frames.Run(0.5f);
-		Assert.False(board.visible);
-		Assert.True(g.naw.visible);
-		Assert.Equal(Language.GetValue("NOT_ENOUGHT_QUEST", Quests.quests[1].localeName()), g.naw.text.text);
-	}
-
-	[Fact]
-	public void TheStorehouseListsItsGoodsAndItsUpgradeRaisesTheCapacity()
-	{
-		GUID g = W.World();
-		W.Gui(g);
-		EntityStorageToolsAndProds st = W.Entity<EntityStorageToolsAndProds>("store");
-		st.needMaterials = new[] { new ItemPrice("glass", 2) };
-		Store store = W.Store(g);
-		StoreInc inc = W.StoreInc(g);
-		PlayerItems.AddItem("glass", 5, null);
-		PlayerItems.AddItem("icon_pick", 2, null);
-		PlayerItems.AddItem("corn", 3, null);
-
-		st.OnClick();
-		StoreItem[] rows = store.itemsPanel.GetComponentsInChildren<StoreItem>();
-		Assert.Equal(new[] { "glass 5", "icon_pick 2" }, Array.ConvertAll(rows, r => r.icon.spriteName + " " + r.countLabel.text));
-		Assert.Equal(Language.GetValue("STORE", "7 / 50"), store.storeLabel.text);
-
-		TestWorld.Click(store.upgradeButton);
-		Assert.True(Assert.Single(inc.IncItems.getItems()).okIcon.gameObject.activeSelf);
-		TestWorld.Click(inc.upStorageButton);
-		Frames.Run(0.5f);
-		Assert.False(inc.visible);
-		Assert.True(store.visible);
-		Assert.Equal(Language.GetValue("STORE", "5 / 75"), store.storeLabel.text);
-	}
-
-	[Fact]
 	public void ASeedDraggedFromTheMenuOntoABedSowsItAndTheDropClosesTheMenu()
 	{
 		GUID g = W.World(x => x.SeedMenuObject = W.SeedMenu());
@@ -460,25 +294,6 @@ public class WindowTests
 		Frames.Run(0.5f);
 		Assert.False(menu.visible);
 		Assert.Same(item.transform, item.icon.transform.parent);
-	}
-
-	[Fact]
-	public void AGainedItemFliesFromItsObjectToItsPlaceInTheGui()
-	{
-		GUID g = W.World();
-		DropContainer drop = W.Gui(g);
-		GameObject store = drop.storeTarget.gameObject;
-		store.AddComponent<StoreIcon>();
-		EntityGardenBed bed = W.Bed();
-
-		PlayerItems.AddItem("corn", 3, bed.gameObject);
-		UISprite icon = Assert.Single(drop.GetComponentsInChildren<UISprite>());
-		Assert.Equal("corn +3", icon.spriteName + " " + icon.GetComponentInChildren<UILabel>().text);
-		Assert.Equal(TArrow.ConvertCoord(bed.transform.position), icon.transform.localPosition);
-		Assert.False(store.activeSelf);
-		Frames.Run(0.9f);
-		Assert.Empty(drop.GetComponentsInChildren<UISprite>());
-		Assert.True(store.activeSelf);
 	}
 
 	[Fact]
@@ -529,11 +344,6 @@ public class WindowTests
 
 static class WindowScene
 {
-	static readonly Type[] parts = {
-		typeof(UILabel), typeof(UISprite), typeof(ButtonClick), typeof(StoreButtonTween), typeof(RubyButton),
-		typeof(StoreProgressBar), typeof(UpgradeButton), typeof(UpIncButton), typeof(BankBonus), typeof(ArrowController)
-	};
-
 	static void Noop() { }
 
 	public static GUID World(Action<GUID> wire = null)
@@ -567,26 +377,11 @@ static class WindowScene
 		return g;
 	}
 
-	// Fills the public fields an editor would wire: labels, sprites, buttons and plain child objects.
-	static T Wire<T>(T c) where T : Component
-	{
-		foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
-		{
-			Type t = f.FieldType;
-			if (f.GetValue(c) != null || f.Name.EndsWith("Prefab")) continue;
-			if (t.IsArray) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
-			else if (t == typeof(GameObject)) f.SetValue(c, MainScene.Child(c.gameObject, f.Name));
-			else if (t == typeof(Transform)) f.SetValue(c, MainScene.Child(c.gameObject, f.Name).transform);
-			else if (Array.IndexOf(parts, t) >= 0) f.SetValue(c, Wire(MainScene.Child(c.gameObject, f.Name).AddComponent(t)));
-		}
-		return c;
-	}
-
 	public static T Make<T>(GameObject parent = null) where T : Component
 	{
 		GameObject go = MainScene.Root(typeof(T).Name);
 		if (parent != null) go.transform.parent = parent.transform;
-		T c = Wire(go.AddComponent<T>());
+		T c = TestWorld.Wire(go.AddComponent<T>());
 		go.SetActive(true);
 		return c;
 	}
@@ -595,7 +390,7 @@ static class WindowScene
 	{
 		GameObject go = MainScene.Root(typeof(T).Name);
 		go.AddComponent<ShowHideTweener>();
-		return Wire(go.AddComponent<T>());
+		return TestWorld.Wire(go.AddComponent<T>());
 	}
 
 	public static T Entity<T>(string name, params EntityStateType[] states) where T : EntityBase
@@ -615,7 +410,7 @@ static class WindowScene
 			new EntityStateType { name = "wheat", plaintState = PlaintState.SOW, timer = 60, requiredItems = need });
 	}
 
-	public static DropContainer Gui(GUID g)
+	public static void Gui(GUID g)
 	{
 		GameObject cam = new GameObject("camera");
 		cam.tag = "MainCamera";
@@ -625,10 +420,7 @@ static class WindowScene
 		ui.AddComponent<UIRoot>().manualHeight = Screen.height;
 		ui.AddComponent<DragDropRoot>();
 		ui.SetActive(true);
-		DropContainer d = g.DropContainer = Make<DropContainer>(ui);
-		d.iconPrefab = Make<UISprite>().gameObject;
-		Make<UILabel>(d.iconPrefab);
-		return d;
+		TestWorld.Drops(g.gameObject);
 	}
 
 	public static NAWindow Naw()
@@ -658,16 +450,6 @@ static class WindowScene
 		b.coinTab.gameObject.AddComponent<BankOpener>().RubyCoin = false;
 		Make<BankCloser>(b.gameObject);
 		return b;
-	}
-
-	public static Shop Shop(GUID g)
-	{
-		Shop s = g.shopObject = Window<Shop>();
-		Make<UIGrid>(s.itemsPanel);
-		s.itemPrefab = Make<ShopItem>().gameObject;
-		Make<ShopTab>(s.gameObject).pageName = "ANIMAL";
-		g.ShopButton = Make<DragButton>();
-		return s;
 	}
 
 	public static void FriendList()
@@ -700,37 +482,6 @@ static class WindowScene
 		EntityShop e = Entity<EntityShop>("shop", new EntityStateType { name = "idle", plaintState = PlaintState.NONE });
 		e.myGoods = goods;
 		return e;
-	}
-
-	public static BoardDelivery Board()
-	{
-		GameObject go = MainScene.Root("board");
-		go.AddComponent<ShowHideTweener>();
-		Board b = Wire(go.AddComponent<Board>());
-		b.StickerItems = Make<StickerItemsContainer>(go);
-		b.StickerItems.itemPrefab = Make<StickerItem>().gameObject;
-		BoardDelivery d = Wire(go.AddComponent<BoardDelivery>());
-		for (int i = 0; i < 3; i++) Make<DragDropItem>(d.itemsContainer);
-		d.rewards = new[] { Make<SimpleItem>(go), Make<SimpleItem>(go) };
-		return d;
-	}
-
-	public static Store Store(GUID g)
-	{
-		Store s = Window<Store>();
-		g.storeObject = s.gameObject;
-		s.itemsPanel.AddComponent<UIPanel>();
-		Make<UIGrid>(s.itemsPanel);
-		s.itemPrefab = Make<StoreItem>().gameObject;
-		return s;
-	}
-
-	public static StoreInc StoreInc(GUID g)
-	{
-		StoreInc w = g.storeInc = Window<StoreInc>();
-		w.IncItems = Make<IncItemsContainer>(w.gameObject);
-		w.IncItems.itemPrefab = Make<IncItem>().gameObject;
-		return w;
 	}
 
 	public static SeedMenuContainer SeedMenu()
