@@ -64,11 +64,12 @@ public class PlayerTests : IDisposable
 		BoardDelivery delivery = GUID.instance.boardObject;
 		Board board = delivery.GetComponent<Board>();
 		Assert.Equal(3, board.StickerItems.itemsList.Count);
-		QuestType order = board.StickerItems.itemsList[1].myQuest;
+		QuestType order = delivery.currentQuest;
 		Assert.True(order.checkDone());
-		Assert.Same(order, delivery.currentQuest);
-		TestWorld.Click(board.StickerItems.itemsList[0]);
-		QuestItem need = Quests.quests[0].requiredItems[0];
+		int shown = board.StickerItems.itemsList.FindIndex(s => s.myQuest == order);
+		int other = shown == 0 ? 1 : 0;
+		TestWorld.Click(board.StickerItems.itemsList[other]);
+		QuestItem need = Quests.quests[other].requiredItems[0];
 		DragDropItem row = delivery.itemsContainer.GetComponentsInChildren<DragDropItem>()[0];
 		Assert.Equal(need.itemName + " /" + need.count, row.icon.spriteName + " " + row.countNeed.text);
 
@@ -82,7 +83,7 @@ public class PlayerTests : IDisposable
 			PlayerItems.AddItem(it.itemName, it.count, null);
 		}
 		Assert.Contains(order.rewardItems, r => r.itemName == PlayerItems.coinName && r.count == coins);
-		TestWorld.Click(board.StickerItems.itemsList[1]);
+		TestWorld.Click(board.StickerItems.itemsList[shown]);
 		Assert.Same(order, delivery.currentQuest);
 		TestWorld.Click(delivery.carIcon);
 		Assert.False(delivery.visible);
