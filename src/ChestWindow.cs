@@ -70,22 +70,9 @@ public class ChestWindow : MonoBehaviour
 		get { return gameObject.activeSelf; }
 		set
 		{
-			ShowHideTweener tweener = GetComponent<ShowHideTweener>();
-
 			if (value)
-			{
 				Control.Disable();
-				gameObject.SetActive(true);
-
-				if (tweener)
-					tweener.Show();
-			}
-			else
-			{
-				if (tweener)
-					tweener.Hide();
-				else OnHide();
-			}
+			ShowHideTweener.SetVisible(gameObject, value, OnHide);
 		}
 	}
 }

@@ -66,27 +66,9 @@ public class DailyBonus : MonoBehaviour
 		}
 		set
 		{
-			ShowHideTweener sh = GetComponent<ShowHideTweener>();
 			if (value)
-			{
 				Control.Disable();
-				gameObject.SetActive(true);
-				if (sh)
-				{
-					sh.Show();
-				}
-			}
-			else
-			{
-				if (sh)
-				{
-					sh.Hide();
-				}
-				else
-				{
-					OnHide();
-				}
-			}
+			ShowHideTweener.SetVisible(gameObject, value, OnHide);
 		}
 	}
 

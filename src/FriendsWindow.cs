@@ -15,28 +15,13 @@ public class FriendsWindow : MonoBehaviour
 		}
 		set
 		{
-			ShowHideTweener sh = GetComponent<ShowHideTweener>();
 			if (value)
 			{
 				Control.Disable();
 				gameObject.SetActive(true);
 				label.text = Language.GetValue("FRIEND_INVITION_TITLE");
-				if (sh)
-				{
-					sh.Show();
-				}
 			}
-			else
-			{
-				if (sh)
-				{
-					sh.Hide();
-				}
-				else
-				{
-					OnHide();
-				}
-			}
+			ShowHideTweener.SetVisible(gameObject, value, OnHide);
 		}
 	}
 

@@ -161,26 +161,7 @@ public class NAWindow : MonoBehaviour
 		}
 		set
 		{
-			ShowHideTweener sh = GetComponent<ShowHideTweener>();
-			if (value)
-			{
-				gameObject.SetActive(true);
-				if (sh)
-				{
-					sh.Show();
-				}
-			}
-			else
-			{
-				if (sh)
-				{
-					sh.Hide();
-				}
-				else
-				{
-					OnHide();
-				}
-			}
+			ShowHideTweener.SetVisible(gameObject, value, OnHide);
 		}
 	}
 

@@ -27,29 +27,14 @@ public class PresentWindow : MonoBehaviour
 		}
 		set
 		{
-			ShowHideTweener sh = GetComponent<ShowHideTweener>();
 			if (value)
 			{
 				Control.Disable();
 				gameObject.SetActive(true);
 				label.text = Language.GetValue("PRESENTS");
 				text.text = Language.GetValue("PRESENTS_TEXT");
-				if (sh)
-				{
-					sh.Show();
-				}
 			}
-			else
-			{
-				if (sh)
-				{
-					sh.Hide();
-				}
-				else
-				{
-					OnHide();
-				}
-			}
+			ShowHideTweener.SetVisible(gameObject, value, OnHide);
 		}
 	}
 

@@ -57,27 +57,9 @@ public class RateWindow : MonoBehaviour
 		}
 		set
 		{
-			ShowHideTweener sh = GetComponent<ShowHideTweener>();
 			if (value)
-			{
 				Control.Disable();
-				gameObject.SetActive(true);
-				if (sh)
-				{
-					sh.Show();
-				}
-			}
-			else
-			{
-				if (sh)
-				{
-					sh.Hide();
-				}
-				else
-				{
-					OnHide();
-				}
-			}
+			ShowHideTweener.SetVisible(gameObject, value, OnHide);
 		}
 	}
 

@@ -51,28 +51,13 @@ public class SettingsWindow : MonoBehaviour
 		}
 		set
 		{
-			ShowHideTweener sh = GetComponent<ShowHideTweener>();
 			if (value)
 			{
 				Control.Disable();
 				gameObject.SetActive(true);
 				fill();
-				if (sh)
-				{
-					sh.Show();
-				}
 			}
-			else
-			{
-				if (sh)
-				{
-					sh.Hide();
-				}
-				else
-				{
-					OnHide();
-				}
-			}
+			ShowHideTweener.SetVisible(gameObject, value, OnHide);
 		}
 	}
 

@@ -48,6 +48,25 @@ public class ShowHideTweener : MonoBehaviour
 		SendMessage("OnHide", SendMessageOptions.DontRequireReceiver);
 	}
 
+	/// <summary>
+	/// Shows or hides a window through its tweener. The window is switched on before it shows;
+	/// without a tweener, hiding calls the window's own onHide at once.
+	/// </summary>
+	public static void SetVisible(GameObject window, bool value, System.Action onHide)
+	{
+		ShowHideTweener sh = window.GetComponent<ShowHideTweener>();
+		if (value)
+		{
+			window.SetActive(true);
+			if (sh)
+				sh.Show();
+		}
+		else if (sh)
+			sh.Hide();
+		else
+			onHide();
+	}
+
 	private void KeepScale()
 	{
 		// The scale at the first call is the window's full size; later calls may find it mid-tween.

@@ -45,26 +45,7 @@ public class StoryWindow : MonoBehaviour
 		}
 		set
 		{
-			ShowHideTweener sh = GetComponent<ShowHideTweener>();
-			if (value)
-			{
-				gameObject.SetActive(true);
-				if (sh)
-				{
-					sh.Show();
-				}
-			}
-			else
-			{
-				if (sh)
-				{
-					sh.Hide();
-				}
-				else
-				{
-					OnHide();
-				}
-			}
+			ShowHideTweener.SetVisible(gameObject, value, OnHide);
 		}
 	}
 
