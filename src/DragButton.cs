@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 
 /// <summary>
@@ -40,7 +41,7 @@ public class DragButton : MonoBehaviour
 		if (!Profile.MyFarm)
 		{
 			init(shopIcon);
-			NetworkProfile.loadMyProfile(FBProc.instance.myAcc);
+			StartCoroutine(goHome());
 		}
 		else if (GUID.instance.shopObject.visible)
 		{
@@ -51,6 +52,16 @@ public class DragButton : MonoBehaviour
 			Control.instance.closeAllInterfaces();
 			GUID.instance.shopObject.visible = true;
 		}
+	}
+
+	/// <summary>
+	/// What the player did on the friend's farm is saved and uploaded before his own profile is
+	/// fetched back, as the trip out does.
+	/// </summary>
+	IEnumerator goHome()
+	{
+		yield return StartCoroutine(Profile.Save(true, true));
+		NetworkProfile.loadMyProfile(FBProc.instance.myAcc);
 	}
 
 	public void ClosePanel()

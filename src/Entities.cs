@@ -64,8 +64,8 @@ public class Entities : MonoBehaviour
 
 	/// <summary>
 	/// Runs after a farm was loaded: the player's own farm is built from its save if nobody did
-	/// that yet, every entity is started, IDs continue above the highest one, and the farm owner's
-	/// chest is placed.
+	/// that yet, every entity is started, IDs continue above the highest one, entities on closed plots
+	/// are closed, and the farm owner's chest is placed.
 	/// </summary>
 	public static void postLoader(Friend pFriend)
 	{
@@ -89,6 +89,8 @@ public class Entities : MonoBehaviour
 
 		if (EntityBase.nextID <= maxID)
 			EntityBase.nextID = maxID + 1;
+		if (Terrains.instance != null)
+			Terrains.instance.disableColliders();
 
 		farm.live = Profile.MyFarm;
 

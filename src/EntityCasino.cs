@@ -49,8 +49,8 @@ public class EntityCasino : EntityBase
 
 	void Update()
 	{
-		if (IsFreeGame && !freeSpinLabel.activeSelf)
-			freeSpinLabel.SetActive(true);
+		if (IsFreeGame != freeSpinLabel.activeSelf)
+			freeSpinLabel.SetActive(IsFreeGame);
 	}
 
 	public override void OnClick()

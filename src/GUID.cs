@@ -148,6 +148,7 @@ public class GUID : MonoBehaviour
         {
             PlayerItems.RemoveItem(qi.itemName, qi.count, Car.gameObject, "sendCar");
         }
+        pQuest.onWay = true;
         Car.setQuest(pQuest, carDestEnum.SIMPLE);
         Training.changeState(EnableAction.CAR_SEND);
     }

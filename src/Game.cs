@@ -117,6 +117,8 @@ public class Game : MonoBehaviour
 
         Entities.postLoader(FBProc.instance.myAcc);
         Control.Enable();
+        if (HiddenObjectProcessor.instance != null)
+            HiddenObjectProcessor.instance.Regenerate(true);
 
         GUID.instance.facedQList.zeroProgress();
 

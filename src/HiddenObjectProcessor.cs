@@ -76,8 +76,10 @@ public class HiddenObjectProcessor : MonoBehaviour {
 
     /// <summary>
     /// Clears flowers and hidden objects; destroyHObjects also zeroes timeStatus, which stops
-    /// FixedUpdate's checks. On the player's own farm, when training allows, a new round of a
-    /// random recipe starts and flowers are respawned.
+    /// FixedUpdate's checks. On the player's own farm, when training allows, the round saved in
+    /// SerializedData comes back with doLoad (a running one recreates its unfound objects, a
+    /// cooldown keeps its time); without doLoad or a saved round a new round of a random recipe
+    /// starts. Flowers are respawned from their saved timers.
     /// </summary>
     public void Regenerate(bool doLoad = false, bool pDef = false)
     {
@@ -88,11 +90,15 @@ public class HiddenObjectProcessor : MonoBehaviour {
         destroyHObjects();
         if (Profile.MyFarm && Training.isEnabled(EnableAction.HIDDEN_GEN, string.Empty))
         {
-            currentRecipe = UnityEngine.Random.Range(0, recipes.Length);
-            foreach (ItemPrice entity in recipes[currentRecipe].ingridients)
-                entity.count = 0;
-            timeStatus = 0 - (Clocks.time + timeDelay);
-            createHObjects();
+            if (!(doLoad && load()))
+            {
+                currentRecipe = UnityEngine.Random.Range(0, recipes.Length);
+                foreach (ItemPrice entity in recipes[currentRecipe].ingridients)
+                    entity.count = 0;
+                timeStatus = 0 - (Clocks.time + timeDelay);
+            }
+            if (timeStatus < 0)
+                createHObjects();
             serialize(true);
 
             FlowersProcessor.instance.generate();
@@ -219,6 +225,24 @@ public class HiddenObjectProcessor : MonoBehaviour {
                 }
             }
         }
+	}
+
+	/// <summary>
+	/// Reads what serialize wrote; false when no round was saved.
+	/// </summary>
+	private bool load()
+	{
+		JSONObject data = new JSONObject(SerializedData ?? String.Empty);
+		if (!data.HasField("no") || (data.GetField("no").n < 0 && data.GetField("time").str == "0"))
+			return false;
+
+		currentRecipe = (int)data.GetField("no").n;
+		timeStatus = long.Parse(data.GetField("time").str);
+		hintCount = data.HasField("hint") ? (int)data.GetField("hint").n : 0;
+		if (currentRecipe >= 0)
+			foreach (ItemPrice entity in recipes[currentRecipe].ingridients)
+				entity.count = data.HasField(entity.typeName) ? 1 : 0;
+		return true;
 	}
 
 	/// <summary>

@@ -90,12 +90,16 @@ public class Profile : MonoBehaviour
 		EntityCar.Unserialize();
 		Friends.instance.unSerialize();
 		Mobs.Unserialize();
+		EntityStorageSeeds.instance.LoadParameters(new JSONObject(EntityStorageSeeds.Serialized));
+		EntityStorageToolsAndProds.instance.LoadParameters(new JSONObject(EntityStorageToolsAndProds.Serialized));
 		Terrains.instance.doLoadData(new JSONObject(Terrains.SerializedObjects));
 		Sections.instance.loadData();
 		Gifts.Unserialize();
 		loaded = true;
 
 		Entities.postLoader(FBProc.instance.myAcc);
+		if (HiddenObjectProcessor.instance != null)
+			HiddenObjectProcessor.instance.Regenerate(true);
 		Control.Enable();
 		Game.doGameLoaded();
 		Mage.instance.loader.hide();

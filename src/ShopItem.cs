@@ -18,6 +18,7 @@ public class ShopItem : MonoBehaviour
 	public void init(ShopType pType)
 	{
 		type = pType;
+		name = type.name;
 		icon.spriteName = type.name;
 		icon.MakePixelPerfect();
 		nameLabel.text = Language.GetValue(type.name);

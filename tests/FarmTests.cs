@@ -259,12 +259,13 @@ public class FarmTests : IDisposable
 		closedTerrain plot = Child(terrains.gameObject, "Terrain1").AddComponent<closedTerrain>();
 		plot.terrainNumber = 1;
 		plot.price = Price("coin", 50);
-		EntityGardenBed bed = Entity<EntityGardenBed>("bed", 12f, 12f);
-		bed.territory_id = 1;
+		Prefab<EntityGardenBed>("bed").gameObject.AddComponent<BoxCollider>();
+		Save("[{'asset':'bed','X':12,'Z':12,'terrID':1}]");
 		TerrainBuyWindow window = Window<TerrainBuyWindow>("MessageWindow");
 		hub.buyTerrWND = window;
 		Terrains.SerializedObjects = Json("[{'terrainNumber':0,'terrainEnabled':true},{'terrainNumber':1,'terrainEnabled':false}]");
 		Start();
+		EntityBase bed = PlayerEntities.getEnteties("bed")[0];
 		Player.instance.level = 4;
 
 		Tap(bed.transform.position);
@@ -574,7 +575,6 @@ static class FarmScene
 		Profile.loaded = false;
 		Profile.MyFarm = true;
 		Control.Enable();
-		Control.enableTargetChange = true;
 		Input.SetMouseButton(0, false);
 		EntityStorageSeeds.Serialized = EntityStorageToolsAndProds.Serialized = string.Empty;
 		Sections.SerializedObjects = Terrains.SerializedObjects = string.Empty;

@@ -105,7 +105,13 @@ public class MiniGameTests : IDisposable
 		Assert.Equal(1, PlayerItems.itemCount("honey"));
 		Assert.All(panel.hoButtons.Skip(1), b => Assert.True(b.foundMark.activeSelf));
 		Assert.Empty(HiddenObjectProcessor.HObjects);
-		Assert.True(HiddenObjectProcessor.timeStatus > Clocks.time);
+		long cooldown = HiddenObjectProcessor.timeStatus;
+		Assert.True(cooldown > Clocks.time);
+
+		MiniGameScene.Restart();
+		Assert.Equal(cooldown, HiddenObjectProcessor.timeStatus);
+		Assert.Empty(HiddenObjectProcessor.HObjects);
+		Assert.False(MiniGameScene.hidden.container.gameObject.activeSelf);
 	}
 
 	[Fact]
@@ -123,9 +129,16 @@ public class MiniGameTests : IDisposable
 		Assert.True(shown[0] == null);
 		Assert.Contains("bush_clever", FlowersProcessor.serialized);
 
-		MiniGameScene.StartRound();
+		hiddenGameObject found = HiddenObjectProcessor.HObjects[0];
+		TestWorld.Tap(found.transform.position);
+		long deadline = HiddenObjectProcessor.timeStatus;
+
+		MiniGameScene.Restart();
 		shown = MiniGameScene.flowers.GetComponentsInChildren<hiddenGameObject>();
 		Assert.Equal(new[] { "bush_knapweed" }, shown.Select(f => f.spriteName));
+		Assert.Equal(deadline, HiddenObjectProcessor.timeStatus);
+		Assert.Equal(new[] { "ho_ring", "ho_watch" }, HiddenObjectProcessor.HObjects.Select(h => h.spriteName));
+		Assert.True(MiniGameScene.hidden.container.hoButtons[1].foundMark.activeSelf);
 	}
 
 	[Fact]
@@ -179,6 +192,9 @@ public class MiniGameTests : IDisposable
 		MiniGameScene.StepWhile(() => window.motivationContainer.activeSelf, 60);
 		Assert.False(EntityCasino.IsFreeGame);
 		Assert.Equal("50", window.spinButton.costLabel.text);
+		MiniGameScene.casinoBuilding.freeSpinLabel.SetActive(true);
+		Frames.Step();
+		Assert.False(MiniGameScene.casinoBuilding.freeSpinLabel.activeSelf);
 	}
 
 	[Fact]
@@ -386,6 +402,20 @@ static class MiniGameScene
 	{
 		HiddenObjectProcessor.timeStatus = Clocks.time - 1;
 		Frames.Step();
+	}
+
+	/// <summary>
+	/// The game closes with its save and starts again on the player's farm, as Game.StartGame
+	/// brings back the saved round and flower timers.
+	/// </summary>
+	public static void Restart()
+	{
+		string round = HiddenObjectProcessor.serialize(true), timers = FlowersProcessor.serialized;
+		World(0, 0);
+		Farm();
+		HiddenObjectProcessor.SerializedData = round;
+		FlowersProcessor.serialized = timers;
+		hidden.Regenerate(true);
 	}
 
 	public static int StepWhile(Func<bool> going, int max)

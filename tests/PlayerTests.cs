@@ -89,11 +89,16 @@ public class PlayerTests : IDisposable
 		Assert.False(delivery.visible);
 		foreach (QuestItem it in order.requiredItems)
 			Assert.Equal(had[it.itemName], PlayerItems.itemCount(it.itemName));
+		Assert.Contains("\"n\":\"" + order.name + "\",\"bld\":\"board\",\"w\":true", Quests.Serialize());
 
 		Frames.Step();
 		TestWorld.Click(GUID.instance.Car);
 		Assert.Equal(100 + coins, PlayerItems.itemCount(PlayerItems.coinName));
 		Assert.Equal(carStateEnum.IDLE, GUID.instance.Car.carState);
+		Frames.Step(30);
+		GUID.instance.OpenBoard();
+		Assert.DoesNotContain(order, Quests.quests);
+		Assert.Equal(3, Quests.quests.Count);
 	}
 
 	[Fact]
@@ -110,6 +115,10 @@ public class PlayerTests : IDisposable
 
 		TestWorld.Click(shop.GetComponentInChildren<ShopTab>());
 		Assert.Equal(new[] { "coop:Level too low", "hive:open", "bee:Building needed" }, goods());
+		Array.Find(shop.itemsPanel.GetComponentsInChildren<ShopItem>(), i => i.type.name == "hive").SendMessage("OnPress", true);
+		Assert.Single(PlayerEntities.getEnteties("hive"));
+		Assert.DoesNotContain("hive", PlayerEntities.instance.serializedEntities);
+		TestWorld.Click(GUID.instance.ShopButton);
 		PlayerScene.Place("[{\"asset\":\"hive\",\"X\":1,\"Z\":1},{\"asset\":\"hive\",\"X\":3,\"Z\":3}]");
 		TestWorld.Click(shop.GetComponentInChildren<ShopTab>());
 		Assert.Equal(new[] { "coop:Level too low", "hive:Limit reached", "bee:open" }, goods());
@@ -246,6 +255,7 @@ public class PlayerTests : IDisposable
 		Assert.Empty(PlayerEntities.getEnteties("garden_bed"));
 		Assert.True(Terrains.instance.enTerrs[2]);
 		Assert.Equal("5", GUID.instance.facedQList.lostLabel.text);
+		PlayerItems.AddItem(PlayerItems.coinName, 50, null);
 
 		TestWorld.Click(GUID.instance.ShopButton);
 		PlayerScene.StepUntil(() => Profile.MyFarm && Profile.loaded && !NetworkProfile.loading);
@@ -253,7 +263,7 @@ public class PlayerTests : IDisposable
 		Assert.Single(PlayerEntities.getEnteties("garden_bed"));
 		Assert.Empty(PlayerEntities.getEnteties("hive"));
 		Assert.False(Terrains.instance.enTerrs[2]);
-		Assert.Equal(100, PlayerItems.itemCount(PlayerItems.coinName));
+		Assert.Equal(150, PlayerItems.itemCount(PlayerItems.coinName));
 	}
 
 	[Fact]
@@ -266,6 +276,7 @@ public class PlayerTests : IDisposable
 		foreach (string key in new string[] { "entities", "mobs", "terrains", "sections", "quests", "story", "Friends", "car" })
 			server.Put(id, key, "[]");
 		server.Put(id, "lang", "en");
+		server.Put(id, "store_prod", "{\"lvl\":2}");
 		TestWorld.SaveTutorialStep(TranStateNums.PLANTSEED_1);
 		Assert.True(MainScene.Load());
 		Assert.True(Training.Active);
@@ -277,6 +288,7 @@ public class PlayerTests : IDisposable
 		Assert.False(Training.Active);
 		Assert.Equal(4, Player.instance.level);
 		Assert.Equal(777, PlayerItems.itemCount(PlayerItems.coinName));
+		Assert.Equal(100, EntityStorageSeeds.instance.capacity);
 	}
 
 	[Fact]

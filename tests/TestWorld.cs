@@ -6,12 +6,14 @@ using UnityEngine;
 public static class TestWorld
 {
 	/// <summary>
-	/// A clean world: no objects, no handlers on the game's static events, and a fresh save folder
-	/// (or pSaveFolder, for a restart on the same save). Returns the save folder.
+	/// A clean world: no objects, no handlers on the game's static events, targets free to change,
+	/// and a fresh save folder (or pSaveFolder, for a restart on the same save). Returns the save
+	/// folder.
 	/// </summary>
 	public static string Reset(string pSaveFolder = null)
 	{
 		Frames.Reset();
+		Control.enableTargetChange = true;
 		foreach (Type type in typeof(Game).Assembly.GetTypes())
 			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
 				if (typeof(Delegate).IsAssignableFrom(field.FieldType) && !field.IsInitOnly && !field.IsLiteral)
