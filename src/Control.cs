@@ -180,8 +180,10 @@ public class Control : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The target's menu: a ready entity is harvested, a growing one shows its timer and task menu,
-	/// a waiting visitor shows its request, an empty one the seed menu of its jobs.
+	/// The target's menu: a ready entity shows its menu when that has an item for the ready state
+	/// (dragged over ripe entities, it harvests them), else it is harvested; a growing one shows its
+	/// timer and task menu, a waiting visitor shows its request, an empty one the seed menu of its
+	/// jobs.
 	/// </summary>
 	public void doShowMenu()
 	{
@@ -193,7 +195,9 @@ public class Control : MonoBehaviour
 		{
 		case PlaintState.READY:
 			Training.changeState(EnableAction.ENTITY_SEED_SHOW, entity.gameObject);
-			if (entity.IsReadyForDrop(DropType.FIELD))
+			if (System.Array.Exists(entity.menu, item => item.state == PlaintState.READY))
+				showSeedMenu(entity);
+			else if (entity.IsReadyForDrop(DropType.FIELD))
 				entity.harvest();
 			break;
 		case PlaintState.GROW:
@@ -212,25 +216,30 @@ public class Control : MonoBehaviour
 			if (entity.WhoAmI == EntityTypes.MOB)
 				GUID.instance.showMobQuest(entity);
 			else if (entity.menu.Length > 0)
-			{
-				GUID.SeedMenu.init(entity.menu, entity.WhoAmI);
-				GUID.SeedMenu.visible = true;
-			}
+				showSeedMenu(entity);
 			break;
 		}
 	}
 
+	static void showSeedMenu(EntityBase pEntity)
+	{
+		GUID.SeedMenu.init(pEntity.menu, pEntity.WhoAmI);
+		GUID.SeedMenu.visible = true;
+	}
+
 	/// <summary>
-	/// Called by an entity whose state changed: the task menu of a target that stopped growing
-	/// closes.
+	/// Called by an entity whose state changed: the task menu and the timer bar of a target that
+	/// stopped growing close.
 	/// </summary>
 	public void updateState(GameObject go)
 	{
-		if (go != currentTarget || currentTargetEntity == null)
+		if (go != currentTarget || currentTargetEntity == null || currentTargetEntity.ActionState() == PlaintState.GROW)
 			return;
 
-		if (taskMenu != null && taskMenu.gameObject.activeSelf && currentTargetEntity.ActionState() != PlaintState.GROW)
+		if (taskMenu != null && taskMenu.gameObject.activeSelf)
 			taskMenu.Hide();
+		if (timerBar != null && timerBar.gameObject.activeSelf)
+			timerBar.close();
 	}
 
 	void hideMenu()

@@ -1,9 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// A garden bed. A seed is sown into an empty bed (setJob with the seed's state), grows on the
-/// state timer, and the ripe crop is harvested, which empties the bed again. A growing bed shows
-/// the view whose percent the growth has reached.
+/// A garden bed, unless its prefab names another kind (a factory). A seed is sown into an empty
+/// bed (setJob with the seed's state), grows on the state timer, and the ripe crop is harvested,
+/// which empties the bed again. A growing bed shows the view whose percent the growth has reached.
 /// </summary>
 public class EntityGardenBed : EntityBase
 {
@@ -11,7 +11,8 @@ public class EntityGardenBed : EntityBase
 
 	public override void AfterWake()
 	{
-		WhoAmI = EntityTypes.GARDENBED;
+		if (WhoAmI == EntityTypes.NONE)
+			WhoAmI = EntityTypes.GARDENBED;
 	}
 
 	void Update()

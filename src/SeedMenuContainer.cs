@@ -3,8 +3,8 @@ using System.Collections.Generic;
 
 /// <summary>
 /// The seed and job menu of an entity. Its GardenBedItems are dragged out onto the map: every
-/// entity of the menu's kind that the pointer passes over gets the item's job once per drag, and
-/// letting go ends the drag and closes the menu.
+/// entity of the menu's kind that the pointer passes over gets the item's job once per drag (an
+/// item for the READY state harvests it), and letting go or hiding the menu ends the drag.
 /// </summary>
 public class SeedMenuContainer : MonoBehaviour
 {
@@ -60,6 +60,11 @@ public class SeedMenuContainer : MonoBehaviour
 		}
 		set
 		{
+			foreach (GardenBedItem item in items)
+			{
+				if (!value && item.mIsDragging)
+					item.Hide();
+			}
 			ShowHideTweener.SetVisible(gameObject, value, OnHide);
 		}
 	}
@@ -97,7 +102,15 @@ public class SeedMenuContainer : MonoBehaviour
 		if (entity != null && entity.WhoAmI == dragged.whoItem && !served.Contains(entity))
 		{
 			served.Add(entity);
-			if (entity.setJob(dragged.sowName))
+			if (dragged.useInState == PlaintState.READY)
+			{
+				if (entity.IsReadyForDrop(DropType.FIELD))
+				{
+					entity.harvest();
+					jobsDone++;
+				}
+			}
+			else if (entity.setJob(dragged.sowName))
 			{
 				jobsDone++;
 			}

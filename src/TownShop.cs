@@ -490,8 +490,10 @@ public class TownShop : MonoBehaviour
 					}
 					// The first job for a friend is free. Each later one costs 25 rubies per job
 					// already held, so a friend with 2 jobs costs 50.
-					if (friend.works > 0) {
-						PlayerItems.RemoveItem("ruby", friend.works*25, this.gameObject, "add worker");
+					// Without the rubies nobody is hired and the bank opens on rubies.
+					if (friend.works > 0 && !PlayerItems.RemoveItem("ruby", friend.works*25, this.gameObject, "add worker")) {
+						GUID.instance.notEnought("ruby", friend.works*25, "add worker");
+						return;
 					}
 					myEntity.workerIDs[i] = friend.FBid;
 					friend.works ++;

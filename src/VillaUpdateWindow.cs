@@ -85,7 +85,7 @@ public class VillaUpdateWindow : MonoBehaviour
         int lvl = pEntity.GetLevel;
         // Shows the profit of the next level. For example, GetProfit returning 0.15 displays
         // "+15%".
-        entityProfit.text = string.Format("+{0}%", EntityVilla.GetProfit(lvl + 1) * 100);
+        entityProfit.text = string.Format("+{0}%", Mathf.Round(EntityVilla.GetProfit(lvl + 1) * 100));
 		
 		entityClip.swf=pEntity.player.AnimationFile();
         // Previews the next level's clip. For example, level 2 shows symbol "<name>_fence3".

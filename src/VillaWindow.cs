@@ -32,7 +32,7 @@ public class VillaWindow : MonoBehaviour
         myEntity = pEntity;
         villaNameLabel.text = Language.GetValue(myEntity.name);
         entityLevel.text = pEntity.GetLevel.ToString();
-        entityProfit.text = string.Format("+{0}%", EntityVilla.GetProfit(pEntity.GetLevel) * 100);
+        entityProfit.text = string.Format("+{0}%", Mathf.Round(EntityVilla.GetProfit(pEntity.GetLevel) * 100));
         updateButton.label.text = Language.GetValue("UPGRADE");
 		// hide the upgrade button when there is no next state
         if (pEntity.currentState.StateIndex(pEntity.states) + 1 >= pEntity.states.Length || !showUpgradeButton)
@@ -208,10 +208,11 @@ public class VillaWindow : MonoBehaviour
                 }
 
                 // A friend who already works somewhere costs price rubies. A first assignment is
-                // free.
-                if (friend.works > 0)
+                // free. Without the rubies nobody is hired and the bank opens on rubies.
+                if (friend.works > 0 && !PlayerItems.RemoveItem("ruby", price, gameObject, "add worker"))
                 {
-                    PlayerItems.RemoveItem("ruby", price, gameObject, "add worker");
+                    GUID.instance.notEnought("ruby", price, "add worker");
+                    return;
                 }
 
                 if (realFriend)

@@ -183,7 +183,7 @@ public class FarmTests : IDisposable
 		States(station, State("idle", "", PlaintState.NONE, view: "idle"));
 		EntityVilla villa = Entity<EntityVilla>("v_mexico", -12f, 4f, quarter);
 		View(villa.gameObject, "villa");
-		States(villa, State("build", "lvl1", PlaintState.GROW, 600, view: "build"), State("lvl1", "", PlaintState.NONE, view: "mexico"));
+		States(villa, State("build", "lvl3", PlaintState.GROW, 600, view: "build"), State("lvl3", "", PlaintState.NONE, view: "mexico"));
 		villa.fence = Child(villa.gameObject, "fence").AddComponent<StaticMovieClipBehaviour>();
 		villa.fence.gameObject.SetActive(false);
 		villa.coinMark = Child(villa.gameObject, "coins").AddComponent<SpriteSheetMovieClipBehaviour>();
@@ -197,9 +197,12 @@ public class FarmTests : IDisposable
 		Player.instance.level = EntityTrain.LEVEL_TO_OPEN;
 
 		Frames.Run(0.6f);
-		Assert.Equal(1, villa.GetLevel);
+		Assert.Equal(3, villa.GetLevel);
 		Assert.True(villa.fence.gameObject.activeSelf && villa.fence.symbolName == "mexico_top");
 		Assert.True(station.isTask);
+		Tap(villa.transform.position);
+		Assert.True(hub.villaWindow.visible);
+		Assert.Equal("+30%", hub.villaWindow.entityProfit.text);
 
 		QuestType order = station.quest;
 		QuestItem first = order.requiredItems[0];
@@ -389,6 +392,7 @@ public class FarmTests : IDisposable
 		shop.myGoods = new[] { "egg" };
 		States(shop, State("idle", "", PlaintState.NONE), State("recipe_1", "sold", PlaintState.GROW), State("sold", "idle", PlaintState.READY));
 		TownShop window = TownShopWindow();
+		hub.Bank = WindowScene.Bank();
 		RubyButton boost = TaskMenu();
 		Start();
 		Friends.instance.unSerialize();
@@ -398,7 +402,17 @@ public class FarmTests : IDisposable
 		Tap(shop.transform.position);
 		Click(window.SocialItems[0].gameObject);
 		Assert.True(hub.friendsMenu.visible);
-		Click(hub.friendsMenu.GetComponentInChildren<FriendItem>().gameObject);
+		FriendItem farmer = hub.friendsMenu.GetComponentInChildren<FriendItem>();
+		farmer.friend.works = 1;
+		Click(farmer.gameObject);
+		Assert.Equal(string.Empty, shop.workerIDs[0]);
+		Assert.Equal(13, Count("ruby"));
+		Assert.True(hub.Bank.visible && hub.Bank.item == "ruby");
+		farmer.friend.works = 0;
+		Click(hub.Bank.GetComponentInChildren<BankCloser>());
+		Frames.Run(0.5f);
+		Tap(shop.transform.position);
+		Click(farmer.gameObject);
 		Assert.Equal("fermer", shop.workerIDs[0]);
 		Assert.Equal("Farmer", window.SocialItems[0].Name.text);
 		Assert.False(hub.friendsMenu.visible);

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -70,6 +71,46 @@ public class ScreenTests
 		Assert.False(bar.gameObject.activeSelf);
 		Assert.Equal(8, PlayerItems.itemCount("ruby"));
 		Assert.Equal("wheat_ready", bed.currentState.name);
+
+		bed.harvest();
+		Assert.True(bed.setJob("wheat"));
+		TestWorld.Tap(bed.transform.position);
+		Assert.True(bar.gameObject.activeSelf);
+		bed.currentTimer = Clocks.time;
+		Frames.Run(0.5f);
+		Assert.Equal("wheat_ready", bed.currentState.name);
+		Assert.False(bar.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void TheTutorialsHarvestShowsTheRipeBedsMenuWhoseItemDraggedOverEveryRipeBedHarvestsEachOnce()
+	{
+		ScreenScene.Loaded();
+		TestWorld.Drops(GUID.instance.gameObject);
+		ScreenScene.Wharf().myTourists = new EntityTourist[] { MainScene.Root("florist").AddComponent<EntityTourist>() };
+		GUID.SeedMenu = WindowScene.SeedMenu();
+		EntityGardenBed[] beds = { ScreenScene.RipeBed(-4f), ScreenScene.RipeBed(4f) };
+		Frames.Step();
+		typeof(Training).GetProperty("state", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, TranStateNums.HARVEST_1);
+		Frames.Run(2f);
+
+		TestWorld.Tap(Training.targetObject.transform.position);
+		Assert.Equal((int)TranStateNums.HARVEST_2, Player.instance.tutstep);
+		Assert.True(GUID.SeedMenu.visible);
+		Assert.Equal(5, PlayerItems.itemCount("corn"));
+		GardenBedItem sickle = GUID.SeedMenu.items[0];
+		sickle.SendMessage("OnPress", true);
+		sickle.SendMessage("OnDrag", Vector2.zero);
+		foreach (EntityGardenBed bed in new[] { beds[0], beds[0], beds[1] })
+		{
+			Input.mousePosition = Camera.main.WorldToScreenPoint(bed.transform.position);
+			Frames.Step();
+		}
+
+		Assert.Equal((int)TranStateNums.HARVEST_3, Player.instance.tutstep);
+		Assert.All(beds, b => Assert.Equal("empty", b.currentState.name));
+		Assert.Equal(9, PlayerItems.itemCount("corn"));
+		Assert.False(sickle.mIsDragging);
 	}
 
 	[Fact]
@@ -415,7 +456,7 @@ public static class ScreenScene
 	/// </summary>
 	public static GameObject Bakery()
 	{
-		EntityYard bakery = Farm("bakery").AddComponent<EntityYard>();
+		EntityGardenBed bakery = Farm("bakery").AddComponent<EntityGardenBed>();
 		bakery.WhoAmI = EntityTypes.FACTORY;
 		EntityStateType bread = State("bread", PlaintState.GROW, pTimer: 3000);
 		bread.requiredItems = new ItemPrice[] { new ItemPrice("corn", 2), new ItemPrice("flour", 1) };
@@ -441,6 +482,23 @@ public static class ScreenScene
 		bed.states = new EntityStateType[] { State("empty", PlaintState.EMPTY), wheat, State("wheat_ready", PlaintState.READY, "empty") };
 		bed.gameObject.SetActive(true);
 		Frames.Step();
+		return bed;
+	}
+
+	/// <summary>
+	/// A garden bed whose crop is ripe: it drops two corn, and its menu's sickle harvests it.
+	/// </summary>
+	public static EntityGardenBed RipeBed(float x)
+	{
+		EntityGardenBed bed = Farm("garden_bed").AddComponent<EntityGardenBed>();
+		bed.gameObject.AddComponent<BoxCollider>();
+		bed.transform.position = new Vector3(x, 0f, 2f);
+		bed.defaultState = "corn";
+		EntityStateType corn = State("corn", PlaintState.SOW, "empty");
+		corn.dropItems = new EntityDropItem[] { new EntityDropItem("corn") { chance = 100, minCount = 2, maxCount = 2 } };
+		bed.states = new EntityStateType[] { State("empty", PlaintState.EMPTY), corn };
+		bed.menu = new menuState[] { new menuState { name = "harvest", icon = "sickle", state = PlaintState.READY } };
+		bed.gameObject.SetActive(true);
 		return bed;
 	}
 

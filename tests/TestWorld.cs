@@ -83,7 +83,8 @@ public static class TestWorld
 
 	static readonly Type[] parts = {
 		typeof(UILabel), typeof(UISprite), typeof(ButtonClick), typeof(StoreButtonTween), typeof(RubyButton), typeof(StoreProgressBar),
-		typeof(UpgradeButton), typeof(UpIncButton), typeof(BankBonus), typeof(ArrowController), typeof(StaticMovieClipBehaviour)
+		typeof(UpgradeButton), typeof(UpIncButton), typeof(BankBonus), typeof(ArrowController), typeof(StaticMovieClipBehaviour),
+		typeof(OpenVillaUpdateWindow)
 	};
 
 	/// <summary>

@@ -271,7 +271,7 @@ public class WindowTests
 	[Fact]
 	public void ASeedDraggedFromTheMenuOntoABedSowsItAndTheDropClosesTheMenu()
 	{
-		GUID g = W.World(x => x.SeedMenuObject = W.SeedMenu());
+		GUID g = W.World(x => { x.SeedMenuObject = W.SeedMenu(); x.naw = W.Naw(); });
 		W.Gui(g);
 		EntityGardenBed bed = W.Bed(new ItemPrice("wheat", 1));
 		bed.menu = new[] { new menuState { name = "wheat", icon = "wheat" } };
@@ -294,6 +294,21 @@ public class WindowTests
 		Frames.Run(0.5f);
 		Assert.False(menu.visible);
 		Assert.Same(item.transform, item.icon.transform.parent);
+
+		EntityGardenBed empty = W.Bed(new ItemPrice("wheat", 2));
+		empty.menu = bed.menu;
+		empty.transform.position = new Vector3(3f, 0f, 0f);
+		TestWorld.Tap(empty.transform.position);
+		item.gameObject.SendMessage("OnPress", true);
+		item.gameObject.SendMessage("OnDrag", Vector2.zero);
+		Frames.Step();
+		Assert.True(g.naw.visible);
+		Assert.False(item.mIsDragging);
+		g.naw.visible = false;
+		Control.Enable();
+		PlayerItems.AddItem("wheat", 1, null);
+		TestWorld.Tap(empty.transform.position);
+		Assert.Equal("empty", empty.currentState.name);
 	}
 
 	[Fact]
