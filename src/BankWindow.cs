@@ -20,6 +20,10 @@ public class BankWindow : MonoBehaviour
 	public UILabel[] countLabels;
 	public UILabel[] priceLabels;
 	public BankBonus[] bonuses;
+	/// <summary>
+	/// Pressing a good asks the app store to buy it; only a paid answer credits it.
+	/// </summary>
+	public ButtonClick[] buyButtons;
 
 	public void TabChange()
 	{
@@ -38,6 +42,8 @@ public class BankWindow : MonoBehaviour
 			countLabels[i].transform.parent.gameObject.SetActive(good != null);
 			if (good == null) continue;
 
+			string sku = goods[i] + BankAssets.suffix;
+			buyButtons[i].clickAction = () => AppStore.Purchase(sku, PlayerItems.purchase);
 			countLabels[i].text = good.count.ToString();
 			priceLabels[i].text = good.price.ToString();
 			bool hasBonus = good.bonuses != null && good.bonuses.Length > 0;

@@ -4,8 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// Texts of the chosen language, read from Resources/lang/&lt;lang&gt;: one "KEY&lt;tab&gt;text" a line,
-/// keys in any case, "\n" for a line break, %1 and %2 for the values given. A missing key shows
-/// the key itself.
+/// "\n" for a line break, %1 and %2 for the values given. A key is looked up in its own case first,
+/// then in any case. A missing key shows the key itself.
 /// </summary>
 public static class Language
 {
@@ -14,6 +14,7 @@ public static class Language
 	public static string lang = DEFAULT_LANG;
 
 	private static Dictionary<string, string> texts;
+	private static Dictionary<string, string> anyCase;
 
 	/// <summary>
 	/// Switches to the language named by pLang (the profile's saved choice); empty keeps the
@@ -24,7 +25,8 @@ public static class Language
 		if (!string.IsNullOrEmpty(pLang))
 			lang = pLang.Trim();
 
-		texts = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+		texts = new Dictionary<string, string>();
+		anyCase = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 		TextAsset asset = Resources.Load("lang/" + lang, typeof(TextAsset)) as TextAsset;
 		if (asset == null)
 		{
@@ -35,7 +37,10 @@ public static class Language
 		{
 			int tab = line.IndexOf('\t');
 			if (tab < 1) continue;
-			texts[line.Substring(0, tab).Trim()] = line.Substring(tab + 1).TrimEnd('\r').Replace("\\n", "\n");
+			string key = line.Substring(0, tab).Trim();
+			texts[key] = line.Substring(tab + 1).TrimEnd('\r').Replace("\\n", "\n");
+			if (!anyCase.ContainsKey(key))
+				anyCase[key] = texts[key];
 		}
 	}
 
@@ -44,7 +49,7 @@ public static class Language
 		if (texts == null)
 			doLoad(lang);
 		string text;
-		if (!texts.TryGetValue(key, out text))
+		if (!texts.TryGetValue(key, out text) && !anyCase.TryGetValue(key, out text))
 			return key;
 		if (p1 != null)
 			text = text.Replace("%1", p1.ToString());

@@ -36,18 +36,23 @@ public class PlayerTests : IDisposable
 	}
 
 	[Fact]
-	public void APaidBankGoodCreditsItsItemsAndBonuses()
+	public void ABankGoodPressedIsCreditedWithItsBonusesOnlyWhenTheStoreAnswersPaid()
 	{
 		PlayerScene.Start();
 		string sku = "rubies_2" + BankAssets.suffix;
+		BankWindow bank = GUID.instance.Bank = WindowScene.Bank();
 		GUID.instance.ShowBank(PlayerItems.rubyName, true, "test");
 		Frames.Step();
+		TestWorld.Click(bank.buyButtons[1]);
 		Assert.Equal(10, PlayerItems.itemCount(PlayerItems.rubyName));
+		Assert.True(bank.visible);
 
-		PlayerItems.purchase(sku);
+		AppStore.Paid = true;
+		TestWorld.Click(bank.buyButtons[1]);
+		AppStore.Paid = false;
 		Assert.Equal(120, PlayerItems.itemCount(PlayerItems.rubyName));
-		Assert.False(GUID.instance.Bank.visible);
 		Frames.Run(2.5f);
+		Assert.False(bank.visible);
 
 		Assert.Equal(3, PlayerItems.itemCount("icon_axe"));
 		Assert.Equal(3, PlayerScene.SavedItems()["icon_axe"]);

@@ -454,12 +454,14 @@ static class WindowScene
 		b.countLabels = new UILabel[2];
 		b.priceLabels = new UILabel[2];
 		b.bonuses = new BankBonus[2];
+		b.buyButtons = new ButtonClick[2];
 		for (int i = 0; i < 2; i++)
 		{
 			GameObject row = MainScene.Child(b.gameObject, "row" + i);
 			b.countLabels[i] = Make<UILabel>(row);
 			b.priceLabels[i] = Make<UILabel>(row);
 			b.bonuses[i] = Make<BankBonus>(row);
+			b.buyButtons[i] = Make<ButtonClick>(row);
 		}
 		b.rubyTab.gameObject.AddComponent<BankOpener>();
 		b.coinTab.gameObject.AddComponent<BankOpener>().RubyCoin = false;

@@ -79,11 +79,18 @@ public class GameServer
 				answer = e.Message;
 			}
 			byte[] bytes = Encoding.UTF8.GetBytes(answer);
-			context.Response.StatusCode = status;
-			context.Response.ContentType = "text/plain; charset=utf-8";
-			context.Response.ContentLength64 = bytes.Length;
-			context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-			context.Response.Close();
+			try
+			{
+				context.Response.StatusCode = status;
+				context.Response.ContentType = "text/plain; charset=utf-8";
+				context.Response.ContentLength64 = bytes.Length;
+				context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+				context.Response.Close();
+			}
+			catch (Exception)
+			{
+				// Stopped (or the client gone) while answering: the request ends unanswered.
+			}
 		}
 	}
 
