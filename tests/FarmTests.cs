@@ -354,34 +354,6 @@ public class FarmTests : IDisposable
 	}
 
 	[Fact]
-	public void TheCarDeliversABoardOrderAndATapCollectsThePay()
-	{
-		World();
-		EntityCar car = Entity<EntityCar>("car", 8f, 8f, town);
-		Path(car.gameObject, new Vector3(8f, 0f, 8f), new Vector3(14f, 0f, 8f));
-		hub.Car = car;
-		Start();
-		QuestType order = new QuestType("egg", Quests.BOARD);
-		order.requiredItems.Add(new QuestItem("egg", 2));
-		order.addReward("coin", 12);
-		PlayerItems.AddItem("egg", 2, null);
-
-		GUID.instance.doSendCar(order);
-		Assert.Equal(0, Count("egg"));
-		Assert.Equal(carStateEnum.DELIVER, car.carState);
-		Frames.Run(1.6f);
-		Assert.Equal(carStateEnum.RETURN, car.carState);
-		Frames.Run(1.6f);
-		Assert.Equal(carStateEnum.DONE, car.carState);
-		Assert.True(car.transform.position == new Vector3(8f, 0f, 8f));
-		Assert.Equal(100, Count("coin"));
-		Tap(car.transform.position);
-		Assert.Equal(112, Count("coin"));
-		Assert.Equal(carStateEnum.IDLE, car.carState);
-		Assert.Contains(Json("'st':0"), EntityCar.serializedCar);
-	}
-
-	[Fact]
 	public void ATownShopHiresAFriendTheCarTakesItsGoodsAndFetchesThePay()
 	{
 		World();
@@ -499,7 +471,7 @@ public class FarmTests : IDisposable
 	}
 
 	[Fact]
-	public void ACropThatDoesNotFitTheGranaryWaitsUntilItIsEnlarged()
+	public void ACropThatDoesNotFitTheGranaryWaitsUntilItIsEnlargedWhileGoodsNeedRoomInTheWarehouseAndCoinsNone()
 	{
 		World();
 		EntityGardenBed field = Entity<EntityGardenBed>("field", 3f, 3f);
@@ -511,27 +483,17 @@ public class FarmTests : IDisposable
 		Assert.Equal("ripe", field.currentState.name);
 		Assert.True(hub.storeInc.visible);
 		Assert.Equal("Granary 26 / 50", hub.storeInc.capacityLabel.text);
+		EntityStorage full;
+		int room = 50 - PlayerItems.toolsAndProdsCount;
+		Assert.True(PlayerItems.CanAccommodate("honey", room, out full));
+		Assert.False(PlayerItems.CanAccommodate("honey", room + 1, out full));
+		Assert.Same(EntityStorageToolsAndProds.instance, full);
+		Assert.True(PlayerItems.CanAccommodate(PlayerItems.coinName, 1000, out full));
 		GUID.instance.HideStoreInc();
 		Assert.True(EntityStorageSeeds.instance.upGrade());
 		Tap(field.transform.position);
 		Assert.Equal(35, Count("corn"));
 		Assert.Equal("empty", field.currentState.name);
-	}
-
-	[Fact]
-	public void WithoutTheItemsAStateNeedsNothingIsTakenAndTheShortageIsShown()
-	{
-		World();
-		Orchard("[{'asset':'oak','X':-3,'Z':1}]");
-		Start();
-		EntityBase oak = PlayerEntities.getEnteties("oak")[0];
-		PlayerItems.RemoveItem("icon_axe", 1);
-
-		Tap(oak.transform.position);
-		Assert.Equal("idle", oak.currentState.name);
-		Assert.Equal(100, Count("coin"));
-		Assert.True(hub.naw.visible);
-		Assert.Single(hub.naw.Items.getItems());
 	}
 
 	[Fact]

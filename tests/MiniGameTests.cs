@@ -47,44 +47,6 @@ public class MiniGameTests : IDisposable
 	}
 
 	[Fact]
-	public void FriendChestStandsOnAFreePlaceAndPaysTheSlotsOpenedForRubies()
-	{
-		MiniGameScene.World(0, 20);
-		Friend friend = MiniGameScene.Chests();
-		Profile.MyFarm = false;
-		Entities.postLoader(friend);
-
-		chestObject chest = MiniGameScene.chests.chest;
-		Assert.NotNull(chest);
-		Assert.Same(friend.chest, chest.data);
-		Assert.False(MiniGameScene.OnCasino(chest.transform.position));
-		Assert.DoesNotContain(Chestprocessor.feelPlaces(MiniGameScene.chests.chestSquare), p => MiniGameScene.OnCasino(MiniGameScene.Place(p)));
-
-		TestWorld.Tap(chest.transform.position);
-		ChestWindow window = MiniGameScene.chests.window;
-		Assert.True(window.visible);
-		Assert.Equal("coin", window.icons[0].spriteName);
-		Assert.Equal(friend.chest.dropItems[1].count.ToString(), window.counts[1].text);
-		Assert.True(window.buttons[2].gameObject.activeSelf);
-
-		TestWorld.Click(window.buttons[2].gameObject);
-		Assert.Equal(17, PlayerItems.itemCount(PlayerItems.rubyName));
-		Assert.Equal(3, friend.chest.opened.Length);
-		ItemPrice bought = friend.chest.dropItems[friend.chest.opened[2] - '0'];
-		int before = PlayerItems.itemCount(bought.typeName);
-		int exp = Player.instance.experience;
-
-		TestWorld.Click(window.closeButton.gameObject);
-		Frames.Step(30);
-		Assert.False(window.visible);
-		Assert.Equal(friend.chest.dropItems[0].count, PlayerItems.itemCount(PlayerItems.coinName));
-		Assert.Equal(exp + friend.chest.dropItems[1].count, Player.instance.experience);
-		Assert.Equal(before + bought.count, PlayerItems.itemCount(bought.typeName));
-		Assert.True(chest == null);
-		Assert.True(friend.chest.nextGenTime > Clocks.time);
-	}
-
-	[Fact]
 	public void HiddenObjectsFoundByTappingThemWithinTheTimePayTheRecipe()
 	{
 		MiniGameScene.World(0, 0);
@@ -198,14 +160,22 @@ public class MiniGameTests : IDisposable
 	}
 
 	[Fact]
-	public void ChestSlotsArePaidOnceAndTheEmptiedChestDoesNotComeBackAtOnce()
+	public void FriendChestStandsOnAFreePlaceAndItsSlotsArePaidOnceForRubiesAndTheEmptiedChestDoesNotComeBackAtOnce()
 	{
 		MiniGameScene.World(0, 40);
 		Friend friend = MiniGameScene.Chests();
 		Profile.MyFarm = false;
 		Entities.postLoader(friend);
-		TestWorld.Tap(MiniGameScene.chests.chest.transform.position);
+		chestObject chest = MiniGameScene.chests.chest;
+		Assert.Same(friend.chest, chest.data);
+		Assert.DoesNotContain(Chestprocessor.feelPlaces(MiniGameScene.chests.chestSquare), p => MiniGameScene.OnCasino(MiniGameScene.Place(p)));
+		TestWorld.Tap(chest.transform.position);
 		ChestWindow window = MiniGameScene.chests.window;
+		Assert.True(window.visible);
+		Assert.Equal("coin", window.icons[0].spriteName);
+		Assert.Equal(friend.chest.dropItems[1].count.ToString(), window.counts[1].text);
+		TestWorld.Click(window.buttons[2].gameObject);
+		Assert.Equal(37, PlayerItems.itemCount(PlayerItems.rubyName));
 
 		for (int i = 0; i < 10; i++)
 		{
@@ -231,6 +201,7 @@ public class MiniGameTests : IDisposable
 		Frames.Step(30);
 		Assert.Null(MiniGameScene.chests.chest);
 		Assert.All(expected, e => Assert.Equal(e.Value, MiniGameScene.Count(e.Key)));
+		Assert.True(friend.chest.nextGenTime > Clocks.time);
 	}
 
 	[Fact]

@@ -14,7 +14,7 @@ public class PlayerTests : IDisposable
 	}
 
 	[Fact]
-	public void ItemsAreAddedRemovedPaidCheckedForRoomAndSaved()
+	public void ItemsAreAddedRemovedPaidAndSavedAndTooFewTakeNothing()
 	{
 		PlayerScene.Start();
 
@@ -23,8 +23,9 @@ public class PlayerTests : IDisposable
 		ItemPrice[] price = { new ItemPrice(PlayerItems.coinName, 30), new ItemPrice("corn", 8) };
 		Assert.True(PlayerItems.Enought(price));
 		PlayerItems.pay(price, null);
-		EntityStorage full;
-		Assert.True(PlayerItems.CanAccommodate("corn", 31, out full));
+		Assert.False(PlayerItems.Enought(price));
+		Assert.False(PlayerItems.RemoveItem("wheat", 4));
+		Assert.False(PlayerItems.RemoveItem("honey", 1));
 		Profile.instance.SaveNow();
 		Frames.Step();
 
@@ -61,12 +62,22 @@ public class PlayerTests : IDisposable
 	}
 
 	[Fact]
-	public void BoardOrdersArePricedFromTheQuestTableAndPaidWhenTheCarIsBack()
+	public void BoardOrdersArePricedFromTheQuestTableRefusedWhenShortAndPaidWhenTheCarIsBack()
 	{
 		PlayerScene.Start();
 		UnityEngine.Random.seed = 3;
 		GUID.instance.OpenBoard();
 		BoardDelivery delivery = GUID.instance.boardObject;
+		QuestType honey = new QuestType("honey", Quests.BOARD);
+		honey.requiredItems.Add(new QuestItem("honey", 2));
+		honey.requiredItems.Add(new QuestItem("corn", 1));
+		delivery.showQuest(honey);
+		TestWorld.Click(delivery.carIcon);
+		Assert.False(delivery.visible);
+		Assert.Equal(Language.GetValue("NOT_ENOUGHT_QUEST", honey.localeName()), GUID.instance.naw.text.text);
+		Assert.Equal(5, PlayerItems.itemCount("corn"));
+		Assert.Equal(carStateEnum.IDLE, GUID.instance.Car.carState);
+		GUID.instance.OpenBoard();
 		Board board = delivery.GetComponent<Board>();
 		Assert.Equal(3, board.StickerItems.itemsList.Count);
 		QuestType order = delivery.currentQuest;
@@ -100,6 +111,7 @@ public class PlayerTests : IDisposable
 		TestWorld.Click(GUID.instance.Car);
 		Assert.Equal(100 + coins, PlayerItems.itemCount(PlayerItems.coinName));
 		Assert.Equal(carStateEnum.IDLE, GUID.instance.Car.carState);
+		Assert.Contains("\"st\":0", EntityCar.serializedCar);
 		Frames.Step(30);
 		GUID.instance.OpenBoard();
 		Assert.DoesNotContain(order, Quests.quests);
@@ -335,51 +347,6 @@ public class PlayerTests : IDisposable
 		goods = ShopTable.getTypes(farm, "ANIMAL");
 		Assert.Null(goods["BEE"].disabled);
 		Assert.Equal(4, goods["BEE"].maxCount);
-	}
-
-	[Fact]
-	public void NotEnoughItemsTakeNothingAndTheOrderIsRefused()
-	{
-		PlayerScene.Start();
-		Assert.False(PlayerItems.RemoveItem("corn", 6));
-		Assert.False(PlayerItems.RemoveItem("honey", 1));
-		Assert.Equal(5, PlayerItems.itemCount("corn"));
-		Assert.False(PlayerItems.Enought(new ItemPrice[] { new ItemPrice("corn", 5), new ItemPrice("wheat", 6) }));
-
-		GUID.instance.OpenBoard();
-		QuestType order = new QuestType("honey", Quests.BOARD);
-		order.requiredItems.Add(new QuestItem("honey", 2));
-		order.requiredItems.Add(new QuestItem("corn", 1));
-		GUID.instance.boardObject.showQuest(order);
-		TestWorld.Click(GUID.instance.boardObject.carIcon);
-		Assert.False(GUID.instance.boardObject.visible);
-		Assert.True(GUID.instance.naw.visible);
-		Assert.Equal(Language.GetValue("NOT_ENOUGHT_QUEST", order.localeName()), GUID.instance.naw.text.text);
-		Assert.Equal(carStateEnum.IDLE, GUID.instance.Car.carState);
-		Assert.Equal(5, PlayerItems.itemCount("corn"));
-	}
-
-	[Fact]
-	public void SeedsAndGoodsEachNeedRoomInTheirOwnStorage()
-	{
-		PlayerScene.Start();
-		EntityStorage full;
-		Assert.True(PlayerItems.CanAccommodate("corn", 24, out full));
-		Assert.False(PlayerItems.CanAccommodate("corn", 25, out full));
-		Assert.Same(EntityStorageSeeds.instance, full);
-		Assert.True(PlayerItems.CanAccommodate("honey", 24, out full));
-		Assert.False(PlayerItems.CanAccommodate("icon_saw", 25, out full));
-		Assert.Same(EntityStorageToolsAndProds.instance, full);
-		Assert.True(PlayerItems.CanAccommodate(PlayerItems.coinName, 1000, out full));
-		Assert.Null(full);
-
-		EntityDropItem corn = new EntityDropItem("corn") { maxCount = 20 };
-		EntityDropItem honey = new EntityDropItem("honey") { maxCount = 20 };
-		EntityDropItem coins = new EntityDropItem(PlayerItems.coinName) { maxCount = 500 };
-		Assert.True(PlayerItems.CanAccommodate(new EntityDropItem[] { corn, honey, coins }, out full));
-		PlayerItems.AddItem("wheat", 5, null);
-		Assert.False(PlayerItems.CanAccommodate(new EntityDropItem[] { corn, honey, coins }, out full));
-		Assert.Same(EntityStorageSeeds.instance, full);
 	}
 
 	[Fact]

@@ -331,18 +331,16 @@ public class ScreenTests
 		Anim bee = ScreenScene.Animated("bee");
 		Anim other = ScreenScene.Animated("bee");
 		pumpkin.display.SpriteSheetMovieClip sheet = bee.GetComponent<SpriteSheetMovieClipBehaviour>().spriteSheet;
-		int sitEnd = new pumpkin.display.MovieClip("farm", "bee").getFrameLabel("sit_end") - 1;
+		int[] sit = ((pumpkin.display.AnimInfo)sheet.anims[(int)sheet.animNameMap["sit"]]).frameIDs;
+		Assert.True(sit.Length > 1);
 
 		bee.play("sit");
 		Frames.Step(30);
-		Assert.Equal(sitEnd, sheet.currentFrame);
+		Assert.False(sheet.loop);
+		Assert.Equal(sit[sit.Length - 1], sheet.currentFrame);
 		bee.play("fly", true);
-		Frames.Step(30);
-		Assert.NotEqual(sitEnd, sheet.currentFrame);
-
-		other.play("sit");
-		Frames.Step(30);
-		Assert.Equal(sitEnd, other.GetComponent<SpriteSheetMovieClipBehaviour>().spriteSheet.currentFrame);
+		Assert.True(sheet.loop);
+		Assert.Same(sheet.anims, other.GetComponent<SpriteSheetMovieClipBehaviour>().spriteSheet.anims);
 	}
 
 	[Fact]

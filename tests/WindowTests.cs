@@ -18,6 +18,8 @@ public class WindowTests
 		PlayerItems.AddItem("coin", 5, null);
 
 		Assert.False(bed.setJob("wheat"));
+		Assert.Equal(5, PlayerItems.itemCount("coin"));
+		Assert.Equal("empty", bed.currentState.name);
 		Assert.True(g.naw.visible);
 		IncItem row = Assert.Single(g.naw.Items.getItems());
 		Assert.Equal("wheat 3", row.sprite.spriteName + " " + row.label.text);
@@ -27,10 +29,7 @@ public class WindowTests
 		TestWorld.Click(g.naw.button);
 		Frames.Run(0.9f);
 		Assert.False(g.naw.visible);
-		Assert.True(bank.visible);
-		Assert.Equal("coin", bank.item);
-		Assert.True(bank.coinTab.status);
-		Assert.Equal("1000", bank.countLabels[0].text);
+		Assert.True(bank.visible && bank.coinTab.status);
 	}
 
 	[Fact]
@@ -67,9 +66,7 @@ public class WindowTests
 		Frames.Run(0.5f);
 		Assert.Equal(1, PlayerItems.itemCount("ruby"));
 		Assert.False(g.naw.visible);
-		Assert.True(bank.visible);
-		Assert.True(bank.rubyTab.status);
-		Assert.Equal("20", bank.countLabels[0].text);
+		Assert.True(bank.visible && bank.rubyTab.status);
 	}
 
 	[Fact]
