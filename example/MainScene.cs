@@ -210,7 +210,7 @@ public static class MainScene
 	/// Adds the component with what Unity's serializer gives a loaded one: no array, list or text
 	/// field left null.
 	/// </summary>
-	static Component Add(GameObject pGo, Type pType)
+	public static Component Add(GameObject pGo, Type pType)
 	{
 		Component c = pGo.AddComponent(pType);
 		for (Type t = pType; t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)

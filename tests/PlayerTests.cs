@@ -549,16 +549,12 @@ static class PlayerScene
 		GameObject go = pName == null ? pParent : MainScene.Child(pParent, pName);
 		if (pName != null)
 			go.SetActive(false);
-		T c = go.AddComponent<T>();
+		T c = (T)MainScene.Add(go, typeof(T));
 		foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public))
 		{
 			if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || f.GetValue(c) != null)
 				continue;
-			if (f.FieldType == typeof(string))
-				f.SetValue(c, string.Empty);
-			else if (f.FieldType.IsArray)
-				f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
-			else if (f.FieldType == typeof(GameObject))
+			if (f.FieldType == typeof(GameObject))
 				f.SetValue(c, MainScene.Child(go, f.Name));
 			else if (typeof(UIWidget).IsAssignableFrom(f.FieldType) || f.FieldType == typeof(ButtonClick) || f.FieldType == typeof(StoreButtonTween))
 				f.SetValue(c, MainScene.Child(go, f.Name).AddComponent(f.FieldType));
