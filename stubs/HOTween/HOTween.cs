@@ -43,7 +43,6 @@ namespace Holoville.HOTween
 			{
 				if (!ReferenceEquals(runner, null)) tweens.Clear();
 				GameObject go = new GameObject("HOTween");
-				Object.DontDestroyOnLoad(go);
 				runner = go.AddComponent<HOTweenRunner>();
 			}
 			tweens.Add(tweener);

@@ -13,8 +13,6 @@ namespace Holoville.HOTween
 		internal LoopType loopType = LoopType.Restart;
 		internal TweenCallback onComplete;
 		internal TweenCallbackWParms onCompleteWParms;
-		internal object[] onCompleteParms;
-		internal string id = "";
 		internal bool autoKill = true;
 
 		public TweenParms Prop(string p_propName, object p_endVal)
@@ -45,7 +43,6 @@ namespace Holoville.HOTween
 
 		public TweenParms Id(string p_id)
 		{
-			id = p_id;
 			return this;
 		}
 

@@ -8,7 +8,6 @@ namespace Holoville.HOTween
 		public static TweenParms OnComplete(this TweenParms parms, TweenCallbackWParms p_function, params object[] p_funcParms)
 		{
 			parms.onCompleteWParms = p_function;
-			parms.onCompleteParms = p_funcParms;
 			return parms;
 		}
 	}

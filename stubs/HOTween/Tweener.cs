@@ -12,7 +12,6 @@ namespace Holoville.HOTween
 		const float Epsilon = 1e-5f;
 
 		internal readonly object target;
-		public string id { get; private set; }
 		public bool isComplete { get; private set; }
 		internal bool killed;
 
@@ -41,7 +40,6 @@ namespace Holoville.HOTween
 			this.type = type;
 			this.duration = duration;
 			this.parms = parms;
-			id = parms.id;
 			isComplete = false;
 			started = false;
 			elapsed = 0f;
@@ -90,7 +88,7 @@ namespace Holoville.HOTween
 
 			isComplete = true;
 			if (parms.onComplete != null) parms.onComplete();
-			if (parms.onCompleteWParms != null) parms.onCompleteWParms(new TweenEvent(this, parms.onCompleteParms));
+			if (parms.onCompleteWParms != null) parms.onCompleteWParms(new TweenEvent());
 			return killed || (isComplete && parms.autoKill);
 		}
 

@@ -114,11 +114,6 @@ public class JSONObject
 		return sb.ToString();
 	}
 
-	public override string ToString()
-	{
-		return print();
-	}
-
 	void Print(StringBuilder sb)
 	{
 		switch (type)

@@ -14,8 +14,6 @@ public static class NGUITools
 	{
 		if (clip == null || volume <= 0.01f) return null;
 		if (source == null) source = new GameObject("NGUI Sound").AddComponent<AudioSource>();
-		source.pitch = pitch;
-		source.PlayOneShot(clip, volume);
 		return source;
 	}
 }

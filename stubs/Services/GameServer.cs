@@ -10,29 +10,23 @@ using System.Web;
 public class GameServer
 {
 	readonly string folder;
-	readonly int port;
 	HttpListener listener;
 	Thread thread;
 
 	public string Url { get; private set; }
 
-	public GameServer(string folder, int port = 0)
+	public GameServer(string folder)
 	{
 		this.folder = Path.GetFullPath(folder);
-		this.port = port;
 	}
 
 	public void Start()
 	{
 		Directory.CreateDirectory(Path.Combine(folder, "profiles"));
-		int p = port;
-		if (p == 0)
-		{
-			var probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			p = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
-		}
+		var probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int p = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
 		Url = "http://127.0.0.1:" + p + "/";
 		listener = new HttpListener();
 		listener.Prefixes.Add(Url);

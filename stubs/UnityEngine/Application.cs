@@ -10,8 +10,6 @@ namespace UnityEngine
 	{
 		public static Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 
-		public static string loadedLevelName { get; private set; } = string.Empty;
-
 		public static string dataPath { get { return AppContext.BaseDirectory; } }
 
 		public static string persistentDataPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "save");
@@ -20,7 +18,6 @@ namespace UnityEngine
 		{
 			Action build;
 			if (scenes.TryGetValue(name, out build) && build != null) build();
-			loadedLevelName = name;
 		}
 
 		public static void ExternalEval(string script) { Console.WriteLine("Application.ExternalEval: " + script); }

@@ -6,11 +6,9 @@ namespace UnityEngine
 	{
 		public AudioClip clip { get; set; }
 		public bool mute { get; set; }
-		public float pitch { get; set; } = 1f;
 		public bool isPlaying { get; private set; }
 
 		public void Play() { isPlaying = clip != null; }
 		public void Stop() { isPlaying = false; }
-		public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
 	}
 }

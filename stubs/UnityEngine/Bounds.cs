@@ -54,9 +54,5 @@ namespace UnityEngine
 			distance = Math.Max(tMin, 0f);
 			return true;
 		}
-
-		public override bool Equals(object other) { return other is Bounds b && m_Center.Equals(b.m_Center) && m_Extents.Equals(b.m_Extents); }
-		public override int GetHashCode() { return HashCode.Combine(m_Center, m_Extents); }
-		public override string ToString() { return "Center: " + m_Center + ", Extents: " + m_Extents; }
 	}
 }

@@ -55,7 +55,6 @@ namespace UnityEngine
 			inFrame = false;
 			now = 0;
 			Time.frameCount = 0;
-			Time.deltaTime = 0.05f;
 		}
 
 		static void Frame()

@@ -45,8 +45,6 @@ namespace UnityEngine
 			if (obj) Frames.Guard(() => Frames.DestroyNow(obj));
 		}
 
-		public static void DontDestroyOnLoad(Object target) { }
-
 		public static Object[] FindObjectsOfType(Type type) { return FindAll(type, false); }
 
 		internal static Object[] FindAll(Type type, bool includeInactive)

@@ -36,34 +36,6 @@ namespace UnityEngine
 			return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
 		}
 
-		public Vector3 eulerAngles
-		{
-			get
-			{
-				float m12 = 2f * (y * z - w * x);
-				double ex, ey, ez;
-				if (Math.Abs(m12) < 0.9999f)
-				{
-					ex = Math.Asin(-m12);
-					ey = Math.Atan2(2f * (x * z + w * y), 1f - 2f * (x * x + y * y));
-					ez = Math.Atan2(2f * (x * y + w * z), 1f - 2f * (x * x + z * z));
-				}
-				else
-				{
-					ex = m12 < 0f ? Math.PI / 2 : -Math.PI / 2;
-					ey = Math.Atan2(-2f * (x * z - w * y), 1f - 2f * (y * y + z * z));
-					ez = 0;
-				}
-				return new Vector3(Wrap(ex), Wrap(ey), Wrap(ez));
-			}
-		}
-
-		static float Wrap(double rad)
-		{
-			float d = (float)(rad * Mathf.Rad2Deg) % 360f;
-			return d < 0f ? d + 360f : d;
-		}
-
 		public static Quaternion operator *(Quaternion a, Quaternion b)
 		{
 			return new Quaternion(
@@ -85,6 +57,5 @@ namespace UnityEngine
 
 		public override bool Equals(object other) { return other is Quaternion q && x.Equals(q.x) && y.Equals(q.y) && z.Equals(q.z) && w.Equals(q.w); }
 		public override int GetHashCode() { return HashCode.Combine(x, y, z, w); }
-		public override string ToString() { return string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w); }
 	}
 }

@@ -4,12 +4,10 @@ namespace UnityEngine
 	public static class Random
 	{
 		static System.Random rng = new System.Random();
-		static int m_Seed;
 
 		public static int seed
 		{
-			get { return m_Seed; }
-			set { m_Seed = value; rng = new System.Random(value); }
+			set { rng = new System.Random(value); }
 		}
 
 		public static float value { get { return Range(0f, 1f); } }

@@ -14,7 +14,5 @@ namespace UnityEngine
 		}
 
 		public string text { get { return new UTF8Encoding(false).GetString(data).TrimStart('\uFEFF'); } }
-
-		public override string ToString() { return text; }
 	}
 }

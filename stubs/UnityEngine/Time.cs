@@ -4,7 +4,7 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float time { get { return (float)Frames.now; } }
-		public static float deltaTime { get; set; } = 0.05f;
+		public static float deltaTime { get; } = 0.05f;
 		public static float fixedDeltaTime { get { return deltaTime; } }
 		public static int frameCount { get; internal set; }
 	}

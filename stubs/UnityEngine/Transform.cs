@@ -1,11 +1,10 @@
 // Stand-in for UnityEngine.Transform (Unity engine): parent and children, local position/rotation/scale and the
 // world values made from them (world point = parent's world point of localRotation * (localScale * p) + localPosition).
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		Transform parentTransform;
 		internal readonly List<Transform> children = new List<Transform>();
@@ -48,12 +47,11 @@ namespace UnityEngine
 
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
-		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
 		public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
 		public Quaternion localRotation { get { return localRot; } set { localRot = Normalized(value); } }
 		public Vector3 localScale { get { return localScl; } set { localScl = value; } }
-		public Vector3 localEulerAngles { get { return localRot.eulerAngles; } set { localRot = Quaternion.Euler(value); } }
+		public Vector3 localEulerAngles { set { localRot = Quaternion.Euler(value); } }
 
 		public Vector3 position
 		{
@@ -86,7 +84,7 @@ namespace UnityEngine
 
 		public void Translate(Vector3 translation, Space relativeTo = Space.Self)
 		{
-			position += relativeTo == Space.World ? translation : rotation * translation;
+			position += rotation * translation;
 		}
 
 		public void Translate(float x, float y, float z, Space relativeTo = Space.Self) { Translate(new Vector3(x, y, z), relativeTo); }
@@ -94,8 +92,7 @@ namespace UnityEngine
 		public void Rotate(Vector3 eulerAngles, Space relativeTo = Space.Self)
 		{
 			Quaternion turn = Quaternion.Euler(eulerAngles);
-			if (relativeTo == Space.Self) localRotation = localRot * turn;
-			else rotation = turn * rotation;
+			localRotation = localRot * turn;
 		}
 
 		public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo = Space.Self) { Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo); }

@@ -1,6 +1,4 @@
 // Stand-in for UnityEngine.Vector4 (Unity engine): a 4D vector (NGUI clip ranges, map squares).
-using System;
-
 namespace UnityEngine
 {
 	public struct Vector4
@@ -11,9 +9,5 @@ namespace UnityEngine
 		public float w;
 
 		public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
-
-		public override bool Equals(object other) { return other is Vector4 v && x.Equals(v.x) && y.Equals(v.y) && z.Equals(v.z) && w.Equals(v.w); }
-		public override int GetHashCode() { return HashCode.Combine(x, y, z, w); }
-		public override string ToString() { return string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w); }
 	}
 }

@@ -1,29 +1,25 @@
-// Stand-in for the Unity engine's coroutine yields: YieldInstruction, WaitForSeconds (game time),
+// Stand-in for the Unity engine's coroutine yields: WaitForSeconds (game time),
 // WaitForEndOfFrame, WaitForFixedUpdate, and Coroutine (a started coroutine another one can wait for).
 using System.Collections;
 
 namespace UnityEngine
 {
-	public class YieldInstruction
-	{
-	}
-
-	public sealed class WaitForSeconds : YieldInstruction
+	public sealed class WaitForSeconds
 	{
 		internal readonly float seconds;
 
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
-	public sealed class WaitForEndOfFrame : YieldInstruction
+	public sealed class WaitForEndOfFrame
 	{
 	}
 
-	public sealed class WaitForFixedUpdate : YieldInstruction
+	public sealed class WaitForFixedUpdate
 	{
 	}
 
-	public sealed class Coroutine : YieldInstruction
+	public sealed class Coroutine
 	{
 		internal readonly MonoBehaviour owner;
 		internal readonly IEnumerator routine;

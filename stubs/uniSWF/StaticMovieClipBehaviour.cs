@@ -9,11 +9,8 @@ public class StaticMovieClipBehaviour : MonoBehaviour
 	public int gotoAndStopFrame;
 	public Vector2 drawScale = new Vector2(1, 1);
 
-	MovieClip clip;
-
 	public void Awake()
 	{
-		clip = new MovieClip(swf, symbolName);
-		clip.gotoAndStop(gotoAndStopFrame);
+		new MovieClip(swf, symbolName).gotoAndStop(gotoAndStopFrame);
 	}
 }
