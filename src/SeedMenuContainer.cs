@@ -60,10 +60,13 @@ public class SeedMenuContainer : MonoBehaviour
 		}
 		set
 		{
-			foreach (GardenBedItem item in items)
+			if (!value)
 			{
-				if (!value && item.mIsDragging)
-					item.Hide();
+				foreach (GardenBedItem item in items)
+				{
+					if (item.mIsDragging)
+						item.Hide();
+				}
 			}
 			ShowHideTweener.SetVisible(gameObject, value, OnHide);
 		}

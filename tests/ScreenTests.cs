@@ -89,8 +89,7 @@ public class ScreenTests
 		TestWorld.Drops(GUID.instance.gameObject);
 		ScreenScene.Wharf().myTourists = new EntityTourist[] { MainScene.Root("florist").AddComponent<EntityTourist>() };
 		GUID.SeedMenu = WindowScene.SeedMenu();
-		EntityGardenBed[] beds = { ScreenScene.RipeBed(-4f), ScreenScene.RipeBed(4f) };
-		Frames.Step();
+		EntityGardenBed[] beds = { ScreenScene.Bed(-4f, "corn"), ScreenScene.Bed(4f, "corn") };
 		typeof(Training).GetProperty("state", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, TranStateNums.HARVEST_1);
 		Frames.Run(2f);
 
@@ -467,36 +466,23 @@ public static class ScreenScene
 	}
 
 	/// <summary>
-	/// A launched garden bed: wheat takes a seed and 3000 seconds.
+	/// A launched garden bed at x in pState: wheat takes a seed and 3000 seconds; a "corn" crop is
+	/// ripe, drops two corn, and the menu's sickle harvests it.
 	/// </summary>
-	public static EntityGardenBed Bed()
-	{
-		EntityGardenBed bed = Farm("garden_bed").AddComponent<EntityGardenBed>();
-		bed.gameObject.AddComponent<BoxCollider>();
-		bed.transform.position = new Vector3(-3f, 0f, 2f);
-		bed.defaultState = "empty";
-		EntityStateType wheat = State("wheat", PlaintState.GROW, "wheat_ready", pTimer: 3000);
-		wheat.requiredItems = new ItemPrice[] { new ItemPrice("wheat", 1) };
-		bed.states = new EntityStateType[] { State("empty", PlaintState.EMPTY), wheat, State("wheat_ready", PlaintState.READY, "empty") };
-		bed.gameObject.SetActive(true);
-		Frames.Step();
-		return bed;
-	}
-
-	/// <summary>
-	/// A garden bed whose crop is ripe: it drops two corn, and its menu's sickle harvests it.
-	/// </summary>
-	public static EntityGardenBed RipeBed(float x)
+	public static EntityGardenBed Bed(float x = -3f, string pState = "empty")
 	{
 		EntityGardenBed bed = Farm("garden_bed").AddComponent<EntityGardenBed>();
 		bed.gameObject.AddComponent<BoxCollider>();
 		bed.transform.position = new Vector3(x, 0f, 2f);
-		bed.defaultState = "corn";
+		bed.defaultState = pState;
+		EntityStateType wheat = State("wheat", PlaintState.GROW, "wheat_ready", pTimer: 3000);
+		wheat.requiredItems = new ItemPrice[] { new ItemPrice("wheat", 1) };
 		EntityStateType corn = State("corn", PlaintState.SOW, "empty");
 		corn.dropItems = new EntityDropItem[] { new EntityDropItem("corn") { chance = 100, minCount = 2, maxCount = 2 } };
-		bed.states = new EntityStateType[] { State("empty", PlaintState.EMPTY), corn };
+		bed.states = new EntityStateType[] { State("empty", PlaintState.EMPTY), wheat, State("wheat_ready", PlaintState.READY, "empty"), corn };
 		bed.menu = new menuState[] { new menuState { name = "harvest", icon = "sickle", state = PlaintState.READY } };
 		bed.gameObject.SetActive(true);
+		Frames.Step();
 		return bed;
 	}
 
