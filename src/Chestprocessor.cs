@@ -112,7 +112,7 @@ public class Chestprocessor : MonoBehaviour {
 	{
 		if (pPlaces.Count > 0)
 		{
-			int rnd = UnityEngine.Random.Range(0,pPlaces.Count-1);
+			int rnd = UnityEngine.Random.Range(0,pPlaces.Count);
 			string str = pPlaces[rnd];
 			// Removing the chosen key keeps later calls from returning the same spot. An empty
 			// list yields Vector3.zero.

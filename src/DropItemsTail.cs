@@ -34,6 +34,7 @@ public class DropItemsTail : MonoBehaviour {
     {
         mTrans = transform;
         mIconTrans = icon.transform;
+        startpos = mIconTrans.localPosition;
         tailDestPoints = new Vector2[tailIcons.Length];
         tailParents = new Transform[tailIcons.Length];
 
@@ -95,8 +96,8 @@ public class DropItemsTail : MonoBehaviour {
     public void Hide(bool lockItem = true)
     {
         mIsDragging = false;
-        // By default the icon stays locked against further drags; Drop passes false so it can be
-        // dragged again.
+        // By default the icon stays locked against further drags; Drop passes the current lock, so
+        // an unlocked icon can be dragged again and a locked one stays locked.
         lockDrag = lockItem;
         mIconTrans.parent = transform;
         mIconTrans.localPosition = startpos;
@@ -117,7 +118,7 @@ public class DropItemsTail : MonoBehaviour {
         {          
             OnDrop();
         }
-        Hide(false);
+        Hide(lockDrag);
     }
 
     public virtual bool CheckDrop()

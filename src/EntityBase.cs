@@ -327,7 +327,7 @@ public abstract class EntityBase : MonoBehaviour
 		foreach (EntityDropItem item in currentState.dropItems)
 		{
 			if (UnityEngine.Random.Range(0, 100) < item.chance)
-				dropItem(item.itemType, UnityEngine.Random.Range(item.minCount, item.maxCount), "Harvest");
+				dropItem(item.itemType, UnityEngine.Random.Range(item.minCount, item.maxCount + 1), "Harvest");
 		}
 
 		Training.changeState(EnableAction.ENTITY_HARVEST, gameObject);

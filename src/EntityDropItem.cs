@@ -1,8 +1,8 @@
 using System;
 
 /// <summary>
-/// An item a state can drop: chance is a percent, the count is drawn with Random.Range(minCount,
-/// maxCount), so maxCount itself is never reached unless it equals minCount.
+/// An item a state can drop: chance is a percent, the count is drawn from minCount to maxCount,
+/// both included.
 /// </summary>
 [Serializable]
 public class EntityDropItem

@@ -221,7 +221,7 @@ public class EntityFruit : EntityBase
 
 		// A state with no drops moves on by itself, but only when the next state needs no items. A
 		// state with drops waits to be harvested.
-		if (currentState.dropItems == null || currentState.dropItems.Length < 1) {
+		if (currentState == null || currentState.dropItems == null || currentState.dropItems.Length < 1) {
 			if (currentState != null && currentState.nextState != null && currentState.nextState != string.Empty) {
 				var state = GetStateByName(currentState.nextState);
 
@@ -355,8 +355,6 @@ public class EntityFruit : EntityBase
 		if (currentState.plaintState == PlaintState.HARVEST) {
 			destroyMe();
 		} else {
-			OnStateUpdate(AnimationSituation.NONE);
-
 			// A state with no timer gets -1, so FixedUpdate never counts it.
 			if (currentState.timer > 0)
 				currentTimer = Clocks.time + currentState.timer;
@@ -366,6 +364,8 @@ public class EntityFruit : EntityBase
 			percent = 0;
 			currentView = null;
 			currentSituation = null;
+
+			OnStateUpdate(AnimationSituation.NONE);
 
 			if (Profile.loaded && GUID.instance != null && Training.isEnabled(EnableAction.QUEST_CHECK))
 				GUID.instance.facedQList.checkAll();
@@ -513,9 +513,9 @@ public class EntityFruit : EntityBase
 
 				// Chance is a percent, since r runs from 0 to 99.
 				if (r < dItem.chance) {
-					// The integer Range leaves out its upper bound, so the count goes from
-					// minCount to maxCount - 1.
-					var c = UnityEngine.Random.Range (dItem.minCount, dItem.maxCount);
+					// The integer Range leaves out its upper bound, so maxCount + 1 lets the count
+					// go from minCount to maxCount.
+					var c = UnityEngine.Random.Range (dItem.minCount, dItem.maxCount + 1);
 					dropItem (dItem.itemType, c, "Harvest");
 				}
 			}

@@ -205,7 +205,7 @@ public class EntityGarbage : EntityBase
 					var r = Random.Range(0, 100);
 					
 					if (r < dItem.chance) {
-						var c = Random.Range(dItem.minCount, dItem.maxCount);
+						var c = Random.Range(dItem.minCount, dItem.maxCount + 1);
 						dropItem(dItem.itemType, c, "Harvest");
 					}
 				}

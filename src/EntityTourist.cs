@@ -104,7 +104,7 @@ public class EntityTourist : EntityBase
 		// screen.
 		if(texturedObject!=null && texturedObject.activeSelf==false){
 			p = Camera.main.WorldToScreenPoint(myTrans.position);
-			if(p.x > -50 && p.y > -50 && p.x < Screen.width+50 && p.y < Screen.height)
+			if(p.x > -50 && p.y > -50 && p.x < Screen.width+50 && p.y < Screen.height+50)
 				Show();
 		}
 			
@@ -287,7 +287,7 @@ public class EntityTourist : EntityBase
 		}
 
 		// The pool is rebuilt only when empty. Each item asked is removed from it, so two EMPTY
-		// states never ask for the same item.
+		// states ask for the same item only once the pool has run out and been rebuilt.
 		if(canAsk == null || canAsk.Count < 1)
 			calcCanAsk();
 		
@@ -297,7 +297,9 @@ public class EntityTourist : EntityBase
 			{
 				if(state.plaintState == PlaintState.EMPTY)
 				{
-					int rnd = Random.Range(0, canAsk.Count-1);
+					if(canAsk.Count < 1)
+						calcCanAsk();
+					int rnd = Random.Range(0, canAsk.Count);
 					state.requiredItems = new ItemPrice[1];
 					state.requiredItems[0] = new ItemPrice(canAsk[rnd], Random.Range(4, 7));
 					canAsk.Remove(canAsk[rnd]);
@@ -485,8 +487,8 @@ public class EntityTourist : EntityBase
 		{
 			if (Random.Range(0, 100) < item.chance)
 			{
-				// Unity's integer Range excludes max and returns min when the two are equal.
-				int count = Random.Range(item.minCount, item.maxCount);
+				// Unity's integer Range excludes max, so maxCount + 1 lets the count reach maxCount.
+				int count = Random.Range(item.minCount, item.maxCount + 1);
 				dropItem(item.itemType, count, "Harvest");
 			}
 		}
@@ -538,7 +540,9 @@ public class EntityTourist : EntityBase
 	
 	private void OnAnimationComplete()
 	{
-		// Movement situations are driven by the mover or path, not by the end of an animation.
+		// Movement situations are driven by the mover or path, not by the end of an animation. With
+		// no situation (stopped, or cleared by a state change or play-time expiry) nothing is played.
+		if(currentSituation == null) return;
 		if(currentSituation.situation == AnimationSituation.MOVEBACK || currentSituation.situation == AnimationSituation.MOVEFORW	||
 			currentSituation.situation == AnimationSituation.MOVELEFT || currentSituation.situation == AnimationSituation.MOVERIGHT)
 			return;

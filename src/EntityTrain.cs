@@ -210,12 +210,11 @@ public class EntityTrain : EntityBase
 		}
 		else
 		{
-			// Arrival later than escape only happens after escape was pulled before the next
-			// arrival, so the train is at the station. Otherwise the state is WAITING, and
-			// FixedUpdate moves to TASK at once if arrival has already passed.
+			// With a deadline still ahead, the train is at the station once its arrival has passed
+			// (the escape is then ahead); before the arrival it is away and the state is WAITING.
 			if ( Clocks.time < nextArrivalTime || Clocks.time < nextEscapeTime )
 			{
-				if (nextArrivalTime > nextEscapeTime)
+				if (Clocks.time >= nextArrivalTime)
 					stationState = TrainStationState.TASK;
 				else
 				{
@@ -326,6 +325,7 @@ public class EntityTrain : EntityBase
 				ResetTask();
 				
 				stationState = TrainStationState.WAITING;
+				isUserNotifiedAdoutTrainDeparture = false;
 				// The next arrival counts from the escape time, not from now, so the cycle keeps
 				// its phase.
 				nextArrivalTime = nextEscapeTime + TRAIN_ARRIVAL_TIMER;

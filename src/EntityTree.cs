@@ -75,7 +75,7 @@ public class EntityTree : EntityBase
 					// times in 100, 0 never succeeds and 100 always does.
 					if (UnityEngine.Random.Range(0,100) < item.chance)
 					{
-						int c = UnityEngine.Random.Range( item.minCount, item.maxCount );
+						int c = UnityEngine.Random.Range( item.minCount, item.maxCount + 1 );
 						dropItem( item.itemType, c, "Harvest" );
 					}
 				}
@@ -251,7 +251,7 @@ public class EntityTree : EntityBase
 				}
 			}
 			
-			int start = UnityEngine.Random.Range(0, places.Length - 1);
+			int start = UnityEngine.Random.Range(0, places.Length);
 			
 			// Walks the slots in a circle from start, wrapping to 0 and stopping after one lap.
 			// With 4 slots and start 1 the order is 1, 2, 3, 0.

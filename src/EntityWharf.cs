@@ -220,10 +220,9 @@ public class EntityWharf : EntityBase {
 			isLoaded = true;
 			return;
 		}
-		// A deadline is still ahead: an arrival later than the escape means the ship is docked
-		// now.
+		// A deadline is still ahead: an arrival already passed means the ship is docked now.
 		if (Clocks.time < nextArrivalTime || Clocks.time < nextEscapeTime) {
-			if (nextArrivalTime > nextEscapeTime) {
+			if (Clocks.time >= nextArrivalTime) {
 				wharfState = WharfState.TASK;
 			} else {
 				wharfState = WharfState.WAITING;
@@ -357,6 +356,7 @@ public class EntityWharf : EntityBase {
 			if (Clocks.time >= nextEscapeTime) {
 				SwitchTourists(false, false, false);
 				wharfState = WharfState.WAITING;				
+				isUserNotifiedAdoutShipDeparture = false;
 				// The next arrival is counted from the escape, which may be early if all tasks
 				// were finished.
 				nextArrivalTime = nextEscapeTime + SHIP_ARRIVAL_TIMER;

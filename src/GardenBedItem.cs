@@ -121,8 +121,8 @@ public class GardenBedItem : MonoBehaviour {
 					NGUITools.SetActive(count.gameObject, true);
 				}
 				
-				// Stock is looked up by state.icon, not by the state name.
-				count.text = PlayerItems.itemCount(state.icon).ToString();
+				// Stock is looked up by the icon's sprite: state.icon, or the state name without one.
+				count.text = PlayerItems.itemCount(icon.spriteName).ToString();
 			}
 		
 		}

@@ -38,7 +38,7 @@ public class PlayerItems : MonoBehaviour
 	}
 	
 	public static void callEvent(){
-		ItemsUpdatedEvent();
+		if (ItemsUpdatedEvent != null) ItemsUpdatedEvent();
 	}
 	
 	public static void OnItemsUpdate(string pName, int pCount, GameObject pObject)
@@ -48,7 +48,7 @@ public class PlayerItems : MonoBehaviour
 		if (pObject && pCount != 0) {
 			GUID.instance.DropContainer.DropItem(pName, pObject? pObject : Control.currentTarget, pCount);
 		}
-		ItemsUpdatedEvent();
+		if (ItemsUpdatedEvent != null) ItemsUpdatedEvent();
 		
 	}
 	public static void adddelayed(string pName, int count, GameObject obj){

@@ -162,9 +162,9 @@ public class QuestList : MonoBehaviour
 	static int 
 	sortByState( QuestListItem i1, QuestListItem i2 )
 	{
-		// Inactive items sort last. Active ones go by descending state, then by current slot,
-		// which keeps ties stable.
-		if(!i2.gameObject.activeSelf)return -1;
+		// Inactive items sort last, among themselves by current slot. Active ones go by descending
+		// state, then by current slot, which keeps ties stable.
+		if(!i2.gameObject.activeSelf)return i1.gameObject.activeSelf ? -1 : i1.noPos.CompareTo(i2.noPos);
 		if(!i1.gameObject.activeSelf)return 1;
 		
 		int s1 = i1.quest.getState();

@@ -183,12 +183,16 @@ public class RepairWindow : MonoBehaviour
 	}
 	/// <summary>
 	/// Payment and the state change happen only when the player has enough. Otherwise the shortage
-	/// dialog opens. The window closes in both cases.
+	/// dialog opens. The window closes in both cases, and also when no state has the name.
 	/// </summary>
 	public void repair()
 	{
 		if (Training.isEnabled(EnableAction.TOWNSHOP_REPAIR, string.Empty)) {
 			EntityStateType nSt = myEntity.GetStateByName(newName);
+			if (nSt == null) {
+				visible = false;
+				return;
+			}
 			if (PlayerItems.Enought(nSt.requiredItems)) {
 				PlayerItems.pay (nSt.requiredItems, myEntity.gameObject);
 				myEntity.ChangeState(newName);

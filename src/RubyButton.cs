@@ -12,18 +12,18 @@ public class RubyButton : MonoBehaviour {
 	
 	
 	public void init (string pName, int pCount, int pPrice){
-		countLabel.text = pPrice.ToString();
 		item = pName;
 		count = pCount;
 		price = pPrice;
 		
 		// The price becomes count times the unit price, e.g. 3 items at 20 cost 60; a unit price
-		// of zero keeps pPrice. The label still shows pPrice.
+		// of zero keeps pPrice. The label shows the price that a press charges.
 		if (pName != string.Empty && count > 0){
 			int itemPrice = QuestTable.ItemPrice (pName, true);
 			if (itemPrice != 0)
 				price = count * itemPrice; 
 		}
+		countLabel.text = price.ToString();
 	}
 	
 	void OnPress (bool IsPressed){

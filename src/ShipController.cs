@@ -80,13 +80,13 @@ public class ShipController : MonoBehaviour
 			PlaySpriteAnimation(true);
                 shipState = ShipState.ARRIVING;
                 shipSprite.SetActive(true);
-                transform.localPosition = new Vector3(SHIP_IN_POS_X, transform.position.y, transform.position.z);
+                transform.localPosition = new Vector3(SHIP_IN_POS_X, transform.localPosition.y, transform.localPosition.z);
                 break;
             case ShipState.STOP:
 			PlaySpriteAnimation(false);
                 shipSprite.SetActive(true);
                 shipState = ShipState.STOP;
-                transform.localPosition = new Vector3(SHIP_STAY_POS_X, transform.position.y, transform.position.z);
+                transform.localPosition = new Vector3(SHIP_STAY_POS_X, transform.localPosition.y, transform.localPosition.z);
                 // Call event of stoped ship in wharf
                 EntityWharf.instance.OnShipStop();
                 break;

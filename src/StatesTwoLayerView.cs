@@ -22,7 +22,7 @@ public abstract class StatePlayer : MonoBehaviour
 
 	public event AnimationCompleteHandler AnimationComplete;
 
-	void Awake() {
+	protected virtual void Awake() {
 		angler = GetComponent<CorrectAngle>();
 	}
 
@@ -51,7 +51,8 @@ public abstract class StatePlayer : MonoBehaviour
 public class StatePlayerAnim : StatePlayer {
 	Animator animator;
 	public bool progress = false;
-	void Awake() {
+	protected override void Awake() {
+		base.Awake();
 		animator = GetComponent<Animator>();
 	}
 	public override bool  playAnimation(PercentView newView)

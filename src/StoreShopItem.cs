@@ -48,7 +48,7 @@ public class StoreShopItem : MonoBehaviour
         else
         {
             // Counts as a drop when total movement is more than 200 UI units to the left. The
-            // sprite always snaps back.
+            // sprite always snaps back, and the movement counts from zero again.
             if (xPos * UIRoot.list[0].pixelSizeAdjustment < -200f)
             {
                 TownShop.instance.addToSell(item.spriteName);
@@ -59,6 +59,7 @@ public class StoreShopItem : MonoBehaviour
                 Debug.Log ("NotDropped!");
             }
             item.transform.localPosition = Vector3.zero;
+            xPos = 0;
         }
     }
     }

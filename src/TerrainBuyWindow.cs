@@ -50,6 +50,7 @@ public class TerrainBuyWindow : MonoBehaviour
 		icon.SetActive(false);
 		ActInfo = false;
 		Relock = false;
+		link = String.Empty;
 	}
 
 	public void NETerrs()
@@ -61,6 +62,7 @@ public class TerrainBuyWindow : MonoBehaviour
 		icon.SetActive(false);
 		ActInfo = false;
 		Relock = true;
+		link = String.Empty;
 	}
 
 	public void QuartLev(int pLevel)
@@ -72,6 +74,7 @@ public class TerrainBuyWindow : MonoBehaviour
 		icon.SetActive(false);
 		ActInfo = false;
 		Relock = false;
+		link = String.Empty;
 	}
 
 	public void BuildLev(int pLevel, string keyName)
@@ -83,6 +86,7 @@ public class TerrainBuyWindow : MonoBehaviour
 		icon.SetActive(false);
 		ActInfo = false;
 		Relock = false;
+		link = String.Empty;
 	}
 
 	public void MSG(string pTitle, string pText, string goButtonText = "", string pLink = "")

@@ -80,10 +80,10 @@ public class TrainController : MonoBehaviour {
 			{
 				// During the tutorial the train starts at x 0, only 6.58 from the stop, so it
 				// arrives sooner.
-				transform.localPosition = new Vector3(0f, transform.position.y, transform.position.z);
+				transform.localPosition = new Vector3(0f, transform.localPosition.y, transform.localPosition.z);
 			} else 
 			{
-				transform.localPosition = new Vector3(TRAIN_IN_POS_X, transform.position.y, transform.position.z);
+				transform.localPosition = new Vector3(TRAIN_IN_POS_X, transform.localPosition.y, transform.localPosition.z);
 			}
 			
 			break;
@@ -92,7 +92,7 @@ public class TrainController : MonoBehaviour {
 			trainSprite.SetActive(true);
 			trainState = TrainState.STOP;
 			// Snaps to the stop point, because the last frame's step can overshoot it.
-			transform.localPosition = new Vector3(TRAIN_STAY_POS_X, transform.position.y, transform.position.z);
+			transform.localPosition = new Vector3(TRAIN_STAY_POS_X, transform.localPosition.y, transform.localPosition.z);
 			EntityTrain.instance.OnTrainStop();
 			Training.changeState(EnableAction.TO_TRAIN_STOP);
 			break;

@@ -40,9 +40,9 @@ public class TrainWindow : MonoBehaviour {
 	
 	void FixedUpdate() 
 	{
-		timeLabel.text = EntityTrain.instance.timeToReady();
 		if(EntityTrain.instance!=null)
 		{
+			timeLabel.text = EntityTrain.instance.timeToReady();
 			if(boostButton.gameObject.activeSelf)
 			{
 				costLabel.text = EntityTrain.instance.boostPrice().ToString();

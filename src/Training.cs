@@ -336,7 +336,7 @@ public class Training
 			case TranStateNums.FEED_3: GUID.instance.traningWindow.Button.SetActive(true);TArrow.visible=false;Control.instance.closeAllInterfaces();break;
 			case TranStateNums.FEED_FAIL:
 				fl=false;
-				foreach (EntityAnimal ege in PlayerEntities.instance.GetComponentsInChildren<EntityAnimal>()){if (ege.currentState.plaintState==PlaintState.EMPTY) points.Add(TArrow.ConvertCoord(ege.gameObject.transform.position));else if (ege.WhoAmI==EntityTypes.ANIMAL && ege.currentState.plaintState==PlaintState.READY) fl=true;}
+				foreach (EntityAnimal ege in PlayerEntities.instance.GetComponentsInChildren<EntityAnimal>()){if (ege.WhoAmI==EntityTypes.ANIMAL && ege.currentState.plaintState==PlaintState.EMPTY) points.Add(TArrow.ConvertCoord(ege.gameObject.transform.position));else if (ege.WhoAmI==EntityTypes.ANIMAL && ege.currentState.plaintState==PlaintState.READY) fl=true;}
 				points.Add(TArrow.GetSeedCoord(-1.2f,0.4f));
 				points.Reverse();
 				TArrow.PlayAnim(points,false);

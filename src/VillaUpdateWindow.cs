@@ -102,7 +102,9 @@ public class VillaUpdateWindow : MonoBehaviour
         {
             // Time of leveling
             time.text = Clocks.secToStr(pEntity.states[nextStateIndex].timer);
-            // Info about resources for leveling building
+            // Info about resources for leveling building; only the slots in use are shown
+            for (int i = 0; i < updateItems.Length; i++)
+                updateItems[i].gameObject.SetActive(i < pEntity.states[nextStateIndex].requiredItems.Length);
             for (int i = 0; i < pEntity.states[nextStateIndex].requiredItems.Length; i++)
             {
 				// Only the first three required items get a slot. Any further items are not shown.

@@ -21,8 +21,9 @@ public class StatePlayerMC : StatePlayer {
 	/// </summary>
 	static Dictionary<string, FramesCache> FramesCacheDict = new Dictionary<string, FramesCache>();
 	
-	void Awake()
+	protected override void Awake()
 	{
+		base.Awake();
 		mc=transform.GetComponent<SpriteSheetMovieClipBehaviour>();
 		if(!mc)
 		{
@@ -59,9 +60,11 @@ public class StatePlayerMC : StatePlayer {
 			{
 			mc.symbolName=pSymbolName;
 				// Changing the symbol re-runs Awake on the behaviour to rebuild the sheet, then
-				// stops it so old frames do not keep playing.
+				// stops it so old frames do not keep playing. The label clip of the old symbol
+				// is dropped, so labels are read from the new one.
 				mc.Awake();
 				mc.spriteSheet.stop();
+				tmpMC=null;
 			}
 		}
 		
