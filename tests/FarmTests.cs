@@ -28,6 +28,12 @@ public class FarmTests : IDisposable
 		Assert.Equal(2, fruit.Length);
 		foreach (positioner place in tree.GetComponentsInChildren<positioner>())
 			Assert.Contains(fruit, f => place.myObject == f.gameObject && f.transform.localPosition == place.transform.localPosition);
+		foreach (EntityFruit f in fruit)
+			f.currentTimer = Clocks.time - 1;
+		Frames.Run(0.6f);
+		pumpkin.display.SpriteSheetMovieClip sheet = fruit[0].texturedObject.GetComponent<SpriteSheetMovieClipBehaviour>().spriteSheet;
+		Assert.Equal("ripe", fruit[0].currentState.name);
+		Assert.Contains(sheet.currentFrame, ((pumpkin.display.AnimInfo)sheet.anims[(int)sheet.animNameMap["big"]]).frameIDs);
 
 		Tap(tree.transform.position);
 		Assert.Equal(2, Count("honey"));
@@ -624,8 +630,8 @@ static class FarmScene
 		apple.texturedObject = View(apple.gameObject, "apple");
 		apple.myBuilding = "apple_tree";
 		States(apple,
-			State("fruit", "ripe", PlaintState.SOW),
-			State("ripe", "picked", PlaintState.READY, drops: Drops("honey", 2)),
+			State("fruit", "ripe", PlaintState.SOW, 3600, view: "small"),
+			State("ripe", "picked", PlaintState.READY, drops: Drops("honey", 2), view: "big"),
 			State("picked", "", PlaintState.HARVEST));
 		EntityTree tree = Prefab<EntityTree>("apple_tree");
 		tree.gameObject.AddComponent<BoxCollider>();

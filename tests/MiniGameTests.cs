@@ -237,8 +237,6 @@ static class MiniGameScene
 	static readonly List<GameObject> pending = new List<GameObject>();
 	static readonly Vector3 far = new Vector3(1000f, 0f, 1000f);
 
-	static void ItemsUpdated() { }
-
 	public static void World(int coins, int rubies)
 	{
 		TestWorld.Reset();
@@ -251,7 +249,6 @@ static class MiniGameScene
 		CasinoGameLogic.looseCount = 0;
 		EntityCasino.IsFirstGame = false;
 		EntityCasino.IsFreeGame = false;
-		PlayerItems.ItemsUpdatedEvent += ItemsUpdated;
 
 		GameObject cam = Root("Main Camera", new Vector3(0f, 50f, 0f));
 		cam.tag = "MainCamera";

@@ -263,6 +263,9 @@ public class WindowTests
 		Assert.Equal("corn /2", slots[0].icon.spriteName + " " + slots[0].countNeed.text);
 		Assert.Equal("2", goods[0].count.text);
 		Assert.False(slots[1].icon.gameObject.activeSelf);
+		corn.SendMessage("OnPress", true);
+		corn.SendMessage("OnPress", false);
+		Assert.Equal("2", goods[0].count.text);
 	}
 
 	[Fact]
@@ -293,9 +296,10 @@ public class WindowTests
 		Assert.Same(item.transform, item.icon.transform.parent);
 
 		EntityGardenBed empty = W.Bed(new ItemPrice("wheat", 2));
-		empty.menu = bed.menu;
+		empty.menu = new[] { new menuState { name = "wheat" } };
 		empty.transform.position = new Vector3(3f, 0f, 0f);
 		TestWorld.Tap(empty.transform.position);
+		Assert.Equal("1", item.count.text);
 		item.gameObject.SendMessage("OnPress", true);
 		item.gameObject.SendMessage("OnDrag", Vector2.zero);
 		Frames.Step();
@@ -356,8 +360,6 @@ public class WindowTests
 
 static class WindowScene
 {
-	static void Noop() { }
-
 	public static GUID World(Action<GUID> wire = null)
 	{
 		TestWorld.Reset();
@@ -373,7 +375,6 @@ static class WindowScene
 		Control.Enable();
 		Input.mousePosition = Vector3.zero;
 		if (QuestTable.prices.Count == 0) QuestTable.Load();
-		PlayerItems.ItemsUpdatedEvent += Noop;
 
 		GameObject root = MainScene.Root("GUI");
 		GUID g = root.AddComponent<GUID>();
