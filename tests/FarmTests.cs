@@ -138,8 +138,11 @@ public class FarmTests : IDisposable
 	{
 		World();
 		Nest();
+		EntityGardenBed hive = Entity<EntityGardenBed>("hive", -6f, 6f);
+		States(hive, State("full", "", PlaintState.READY, drops: Drops("honey", 1)));
 		Ship();
 		EntityTourist tourist = Visitor<EntityTourist>("florist", 16f, 12f, -10f);
+		tourist.states = new[] { tourist.states[0], tourist.states[1], tourist.states[2], State("wait2", "back", PlaintState.EMPTY) };
 		Bage bage = tourist.gameObject.AddComponent<Bage>();
 		bage.bubble = Child(tourist.gameObject, "bubble");
 		bage.icon = Child(bage.bubble, "icon").AddComponent<UISprite>();
@@ -155,24 +158,44 @@ public class FarmTests : IDisposable
 		Sections.SerializedObjects = Json("[{'asset':'wharf','na':'" + (Clocks.time - 100) + "','ne':'" + (Clocks.time + 1000) + "'}]");
 		Start();
 		PlayerItems.AddItem("egg", 6, null);
+		PlayerItems.AddItem("honey", 6, null);
 
 		Frames.Run(1.5f);
 		Assert.True(wharf.isTask);
 		Assert.Equal("wait", tourist.currentState.name);
 		ItemPrice ask = tourist.currentState.requiredItems[0];
 		Assert.True(bage.bubble.activeSelf);
-		Assert.Equal(ask.count + " egg", bage.countLabel.text + " " + bage.icon.spriteName);
+		Assert.Equal(ask.count + " " + ask.typeName, bage.countLabel.text + " " + bage.icon.spriteName);
 
 		Tap(tourist.transform.position);
 		Assert.Same(tourist, window.es);
 		GUID.instance.sendMob();
-		Assert.Equal(6 - ask.count, Count("egg"));
+		Assert.Equal(6 - ask.count, Count(ask.typeName));
 		Assert.True(Count("coin") > 100);
 		Assert.Equal("back", tourist.currentState.name);
 		Assert.True(reward.visible);
 		Frames.Step(2);
 		Assert.False(wharf.isTask);
 		Assert.False(tourist.gameObject.activeSelf);
+		List<string> asked = new List<string>();
+		for (int i = 0; i < 10; i++)
+		{
+			tourist.execQuest(true);
+			asked.Add(tourist.states[1].requiredItems[0].typeName + tourist.states[3].requiredItems[0].typeName);
+		}
+		Assert.Contains("honeyegg", asked);
+		Assert.Contains("egghoney", asked);
+		UnityEngine.Object.Destroy(hive.gameObject);
+		Frames.Step();
+		tourist.execQuest(true);
+		Assert.Equal("egg", tourist.states[3].requiredItems[0].typeName);
+		tourist.stop();
+		tourist.player.Completed();
+
+		wharf.LoadParameters(wharf.Serialize());
+		Assert.False(wharf.isTask);
+		wharf.LoadParameters(new JSONObject(Json("{'na':'" + (Clocks.time - 100) + "','ne':'" + (Clocks.time + 1000) + "'}")));
+		Assert.True(wharf.isTask);
 	}
 
 	[Fact]
