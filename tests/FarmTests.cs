@@ -212,7 +212,7 @@ public class FarmTests : IDisposable
 		States(station, State("idle", "", PlaintState.NONE, view: "idle"));
 		EntityVilla villa = Entity<EntityVilla>("v_mexico", -12f, 4f, quarter);
 		View(villa.gameObject, "villa");
-		States(villa, State("build", "lvl3", PlaintState.GROW, 600, view: "build"), State("lvl3", "", PlaintState.NONE, view: "mexico"));
+		States(villa, State("build", "lvl3", PlaintState.GROW, 600, view: "build"), State("lvl3", "", PlaintState.NONE, view: "mexico"), State("lvl4", "", PlaintState.NONE, needs: Price("glass", 2), view: "mexico"));
 		villa.fence = Child(villa.gameObject, "fence").AddComponent<StaticMovieClipBehaviour>();
 		villa.fence.gameObject.SetActive(false);
 		villa.coinMark = Child(villa.gameObject, "coins").AddComponent<SpriteSheetMovieClipBehaviour>();
@@ -220,6 +220,16 @@ public class FarmTests : IDisposable
 		villa.myMobs = new EntityMOB[0];
 		hub.trainWindow = Window<TrainWindow>("TrainWindow");
 		hub.villaWindow = Window<VillaWindow>("VillaWindow");
+		hub.villaWindow.gameObject.AddComponent<ShowHideTweener>();
+		VillaUpdateWindow upgrade = hub.villaWindow.updateWindow = Window<VillaUpdateWindow>("VillaUpdateWindow");
+		upgrade.gameObject.AddComponent<ShowHideTweener>();
+		for (int i = 0; i < upgrade.updateItems.Length; i++)
+		{
+			upgrade.updateItems[i] = Wire(Child(upgrade.gameObject, "slot" + i).AddComponent<UpdateItems>());
+			upgrade.updateItems[i].gameObject.AddComponent<BoxCollider>();
+		}
+		UpdateItems slot = upgrade.updateItems[0];
+		slot.icon.transform.localPosition = new Vector3(0f, 40f, 0f);
 		long now = Clocks.time;
 		Sections.SerializedObjects = Json("[{'asset':'train','na':'" + (now - 100) + "','ne':'" + (now - 50) + "'},{'asset':'v_mexico','s':'build','t':'" + (now - 5) + "'}]");
 		Start();
@@ -232,6 +242,22 @@ public class FarmTests : IDisposable
 		Tap(villa.transform.position);
 		Assert.True(hub.villaWindow.visible);
 		Assert.Equal("+30%", hub.villaWindow.entityProfit.text);
+		hub.villaWindow.updateButton.SendMessage("OnPress", true);
+		Assert.True(upgrade.visible);
+		Assert.Equal("glass", slot.icon.spriteName);
+		Assert.False(upgrade.updateItems[1].gameObject.activeSelf);
+		slot.SendMessage("OnDrag", Vector2.zero);
+		Input.mousePosition = new Vector3(3000f, 0f, 0f);
+		Frames.Step();
+		slot.SendMessage("OnPress", false);
+		Assert.Equal("lvl4", villa.currentState.name);
+		Assert.Equal(3, Count("glass"));
+		Assert.Equal(new Vector3(0f, 40f, 0f), slot.icon.transform.localPosition);
+		slot.SendMessage("OnDrag", Vector2.zero);
+		upgrade.visible = false;
+		slot.SendMessage("OnPress", false);
+		slot.SendMessage("OnDrag", Vector2.zero);
+		Assert.False(slot.mIsDragging);
 
 		QuestType order = station.quest;
 		QuestItem first = order.requiredItems[0];
@@ -245,6 +271,11 @@ public class FarmTests : IDisposable
 		Assert.Equal(TrainController.TrainState.DEPARTURE, TrainController.Instance.GetTrainState());
 		Assert.NotSame(order, station.quest);
 		Assert.InRange(station.currentTimer, 14398, 14400);
+		JSONObject away = station.Serialize();
+		station.LoadParameters(away);
+		Frames.Step();
+		Assert.False(station.isTask);
+		Assert.Equal(away.print(), station.Serialize().print());
 	}
 
 	[Fact]
@@ -326,6 +357,9 @@ public class FarmTests : IDisposable
 			State("broken", "repair", PlaintState.BROKEN, view: "broken"),
 			State("repair", "idle", PlaintState.GROW, 3600, new[] { new ItemPrice("coin", 50), new ItemPrice("bricks", 2) }, view: "build"),
 			State("idle", "", PlaintState.NONE, view: "idle"));
+		EntityShop mill = Entity<EntityShop>("mill", -5f, -4f, quarter);
+		View(mill.gameObject, "mill");
+		States(mill, State("broken", "rebuild", PlaintState.BROKEN, view: "broken"));
 		RepairWindow window = Window<RepairWindow>("RepairWindow");
 		GameObject ok = Child(window.gameObject, "ok");
 		ok.AddComponent<RWButtonOk>();
@@ -343,6 +377,13 @@ public class FarmTests : IDisposable
 		Assert.Equal("repair", bakery.currentState.name);
 		Assert.InRange(bakery.currentTimer - Clocks.time, 3599, 3600);
 		Assert.Contains(Json("'s':'repair'"), Sections.SerializedObjects);
+
+		Tap(mill.transform.position);
+		Assert.True(window.visible);
+		Click(ok);
+		Frames.Step();
+		Assert.False(window.visible);
+		Assert.Equal("broken", mill.currentState.name);
 	}
 
 	[Fact]
