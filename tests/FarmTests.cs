@@ -20,6 +20,7 @@ public class FarmTests : IDisposable
 	{
 		World();
 		Orchard("[{'asset':'apple_tree','X':4,'Z':2}]");
+		Entities.GetEntityPrefab("apple").GetComponent<EntityFruit>().states[0].timer = 3600;
 		Start();
 		Frames.Run(0.5f);
 		EntityTree tree = (EntityTree)PlayerEntities.getEnteties("apple_tree")[0];
@@ -694,7 +695,7 @@ static class FarmScene
 		apple.texturedObject = View(apple.gameObject, "apple");
 		apple.myBuilding = "apple_tree";
 		States(apple,
-			State("fruit", "ripe", PlaintState.SOW, 3600, view: "small"),
+			State("fruit", "ripe", PlaintState.SOW, view: "small"),
 			State("ripe", "picked", PlaintState.READY, drops: Drops("honey", 2), view: "big"),
 			State("picked", "", PlaintState.HARVEST));
 		EntityTree tree = Prefab<EntityTree>("apple_tree");

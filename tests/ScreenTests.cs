@@ -11,6 +11,7 @@ public class ScreenTests
 		ScreenScene.Fresh();
 		EntityGarbage first = ScreenScene.Tree("pine");
 		EntityGarbage second = ScreenScene.Tree("pine");
+		first.states[2].situations[0].views[0].SymbolName = "pine_stump";
 
 		first.ChangeState("cut");
 		second.ChangeState("cut");
@@ -18,6 +19,9 @@ public class ScreenTests
 
 		Assert.Equal("idle_stump", first.currentState.name);
 		Assert.False(first.top.activeSelf);
+		pumpkin.display.SpriteSheetMovieClip sheet = first.texturedObject.GetComponent<SpriteSheetMovieClipBehaviour>().spriteSheet;
+		int[] stump = ((pumpkin.display.AnimInfo)sheet.anims[(int)sheet.animNameMap["stump"]]).frameIDs;
+		Assert.Equal(sheet.getFrameLabel("stump") - 1, stump[0]);
 		Assert.Equal("idle_stump", second.currentState.name);
 	}
 
@@ -208,11 +212,15 @@ public class ScreenTests
 		EntityWharf wharf = ScreenScene.Wharf();
 		TrainController train = ScreenScene.Station();
 		ShipController ship = ShipController.Instance;
+		Transform dock = new GameObject("Dock").transform;
+		dock.position = new Vector3(0f, 1f, 5f);
+		train.transform.parent = ship.transform.parent = dock;
+		train.transform.localPosition = ship.transform.localPosition = Vector3.zero;
 
 		train.SetTrainState(TrainController.TrainState.ARRIVING);
 		Frames.Run(25f);
 		Assert.Equal(TrainController.TrainState.STOP, train.GetTrainState());
-		Assert.Equal(-6.58f, train.transform.localPosition.x, 3);
+		Assert.Equal(new Vector3(-6.58f, 0f, 0f), train.transform.localPosition);
 		Assert.True(train.audio.isPlaying);
 		MessageWindow message = GUID.instance.messageWindow;
 		Assert.True(message.visible);
@@ -223,7 +231,7 @@ public class ScreenTests
 		ship.SetShipState(ShipController.ShipState.ARRIVING);
 		Frames.Run(25f);
 		Assert.Equal(ShipController.ShipState.STOP, ship.GetShipState());
-		Assert.Equal(-4.58f, ship.transform.localPosition.x, 3);
+		Assert.Equal(new Vector3(-4.58f, 0f, 0f), ship.transform.localPosition);
 		Assert.Equal(Language.GetValue("WHARF_ARR_MSG"), message.text.text);
 
 		train.SetTrainState(TrainController.TrainState.DEPARTURE);
@@ -348,6 +356,11 @@ public class ScreenTests
 		ScreenScene.Fresh();
 		EntityGarbage tree = ScreenScene.Tree("oak", true);
 		StatePlayerAnim player = (StatePlayerAnim)tree.player;
+		CorrectAngle angle = player.gameObject.AddComponent<CorrectAngle>();
+		player.gameObject.SetActive(true);
+		player.revert = true;
+		Assert.True(angle.revert);
+		Object.DestroyImmediate(angle);
 		player.progress = true;
 
 		tree.ChangeState("cut");
