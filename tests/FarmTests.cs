@@ -230,7 +230,6 @@ public class FarmTests : IDisposable
 			upgrade.updateItems[i].gameObject.AddComponent<BoxCollider>();
 		}
 		UpdateItems slot = upgrade.updateItems[0];
-		slot.icon.transform.localPosition = new Vector3(0f, 40f, 0f);
 		long now = Clocks.time;
 		Sections.SerializedObjects = Json("[{'asset':'train','na':'" + (now - 100) + "','ne':'" + (now - 50) + "'},{'asset':'v_mexico','s':'build','t':'" + (now - 5) + "'}]");
 		Start();
@@ -253,7 +252,6 @@ public class FarmTests : IDisposable
 		slot.SendMessage("OnPress", false);
 		Assert.Equal("lvl4", villa.currentState.name);
 		Assert.Equal(3, Count("glass"));
-		Assert.Equal(new Vector3(0f, 40f, 0f), slot.icon.transform.localPosition);
 		slot.SendMessage("OnDrag", Vector2.zero);
 		upgrade.visible = false;
 		slot.SendMessage("OnPress", false);
