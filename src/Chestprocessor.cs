@@ -252,16 +252,16 @@ public class Chestprocessor : MonoBehaviour {
 				// r is 1 to 9. The loop walks slots 2 to rubyNumber-1 cyclically and counts down
 				// only on unopened ones, so at least one must still be unopened.
 				int r = UnityEngine.Random.Range(1,10);
-				int txt = 1;
+				int slot = 1;
 				
 				while (r > 0)
 				{
-					txt ++;
-					if (txt >= rubyNumber) txt = 2;
-					if (!chest.data.opened.Contains(txt.ToString())) r--;
+					slot ++;
+					if (slot >= rubyNumber) slot = 2;
+					if (!chest.data.opened.Contains(slot.ToString())) r--;
 				}
 				
-				chest.data.opened += txt.ToString();
+				chest.data.opened += slot.ToString();
 			}		
 			PlayerItems.RemoveItem("ruby", pPrice, chest.gameObject, "Monetization - Open Slot Chest");
 			

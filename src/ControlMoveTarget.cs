@@ -214,10 +214,10 @@ public class ControlMoveTarget : MonoBehaviour
             {
                 rend.sharedMaterial.color = isCollided ? new Color(1f, 0.7f, 0.7f, 1f) : Color.white; 
                
-                var targets = HOTween.GetTweenersByTarget(rend.sharedMaterial, false);
-                if (targets.Count > 0)
+                var tweeners = HOTween.GetTweenersByTarget(rend.sharedMaterial, false);
+                if (tweeners.Count > 0)
                 {
-                    targets[0].ResetAndChangeParms(TweenType.To, 0.7f, new TweenParms().Prop("color", color).Loops(-1, LoopType.Yoyo).Ease(EaseType.Linear));
+                    tweeners[0].ResetAndChangeParms(TweenType.To, 0.7f, new TweenParms().Prop("color", color).Loops(-1, LoopType.Yoyo).Ease(EaseType.Linear));
                 }
             }
             else

@@ -77,10 +77,10 @@ public class DragDropItem : MonoBehaviour
         icon.gameObject.SetActive(true);
         icon.spriteName = itemName;		
         countNeed.text = '/'+reqCount.ToString();
-		int i=PlayerItems.itemCount(itemName);
-        countMy.text = i.ToString();
+		int owned=PlayerItems.itemCount(itemName);
+        countMy.text = owned.ToString();
         // The owned count turns red when the player has fewer items than required.
-        if (reqCount > i) countMy.color = new Color(0.85f, 0.51f, 0.51f);
+        if (reqCount > owned) countMy.color = new Color(0.85f, 0.51f, 0.51f);
         else countMy.color = Color.white;
 		
 	    icon.MakePixelPerfect();

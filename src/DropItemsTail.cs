@@ -70,8 +70,8 @@ public class DropItemsTail : MonoBehaviour {
         countMy.gameObject.SetActive(true);
         icon.spriteName = itemName;
         countNeed.text = "/"+reqCount;
-        int i = PlayerItems.itemCount(itemName);
-        if (reqCount > i)
+        int owned = PlayerItems.itemCount(itemName);
+        if (reqCount > owned)
         {
             // Reddish count when the player holds fewer than required.
             countMy.color = new Color(0.85f, 0.51f, 0.51f);
@@ -80,7 +80,7 @@ public class DropItemsTail : MonoBehaviour {
         {
             countMy.color = Color.white;
         }
-        countMy.text = i.ToString();
+        countMy.text = owned.ToString();
         icon.MakePixelPerfect();
     }
 

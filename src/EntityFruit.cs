@@ -72,12 +72,12 @@ public class EntityFruit : EntityBase
 		if (parentID != 0 && myBuildingObject == null) {
 			// Searches the entities for the first one with ID equal to parentID. The search stops
 			// there even when that entity is not an EntityTree.
-			var ptt = PlayerEntities.getEnteties(myBuilding, string.Empty, -1, 0, 0, false);
+			var entities = PlayerEntities.getEnteties(myBuilding, string.Empty, -1, 0, 0, false);
 
-			if (ptt != null && ptt.Length > 0)
-				for (var i =0; i < ptt.Length; i++) {
-					if (ptt[i].ID == parentID) {
-						EntityTree tree = ptt[i] as EntityTree;
+			if (entities != null && entities.Length > 0)
+				for (var i =0; i < entities.Length; i++) {
+					if (entities[i].ID == parentID) {
+						EntityTree tree = entities[i] as EntityTree;
 
 						if (tree != null) {
 							myBuildingObject = tree.gameObject;
@@ -427,26 +427,26 @@ public class EntityFruit : EntityBase
 				// A weighted pick: the roll is 0..98 and the chances are added up in order.
 				// Example: with chances 30 and 70, rolls 0..29 pick the first and 30..98 the
 				// second.
-				var cn = UnityEngine.Random.Range(0, 99);
-				var ccc = 0;
+				var roll = UnityEngine.Random.Range(0, 99);
+				var chanceSum = 0;
 
-				SituationView sv = null;
+				SituationView firstChanced = null;
 
 				for (var i = 0; i < state.situations.Length; i++) {
-					var cs1 = state.situations[i];
+					var candidate = state.situations[i];
 
-					if (cs1.AutoUseChance > 0) {
-						if (sv == null)
-							sv = cs1;
+					if (candidate.AutoUseChance > 0) {
+						if (firstChanced == null)
+							firstChanced = candidate;
 
-						ccc += cs1.AutoUseChance;
-						if (ccc > cn)
-							return cs1;
+						chanceSum += candidate.AutoUseChance;
+						if (chanceSum > roll)
+							return candidate;
 					}
 				}
 
-				if (sv != null)
-					return sv;
+				if (firstChanced != null)
+					return firstChanced;
 				else if (r != null)
 					return r;
 				else if (state.situations.Length > 0)

@@ -19,7 +19,7 @@ public class EntityTourist : EntityBase
 	float seriesTimer = 0;
 	private Bage bage;
 	
-	Vector3 p;
+	Vector3 screenPos;
 
 	/// <summary>
 	/// Components are looked up here, so later code must treat a missing Bage, RandomMove or Pather
@@ -103,8 +103,8 @@ public class EntityTourist : EntityBase
 		// A hidden tourist is shown again once its position projects into, or close to, the
 		// screen.
 		if(texturedObject!=null && texturedObject.activeSelf==false){
-			p = Camera.main.WorldToScreenPoint(myTrans.position);
-			if(p.x > -50 && p.y > -50 && p.x < Screen.width+50 && p.y < Screen.height+50)
+			screenPos = Camera.main.WorldToScreenPoint(myTrans.position);
+			if(screenPos.x > -50 && screenPos.y > -50 && screenPos.x < Screen.width+50 && screenPos.y < Screen.height+50)
 				Show();
 		}
 			
@@ -158,12 +158,12 @@ public class EntityTourist : EntityBase
 	
 	public void UpdateState(bool action, bool success, AnimationSituation pSituation)
 	{
-		bool sW = false;
+		bool iconsBackOn = false;
 		if ( states.Length == 0 ) return;
 		// A random-move request that arrives while the state is not RANDOM turns the request icons
 		// back on after the update.
 		if ( pSituation == AnimationSituation.RANDOMMOVE && currentState != null && currentState.AutoChangeType != changeViewType.RANDOM )
-			sW = true;
+			iconsBackOn = true;
 		
 		// A state with drops pays out, either on an action or by itself with autoDrop. Without
 		// drops, moving states advance only on success, which lets the walk finish first.
@@ -176,7 +176,7 @@ public class EntityTourist : EntityBase
 			currentState.AutoChangeType != changeViewType.MOVINGBACK || success)
 			NextState();
 		OnStateUpdate(pSituation);
-		if (sW) switchIconsOn(3);
+		if (iconsBackOn) switchIconsOn(3);
 	}
 
 	/// <summary>

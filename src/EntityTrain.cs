@@ -177,11 +177,11 @@ public class EntityTrain : EntityBase
 	
 	public override int boostPrice()
 	{
-		float oldTime = currentTimer;
+		float timeLeft = currentTimer;
 		if(Training.Active)
 			return 0;
 		// One ruby per 30 minutes left, plus one. 7200 s left costs 7200/1800 + 1 = 5.
-		return (int)(oldTime/1800f + 1);
+		return (int)(timeLeft/1800f + 1);
 	}
 		
 	public override void ChangeState(string stateName)
@@ -189,9 +189,9 @@ public class EntityTrain : EntityBase
 		currentState = GetStateByName(stateName);
 		if(currentState != null)
 		{
-			PercentView temp = currentState.situations[0].views[0];
-			if(temp != null)
-				playAnimation(temp);
+			PercentView view = currentState.situations[0].views[0];
+			if(view != null)
+				playAnimation(view);
 		}
 	}
 

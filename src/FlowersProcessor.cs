@@ -228,11 +228,11 @@ public class FlowersProcessor : MonoBehaviour {
 
             JSONObject TextObj = new JSONObject();
 
-            foreach (flowerSetting entity in instance.flowerSettings)
+            foreach (flowerSetting setting in instance.flowerSettings)
             {
-                if (entity.lastTime > 0 && entity.lastTime > Clocks.time)
+                if (setting.lastTime > 0 && setting.lastTime > Clocks.time)
                 {
-                    TextObj.AddField(entity.name, entity.lastTime.ToString());
+                    TextObj.AddField(setting.name, setting.lastTime.ToString());
                 }
             }
 

@@ -321,10 +321,10 @@ public class GUID : MonoBehaviour
         naw.init(ent);
     }
 
-    public void notEnoughtRoom(EntityBase ent, EntityBase dockState)
+    public void notEnoughtRoom(EntityBase ent, EntityBase yard)
     {
         openNAW();
-        naw.initRoom(ent, dockState);
+        naw.initRoom(ent, yard);
     }
 
     public void notEnought(string pName, int pCount, string from)
@@ -529,9 +529,9 @@ public class GUID : MonoBehaviour
         repairWindow.visible = true;
     }
 
-    public void blockWait(int num)
+    public void blockWait(int level)
     {
-        buyTerrWND.QuartLev(num);
+        buyTerrWND.QuartLev(level);
         buyTerrWND.visible = true;
     }
 

@@ -29,7 +29,7 @@ public class GardenBedItem : MonoBehaviour {
 	public UILabel x;
 	public UILabel mult;
 	
-	bool Hint;
+	bool hintShown;
 	
 	/// <summary>
 	/// A locked slot loses its collider, so it gets no press or drag, and is greyed out.
@@ -133,7 +133,7 @@ public class GardenBedItem : MonoBehaviour {
 		mIsDragging = false;
 		mIconTrans.parent = transform;
 		mIconTrans.localPosition = startpos;
-		if (Hint) GUID.Hint.visible = false;
+		if (hintShown) GUID.Hint.visible = false;
 		Control.instance.activeItem = null;
 	}
 	
@@ -157,7 +157,7 @@ public class GardenBedItem : MonoBehaviour {
 		// touches start a drag. mIsDragging makes this run once per drag.
 		if( UICamera.currentTouchID > -2 && Training.isEnabled(EnableAction.FACTORY_ADD) && mIsDragging == false){
 			
-			if (Hint) GUID.Hint.visible = false;
+			if (hintShown) GUID.Hint.visible = false;
 			
 			icon.depth = 99;
 			mIsDragging = true;
@@ -199,12 +199,12 @@ public class GardenBedItem : MonoBehaviour {
 				if (!GUID.Hint.init(myItem.GetComponent<EntityBase>(), sowName)) {
 					GUID.Hint.visible = false;
 				}else{
-					Hint=true;
+					hintShown=true;
 					// Puts the hint over this slot in the hint parent's space while keeping the
 					// hint's own z.
-					Vector3 hh = GUID.Hint.transform.parent.InverseTransformPoint(mTrans.position);
+					Vector3 hintPos = GUID.Hint.transform.parent.InverseTransformPoint(mTrans.position);
 					
-					GUID.Hint.transform.localPosition = new Vector3(hh.x, hh.y, GUID.Hint.transform.localPosition.z);
+					GUID.Hint.transform.localPosition = new Vector3(hintPos.x, hintPos.y, GUID.Hint.transform.localPosition.z);
 					GUID.Hint.visible = true;
 					}
 				}

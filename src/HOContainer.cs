@@ -5,7 +5,7 @@ public class HOContainer : MonoBehaviour {
 
 	public HoButtonScript[] hoButtons;
 
-	float f = 0f;
+	float refreshTimer = 0f;
 
     public void Init(HORecipe recipe)
     {
@@ -27,7 +27,7 @@ public class HOContainer : MonoBehaviour {
 		}
 		
     	int price = (int) (rate * Player.instance.level*Player.instance.level);
-        int c = 0;
+        int unfoundCount = 0;
 
         for (int i = 0; i < hoButtons.Length; i++)
         {
@@ -47,7 +47,7 @@ public class HOContainer : MonoBehaviour {
             {
                 hoButtons[i].init(recipe.ingridients[i - 1].typeName, (recipe.ingridients[i - 1].count != 0), price, string.Empty);
                 if (recipe.ingridients[i - 1].count == 0)
-                    c++;
+                    unfoundCount++;
             }
             else
             {
@@ -55,8 +55,8 @@ public class HOContainer : MonoBehaviour {
             }
         }
 
-        // c counts ingredients not yet found; none left means the reward is given immediately.
-        if (c == 0)
+        // With no ingredient left to find, the reward is given immediately.
+        if (unfoundCount == 0)
         {
             HiddenObjectProcessor.instance.doRewart();
         }
@@ -67,13 +67,13 @@ public class HOContainer : MonoBehaviour {
 	void FixedUpdate()
 	{
 		
-		f -= Time.fixedDeltaTime;
+		refreshTimer -= Time.fixedDeltaTime;
 		
-		if(f < 0)
+		if(refreshTimer < 0)
 		{
 			
 			// Refreshes the countdown about once per second.
-			f = 1f;
+			refreshTimer = 1f;
 			
 			
 			

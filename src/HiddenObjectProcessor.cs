@@ -93,8 +93,8 @@ public class HiddenObjectProcessor : MonoBehaviour {
             if (!(doLoad && load()))
             {
                 currentRecipe = UnityEngine.Random.Range(0, recipes.Length);
-                foreach (ItemPrice entity in recipes[currentRecipe].ingridients)
-                    entity.count = 0;
+                foreach (ItemPrice ingredient in recipes[currentRecipe].ingridients)
+                    ingredient.count = 0;
                 timeStatus = 0 - (Clocks.time + timeDelay);
             }
             if (timeStatus < 0)
@@ -132,9 +132,9 @@ public class HiddenObjectProcessor : MonoBehaviour {
 		
 		Vector3 place;
 		int i = 0;
-		foreach (ItemPrice entity in recipe.ingridients) {
+		foreach (ItemPrice ingredient in recipe.ingridients) {
 		
-		if(entity.count == 0)
+		if(ingredient.count == 0)
             {
                 if (defaultGen)
                 {
@@ -169,7 +169,7 @@ public class HiddenObjectProcessor : MonoBehaviour {
 				go.transform.position = place;
 				
 				hiddenGameObject ho = go.GetComponent<hiddenGameObject>();
-				ho.spriteName = entity.typeName;
+				ho.spriteName = ingredient.typeName;
 				
 				HObjects.Add(ho);
 			}
@@ -240,8 +240,8 @@ public class HiddenObjectProcessor : MonoBehaviour {
 		timeStatus = long.Parse(data.GetField("time").str);
 		hintCount = data.HasField("hint") ? (int)data.GetField("hint").n : 0;
 		if (currentRecipe >= 0)
-			foreach (ItemPrice entity in recipes[currentRecipe].ingridients)
-				entity.count = data.HasField(entity.typeName) ? 1 : 0;
+			foreach (ItemPrice ingredient in recipes[currentRecipe].ingridients)
+				ingredient.count = data.HasField(ingredient.typeName) ? 1 : 0;
 		return true;
 	}
 
@@ -263,12 +263,12 @@ public class HiddenObjectProcessor : MonoBehaviour {
             {
                 HORecipe recipe = instance.recipes[instance.currentRecipe];
 
-                foreach (ItemPrice entity in recipe.ingridients)
+                foreach (ItemPrice ingredient in recipe.ingridients)
                 {
-                    if (entity.count != 0)
+                    if (ingredient.count != 0)
                     {
 
-                        TextObj.AddField(entity.typeName, 1);
+                        TextObj.AddField(ingredient.typeName, 1);
 
                     }
                 }

@@ -67,9 +67,9 @@ public class NAWindow : MonoBehaviour
 		Fill();
 	}
 
-	public void init(QuestType quest, bool type, bool isTrain)
+	public void init(QuestType quest, bool isShop, bool isTrain)
 	{
-		Clear(isTrain ? "NOT_ENOUGHT_TRAIN" : (type ? "NOT_ENOUGHT_SHOP" : "NOT_ENOUGHT_QUEST"), quest.localeName());
+		Clear(isTrain ? "NOT_ENOUGHT_TRAIN" : (isShop ? "NOT_ENOUGHT_SHOP" : "NOT_ENOUGHT_QUEST"), quest.localeName());
 		foreach (QuestItem it in quest.requiredItems)
 		{
 			Need(it.itemName, it.count);
@@ -77,11 +77,11 @@ public class NAWindow : MonoBehaviour
 		Fill();
 	}
 
-	public void initRoom(EntityBase ent, EntityBase dockState)
+	public void initRoom(EntityBase ent, EntityBase yard)
 	{
 		Clear("NOT_ENOUGHT_ROOM", Language.GetValue(ent.name));
 		Fill();
-		text.text = Language.GetValue(textKey, Language.GetValue(ent.name), Language.GetValue(dockState.name));
+		text.text = Language.GetValue(textKey, Language.GetValue(ent.name), Language.GetValue(yard.name));
 	}
 
 	private void Clear(string pTextKey, string pParam)

@@ -146,21 +146,21 @@ public class PlayerItems : MonoBehaviour
 		OnItemsUpdate(pName, count, obj);
 	}
 
-	public static bool RemoveItem(string pName, int rate, GameObject obj = null, string pStatisticTag = null)
+	public static bool RemoveItem(string pName, int amount, GameObject obj = null, string pStatisticTag = null)
 	{
 		if (pName == null || pName == string.Empty)	return false;
 		if (instance.items.ContainsKey(pName)){
 			int count = instance.items[pName].count;
-			if (count < rate)
+			if (count < amount)
 			{
 				return false;
-			}else if (count == rate) {
+			}else if (count == amount) {
 				instance.items.Remove(pName);
 			}else{
-				instance.items[pName].count = count - rate;
+				instance.items[pName].count = count - amount;
 			}
 
-			OnItemsUpdate(pName, -rate, obj);
+			OnItemsUpdate(pName, -amount, obj);
 			if (pName == coinName){
 				SoundControl.instance.PlaySound(SoundControl.instance.coinSound);
 			};
@@ -257,11 +257,11 @@ public class PlayerItems : MonoBehaviour
 	static int totalCount(){
 		var cn = 0;
 		foreach (var it in instance.items){
-			ItemType iht = Items.GetItemType(it.Key);
-			if (iht != null && iht.category != ItemCategory.HIDDEN && iht.category != ItemCategory.TOOL){
+			ItemType itemType = Items.GetItemType(it.Key);
+			if (itemType != null && itemType.category != ItemCategory.HIDDEN && itemType.category != ItemCategory.TOOL){
 				cn += it.Value.count;
 			}else 
-			if (iht == null)
+			if (itemType == null)
 				Debug.Log(it.Key + " have not category!");
 		}
 		return cn;
@@ -270,9 +270,9 @@ public class PlayerItems : MonoBehaviour
 	static void UpdateItemsCount(){
 		toolsAndProdsCount = seedsCount = 0;
 		foreach (var it in instance.items){
-			ItemType iht = Items.GetItemType(it.Key);
-			if (iht != null && iht.category != ItemCategory.HIDDEN){
-				if (iht.category == ItemCategory.SEED){
+			ItemType itemType = Items.GetItemType(it.Key);
+			if (itemType != null && itemType.category != ItemCategory.HIDDEN){
+				if (itemType.category == ItemCategory.SEED){
 					seedsCount += it.Value.count;
 				}
 				else{
@@ -280,7 +280,7 @@ public class PlayerItems : MonoBehaviour
 				}
 			}
 			else 
-			if (iht == null)
+			if (itemType == null)
 				Debug.Log(it.Key + " have not category!");
 		}
 	}

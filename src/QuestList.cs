@@ -52,15 +52,15 @@ public class QuestList : MonoBehaviour
 	{
 		float pos = Items.Count;
 		
-		QuestListItem go = GameObject.Instantiate(ItemPrefab) as QuestListItem;
-		go.transform.parent			= transform;
-		go.transform.localScale		= ItemPrefab.transform.localScale;
+		QuestListItem item = GameObject.Instantiate(ItemPrefab) as QuestListItem;
+		item.transform.parent			= transform;
+		item.transform.localScale		= ItemPrefab.transform.localScale;
 		// Rows stack downward, e.g. index 2 with CellHeight 250 sits at y = -500.
-		go.transform.localPosition	= new Vector3(0f, pos * -CellHeight, 0f);
+		item.transform.localPosition	= new Vector3(0f, pos * -CellHeight, 0f);
 		
-		go.noPos = (int)pos;
+		item.noPos = (int)pos;
 		
-		Items.Add(go);
+		Items.Add(item);
 	}
 	
 	public List<QuestListItem>

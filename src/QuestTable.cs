@@ -50,18 +50,18 @@ public class QuestTable : TableBase
 				// instance is shared by every listed building.
 				string[]	avails		= GetCell( cols, offs["building"], string.Empty ).Split(';');
 
-				foreach( string name_ in avails )
+				foreach( string rawBuilding in avails )
 				{
-					string	name2 = name_.Trim();
+					string	building = rawBuilding.Trim();
 
-					if ( name2 != string.Empty )
+					if ( building != string.Empty )
 					{
-						if ( !buildings.ContainsKey ( name2 ) )
+						if ( !buildings.ContainsKey ( building ) )
 						{
-							buildings[name2] = new List<ItemQuestType>();
+							buildings[building] = new List<ItemQuestType>();
 						}
 						
-						buildings[name2].Add( reqItem );
+						buildings[building].Add( reqItem );
 					}
 				}
 			}

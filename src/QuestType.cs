@@ -96,18 +96,18 @@ public class QuestType
 	/// </summary>
 	public bool checkDone()
 	{
-		bool q = true;
+		bool allHeld = true;
 		
 		foreach(QuestItem it in requiredItems)
 		{	
 			it.haveCount = PlayerItems.itemCount(it.itemName);
 			
-			if(it.count > it.haveCount)q = false;
+			if(it.count > it.haveCount)allHeld = false;
 		}
 		
-		isDone = q;
+		isDone = allHeld;
 		
-		return q;
+		return allHeld;
 	}
 
     public JSONObject serialize(bool rebuild = false, bool allData = true)

@@ -53,9 +53,9 @@ public class QuestWindow : MonoBehaviour
 	}
 	
 	public void
-	init(EntityBase pEntityState)
+	init(EntityBase pEntity)
 	{
-		es = pEntityState;
+		es = pEntity;
 		
 		if(es.currentState.requiredItems.Length > 0 )
 		{

@@ -18,9 +18,9 @@ public class ShopTable : TableBase
     }
     public static bool IsShopItemExist(string itemName, string pageName)
     {
-        for (int type = 0; type < types.Length; ++type)
+        for (int i = 0; i < types.Length; ++i)
         {
-            if (types[type].name == itemName && types[type].page == pageName) return true;
+            if (types[i].name == itemName && types[i].page == pageName) return true;
         }
 
         return false;

@@ -21,18 +21,18 @@ public class StartRecButton : MonoBehaviour
 					}
 					else
 					{
-						QuestType qqq = TownShop.instance.getQuest();
+						QuestType quest = TownShop.instance.getQuest();
 						// Any required item short shows the not-enough notice and sends nothing.
-						foreach ( QuestItem qi in qqq.requiredItems )
+						foreach ( QuestItem qi in quest.requiredItems )
 						{
 							if ( PlayerItems.itemCount( qi.itemName ) < qi.count )
 							{
-								GUID.instance.notEnought( qqq, true, false );
+								GUID.instance.notEnought( quest, true, false );
 								TownShop.instance.visible = false;
 								return;
 							}
 						}
-						TownShop.instance.doIt( qqq );
+						TownShop.instance.doIt( quest );
 						TownShop.instance.visible = false;				
 					}
 				}

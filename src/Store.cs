@@ -147,19 +147,19 @@ public class Store : MonoBehaviour
         }
     }
 
-    public void changePage(ItemCategory pName)
+    public void changePage(ItemCategory pPage)
     {
         ResetCurrentTab();
         // The product page also lists tools.
-        bool toolsOnly = pName == ItemCategory.PRODUCT;
+        bool withTools = pPage == ItemCategory.PRODUCT;
         int idx = 0;
         StoreItem item;
         StoreItem[] items = getStoreItems();
-        if (currentPage != pName)
+        if (currentPage != pPage)
         {
             itemsGrid.Reposition();
         }
-		currentPage = pName;
+		currentPage = pPage;
         GameObject itemGO;
 
         Vector3 pos = new Vector3(0, 0, 0);
@@ -167,7 +167,7 @@ public class Store : MonoBehaviour
         foreach (string key in keys)
         {
             ItemType type = Items.GetItemType(key);
-			if (type != null && (type.category == pName || toolsOnly && type.category == ItemCategory.TOOL))
+			if (type != null && (type.category == pPage || withTools && type.category == ItemCategory.TOOL))
             {
                 // Existing rows are reused in order. Extra rows are made from the prefab when
                 // there are more goods than rows.

@@ -102,10 +102,10 @@ public class StoreInc : MonoBehaviour
 
 		comment.text = Language.GetValue("NEED_MATERIALS", string.Empty, string.Empty);
         int idx = 0;
-		foreach (ItemPrice face in currentStorage.needMaterials)
+		foreach (ItemPrice material in currentStorage.needMaterials)
         {
             // Rows are filled in needMaterials order, one per material.
-            incItems[idx++].init(face.typeName, face.count);
+            incItems[idx++].init(material.typeName, material.count);
         }
     }
 

@@ -26,11 +26,11 @@ public class TerrainBuyWindow : MonoBehaviour
 		icon.SetActive(true);
 		// Only the first "coin" entry is shown. With no coin entry, the label keeps its previous
 		// text.
-		foreach (ItemPrice i in myTerrain.price)
+		foreach (ItemPrice item in myTerrain.price)
 		{
-			if (i.typeName == "coin")
+			if (item.typeName == "coin")
 			{
-				price.text = i.count.ToString();
+				price.text = item.count.ToString();
 				break;
 			}
 		}

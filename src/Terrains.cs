@@ -109,15 +109,15 @@ public class Terrains : MonoBehaviour
 
 	public void disableColliders()
 	{
-		EntityBase[] q = Player.instance.gameObject.GetComponentsInChildren<EntityBase>();
-		foreach (EntityBase i in q)
+		EntityBase[] entities = Player.instance.gameObject.GetComponentsInChildren<EntityBase>();
+		foreach (EntityBase entity in entities)
 		{
-			BoxCollider o = i.GetComponent<BoxCollider>();
-			if (o) 
+			BoxCollider box = entity.GetComponent<BoxCollider>();
+			if (box) 
 			{
 				// Entities on closed plots lose their collider. territory_id must be a valid index
 				// into enTerrs (0..8).
-				o.enabled = enTerrs[i.territory_id];
+				box.enabled = enTerrs[entity.territory_id];
 			}
 		}
 	}

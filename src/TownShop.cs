@@ -301,10 +301,10 @@ public class TownShop : MonoBehaviour
 	}
 
 	/// <summary>
-	/// With mode true this only looks up an existing slot. Otherwise a new slot is added while
+	/// With lookupOnly true this only looks up an existing slot. Otherwise a new slot is added while
 	/// there are at most 5, so a sixth can be created but not a seventh.
 	/// </summary>
-	private ItemPrice getSlot(string itemName, bool mode)
+	private ItemPrice getSlot(string itemName, bool lookupOnly)
 	{
 		for (int i = 0; i < myEntity.lastSet.Count; i ++)
 		{
@@ -313,7 +313,7 @@ public class TownShop : MonoBehaviour
 				return myEntity.lastSet[i];
 			}
 		}
-		if (mode|| (myEntity.lastSet.Count>5) )
+		if (lookupOnly|| (myEntity.lastSet.Count>5) )
 		{
 			return null;
 		}
@@ -328,8 +328,8 @@ public class TownShop : MonoBehaviour
 		{
 			return;
 		}
-		ItemPrice o = getSlot(itemName, false);
-		if (o == null)
+		ItemPrice slot = getSlot(itemName, false);
+		if (slot == null)
 		{
 			return;
 		}
@@ -341,7 +341,7 @@ public class TownShop : MonoBehaviour
 				// Capped at the owned amount. For example, 4 owned, 3 in the slot and mult 5 add
 				// only 1. A slot created for an unowned item stays at 0 and is dropped by the
 				// recount below.
-				o.count += Mathf.Min(InStore.mult, num-o.count);
+				slot.count += Mathf.Min(InStore.mult, num-slot.count);
 			}
 		}
 		Training.changeState( EnableAction.TOWNSHOP_ADD, null );
@@ -352,21 +352,21 @@ public class TownShop : MonoBehaviour
 	{
 		if (Training.isEnabled(EnableAction.SHOP_REMOVE, string.Empty)) 
 		{
-			ItemPrice o = getSlot(itemName, true);
-			if (o == null)
+			ItemPrice slot = getSlot(itemName, true);
+			if (slot == null)
 			{
 				return;
 			}
 			else
 			{
 				// Removing the multiplier or more takes out the whole slot.
-				if (o.count > InStore.mult)
+				if (slot.count > InStore.mult)
 				{
-					o.count -= InStore.mult;
+					slot.count -= InStore.mult;
 				}
 				else
 				{
-					myEntity.lastSet.Remove(o);
+					myEntity.lastSet.Remove(slot);
 				}
 			}
 			storeRecount();

@@ -104,9 +104,9 @@ public class TrainWindow : MonoBehaviour {
 			GUID.instance.ShowBank("ruby", true, "trainUnhide");
 	}
 	
-	private void InitItems(bool visible)
+	private void InitItems(bool unlocked)
 	{
-		if(visible)
+		if(unlocked)
 		{
 			
 			for (int i = 0; i < EntityTrain.instance.quest.requiredItems.Count; i++) 

@@ -274,7 +274,7 @@ public class Training
 			case TranStateNums.PET_1:
 				count=0;
 				targetEslist=PlayerEntities.getEnteties("bee","ready");
-				foreach (EntityBase ege in targetEslist){targetEs=ege; count++;}
+				foreach (EntityBase entity in targetEslist){targetEs=entity; count++;}
 				if (targetEs){targetObject=targetEs.gameObject;TArrow.waitFlag=true;IsoCameraMove.cameraAtPosition+=AtPositionEvent;IsoCameraMove.SetTarget(targetEs.texturedObject);}
 				GUID.instance.traningWindow.faceInit(emilyFace);
 				GUID.instance.traningWindow.Button.SetActive(false);
@@ -285,7 +285,7 @@ public class Training
 				GUID.instance.traningWindow.faceInit("fermer");
 				fl=false;
 				targetEslist=PlayerEntities.getEnteties("bee","ready");
-				foreach (EntityAnimal ege in targetEslist) points.Add(TArrow.ConvertCoord(ege.texturedObject.transform.position));
+				foreach (EntityAnimal animal in targetEslist) points.Add(TArrow.ConvertCoord(animal.texturedObject.transform.position));
 				points.Add(TArrow.GetSeedCoord(-1.2f,0.4f));
 				points.Reverse();
 				TArrow.PlayAnim(points,false);
@@ -294,7 +294,7 @@ public class Training
 			case TranStateNums.PET_3: GUID.instance.traningWindow.Button.SetActive(true);TArrow.visible=false;Control.instance.closeAllInterfaces();break;
 			case TranStateNums.PET_FAIL:
 				targetEslist=PlayerEntities.getEnteties("bee","ready");
-				foreach (EntityAnimal ege in targetEslist) points.Add(TArrow.ConvertCoord(ege.gameObject.transform.position));
+				foreach (EntityAnimal animal in targetEslist) points.Add(TArrow.ConvertCoord(animal.gameObject.transform.position));
 				points.Add(TArrow.GetSeedCoord(-1.2f,0.4f));
 				points.Reverse();
 				TArrow.PlayAnim(points,false);
@@ -305,11 +305,11 @@ public class Training
 				// The arrow's x is the right screen edge in UI units minus the drag panel width,
 				// and its y is the ANIMAL tab's. The tab name is compared in lower case. If no tab
 				// matches, no arrow animation starts.
-				foreach (ShopTab ege in Shop.instance.GetComponentsInChildren<ShopTab>()) if (ege.pageName.ToLower()=="animal"){points.Add(new Vector3(Screen.width*UIRoot.list[0].pixelSizeAdjustment-DragButton.panelWidth,TArrow.ConvertGUICoord(ege.gameObject.transform.position).y));TArrow.PlayAnim(points,true);break;}
+				foreach (ShopTab tab in Shop.instance.GetComponentsInChildren<ShopTab>()) if (tab.pageName.ToLower()=="animal"){points.Add(new Vector3(Screen.width*UIRoot.list[0].pixelSizeAdjustment-DragButton.panelWidth,TArrow.ConvertGUICoord(tab.gameObject.transform.position).y));TArrow.PlayAnim(points,true);break;}
 				GUID.instance.traningWindow.Button.SetActive(false);
 				break;
 			case TranStateNums.PETBUY_3:
-				foreach(ShopItem ege in Shop.instance.itemsPanel.GetComponentsInChildren<ShopItem>()) if (ege.countLabel.gameObject.activeSelf && ege.type.name=="bee"){points.Add(TArrow.ConvertGUICoord(ege.gameObject.transform.position));break;}
+				foreach(ShopItem item in Shop.instance.itemsPanel.GetComponentsInChildren<ShopItem>()) if (item.countLabel.gameObject.activeSelf && item.type.name=="bee"){points.Add(TArrow.ConvertGUICoord(item.gameObject.transform.position));break;}
 				targetEslist=PlayerEntities.getEnteties("hive");
 				points.Add(TArrow.ConvertCoord(targetEslist[0].gameObject.transform.position)+new Vector3(0,120f));
 				TArrow.PlayAnim(points,false);
@@ -319,7 +319,7 @@ public class Training
 			case TranStateNums.FEED_1:
 				count=0;
 				targetEslist=PlayerEntities.getEnteties("bee","idle");
-				foreach (EntityAnimal ege in targetEslist) if (ege.currentState.plaintState==PlaintState.EMPTY) {targetObject=ege.gameObject; count++;}
+				foreach (EntityAnimal animal in targetEslist) if (animal.currentState.plaintState==PlaintState.EMPTY) {targetObject=animal.gameObject; count++;}
 				if (targetObject){TArrow.waitFlag=true;IsoCameraMove.cameraAtPosition+=AtPositionEvent;IsoCameraMove.SetTarget(targetObject);}
 				GUID.instance.traningWindow.Button.SetActive(false);
 				callCounter = 0;
@@ -327,7 +327,7 @@ public class Training
 				break;
 			case TranStateNums.FEED_2:
 				fl=false;
-				foreach (EntityAnimal ege in PlayerEntities.instance.GetComponentsInChildren<EntityAnimal>()){if (ege.WhoAmI==EntityTypes.ANIMAL && ege.currentState.plaintState==PlaintState.EMPTY) points.Add(TArrow.ConvertCoord(ege.gameObject.transform.position)); else if (ege.WhoAmI==EntityTypes.ANIMAL && ege.currentState.plaintState==PlaintState.READY) fl=true;}
+				foreach (EntityAnimal animal in PlayerEntities.instance.GetComponentsInChildren<EntityAnimal>()){if (animal.WhoAmI==EntityTypes.ANIMAL && animal.currentState.plaintState==PlaintState.EMPTY) points.Add(TArrow.ConvertCoord(animal.gameObject.transform.position)); else if (animal.WhoAmI==EntityTypes.ANIMAL && animal.currentState.plaintState==PlaintState.READY) fl=true;}
 				points.Add(TArrow.GetSeedCoord(-1.2f,0.4f));
 				points.Reverse();
 				TArrow.PlayAnim(points,false);
@@ -336,7 +336,7 @@ public class Training
 			case TranStateNums.FEED_3: GUID.instance.traningWindow.Button.SetActive(true);TArrow.visible=false;Control.instance.closeAllInterfaces();break;
 			case TranStateNums.FEED_FAIL:
 				fl=false;
-				foreach (EntityAnimal ege in PlayerEntities.instance.GetComponentsInChildren<EntityAnimal>()){if (ege.WhoAmI==EntityTypes.ANIMAL && ege.currentState.plaintState==PlaintState.EMPTY) points.Add(TArrow.ConvertCoord(ege.gameObject.transform.position));else if (ege.WhoAmI==EntityTypes.ANIMAL && ege.currentState.plaintState==PlaintState.READY) fl=true;}
+				foreach (EntityAnimal animal in PlayerEntities.instance.GetComponentsInChildren<EntityAnimal>()){if (animal.WhoAmI==EntityTypes.ANIMAL && animal.currentState.plaintState==PlaintState.EMPTY) points.Add(TArrow.ConvertCoord(animal.gameObject.transform.position));else if (animal.WhoAmI==EntityTypes.ANIMAL && animal.currentState.plaintState==PlaintState.READY) fl=true;}
 				points.Add(TArrow.GetSeedCoord(-1.2f,0.4f));
 				points.Reverse();
 				TArrow.PlayAnim(points,false);
@@ -373,12 +373,12 @@ public class Training
 				break;
 			case TranStateNums.BUILD_2:
 				// Same placement as PETBUY_2, aimed at the CRAFT tab.
-				foreach (ShopTab ege in Shop.instance.GetComponentsInChildren<ShopTab>()) if (ege.pageName.ToLower()=="craft"){points.Add(new Vector3(Screen.width*UIRoot.list[0].pixelSizeAdjustment-DragButton.panelWidth,TArrow.ConvertGUICoord(ege.gameObject.transform.position).y));TArrow.PlayAnim(points,true);break;}
+				foreach (ShopTab tab in Shop.instance.GetComponentsInChildren<ShopTab>()) if (tab.pageName.ToLower()=="craft"){points.Add(new Vector3(Screen.width*UIRoot.list[0].pixelSizeAdjustment-DragButton.panelWidth,TArrow.ConvertGUICoord(tab.gameObject.transform.position).y));TArrow.PlayAnim(points,true);break;}
 				GUID.instance.traningWindow.Button.SetActive(false);
 				break;
 			case TranStateNums.BUILD_3:
-				foreach(ShopItem ege in Shop.instance.itemsPanel.GetComponentsInChildren<ShopItem>()) if (ege.countLabel.gameObject.activeSelf){points.Add(TArrow.ConvertGUICoord(ege.gameObject.transform.position));break;}
-				foreach(EntityYard ege in PlayerEntities.instance.GetComponentsInChildren<EntityYard>()) if (ege.name=="coop") {points.Add(TArrow.ConvertCoord(ege.gameObject.transform.position)+new Vector3(450f,50f));break;}
+				foreach(ShopItem item in Shop.instance.itemsPanel.GetComponentsInChildren<ShopItem>()) if (item.countLabel.gameObject.activeSelf){points.Add(TArrow.ConvertGUICoord(item.gameObject.transform.position));break;}
+				foreach(EntityYard yard in PlayerEntities.instance.GetComponentsInChildren<EntityYard>()) if (yard.name=="coop") {points.Add(TArrow.ConvertCoord(yard.gameObject.transform.position)+new Vector3(450f,50f));break;}
 				TArrow.PlayAnim(points,false);
 				GUID.instance.traningWindow.Button.SetActive(false);
 				break;

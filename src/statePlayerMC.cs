@@ -69,15 +69,15 @@ public class StatePlayerMC : StatePlayer {
 		}
 		
 		
-		string FCfield=mc.swf+" "+pSymbolName;
+		string cacheKey=mc.swf+" "+pSymbolName;
 		//проверяем, есть ли в кеше информация об этой анимации
-		if(FramesCacheDict.ContainsKey(FCfield))
+		if(FramesCacheDict.ContainsKey(cacheKey))
 		{
 			//если не инициализирован или другой #
-			if(mc.spriteSheet.anims!=FramesCacheDict[FCfield].anims)
+			if(mc.spriteSheet.anims!=FramesCacheDict[cacheKey].anims)
 			{
-				mc.spriteSheet.animNameMap=FramesCacheDict[FCfield].animNameMap;
-				mc.spriteSheet.anims=FramesCacheDict[FCfield].anims;
+				mc.spriteSheet.animNameMap=FramesCacheDict[cacheKey].animNameMap;
+				mc.spriteSheet.anims=FramesCacheDict[cacheKey].anims;
 			}		
 		}
 		
@@ -136,9 +136,9 @@ public class StatePlayerMC : StatePlayer {
 				ai.frameIDs[i] = start+i-1;
 			}
 			
-			if(!FramesCacheDict.ContainsKey(FCfield))
+			if(!FramesCacheDict.ContainsKey(cacheKey))
 			{
-				FramesCacheDict.Add(FCfield, new FramesCache(mc.spriteSheet.animNameMap, mc.spriteSheet.anims));
+				FramesCacheDict.Add(cacheKey, new FramesCache(mc.spriteSheet.animNameMap, mc.spriteSheet.anims));
 			}
 			
 			return ai.animId;
