@@ -499,8 +499,7 @@ public class EntityTree : EntityBase
 		if (data.HasField("X"))
 		{
 			// Y is kept. Z is read whenever X exists, as Serialize writes both together.
-			Vector3 readPosition = new Vector3(data.GetField("X").n, transform.position.y, data.GetField("Z").n);
-			transform.position = readPosition;				
+			transform.position = new Vector3(data.GetField("X").n, transform.position.y, data.GetField("Z").n);
 		}
 		
 		if (state != string.Empty)

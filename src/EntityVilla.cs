@@ -434,8 +434,7 @@ public class EntityVilla : EntityBase
 	
 	public override bool setJob(string pName)
 	{
-		bool setted = false;
-		return setted;
+		return false;
 	}
 	
 	public override int boostPrice()

@@ -252,10 +252,10 @@ public class EntityWharf : EntityBase {
 		float leftTime = 0;
 		if (wharfState == WharfState.WAITING) {
 			leftTime = nextArrivalTime - Clocks.time;
-			percent = (1 - leftTime / (float)SHIP_ARRIVAL_TIMER) * 100f;
+			percent = (1 - leftTime / SHIP_ARRIVAL_TIMER) * 100f;
 		} else {
 			leftTime = nextEscapeTime - Clocks.time;
-			percent = (1 - leftTime / (float)SHIP_STAYING_TIMER) * 100f;
+			percent = (1 - leftTime / SHIP_STAYING_TIMER) * 100f;
 		}
 		// Past the deadline no time is shown; FixedUpdate switches the phase.
 		if (leftTime < 0) {

@@ -60,7 +60,7 @@ public class GardenBedItem : MonoBehaviour {
 	public void init(menuState state, EntityTypes whoCall){
 		NGUITools.SetActive(gameObject, true);
 		// Depth 20 at rest; 99 while dragging so the icon stays above the other slots.
-		icon.depth = (byte)(20);
+		icon.depth = 20;
 		
 		sowName = state.name;
 		icon.spriteName = (state.icon != null ) ? state.icon : state.name;

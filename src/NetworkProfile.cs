@@ -41,8 +41,7 @@ public class NetworkProfile : MonoBehaviour
 	#endregion
 	
 	public string fname(string uri, string file) {
-		string res = uri + "user_" + file + ".txt?rand=" + Clocks.time.ToString();
-		return res;
+		return uri + "user_" + file + ".txt?rand=" + Clocks.time.ToString();
 	}
 
 	#region lader myprofile
@@ -97,12 +96,11 @@ public class NetworkProfile : MonoBehaviour
 				PlayerEntities.destroyNow();
 				if (data.ContainsKey("maxID")){
 					int val;
-					int.TryParse(data["maxID"] as string, out val);
+					int.TryParse(data["maxID"], out val);
 					if (val > 0)
 						EntityBase.nextID = val;
 				}
-				int v = EntityBase.nextID;
-				if (v < 1000)
+				if (EntityBase.nextID < 1000)
 					EntityBase.nextID = 1000;
 				PlayerEntities.instance.serializedEntities = data["entities"];
 				EntityStorageSeeds.Serialized							 			 = data["store_prod"];

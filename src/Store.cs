@@ -130,8 +130,7 @@ public class Store : MonoBehaviour
         {
             itemsGrid = GetComponentInChildren<UIGrid>();
         }
-        StoreItem[] res = itemsGrid.GetComponentsInChildren<StoreItem>();
-        return res;
+        return itemsGrid.GetComponentsInChildren<StoreItem>();
     }
 
     private void ResetCurrentTab()

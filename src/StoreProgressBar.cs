@@ -20,7 +20,7 @@ public class StoreProgressBar : MonoBehaviour
 
             // Example: 30 items in capacity 60 give 0.5, which puts the arrow halfway between min
             // and max.
-            progress = (float)pCount / (float)(storage.capacity);
+            progress = (float)pCount / storage.capacity;
     }
     
     public float progress

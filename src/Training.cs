@@ -477,7 +477,7 @@ public class Training
 		{
 		// Resumes from the saved step number. resume restarts at the start of that step's section
 		// rather than the exact step.
-		case EnableAction.TO_TRAIN_FOLLOW: TranStateNums loadstep=(TranStateNums)Player.instance.tutstep; resume(loadstep);break;
+		case EnableAction.TO_TRAIN_FOLLOW: resume((TranStateNums)Player.instance.tutstep);break;
 		case EnableAction.TO_SHOW_COMIX:
 		// This state+1, and the others in this method, rely on the enum members being declared in
 		// tutorial order.

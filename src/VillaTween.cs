@@ -66,8 +66,7 @@ public class VillaTween : ShowHideTweener
             // blackBack turns on the full-screen fill behind the window. Hide turns it off again.
             if (blackBack)
             {
-                UIFilledSprite bgf = GUID.instance.BgFill;
-                bgf.gameObject.SetActive(true);
+                GUID.instance.BgFill.gameObject.SetActive(true);
                 GUID.instance.blackScreen = true;
                 GUID.instance.BgFill.color = Color.white;
             }

@@ -55,10 +55,9 @@ public class VillaWindow : MonoBehaviour
         // Disable window
         updateWindow.init(myEntity);
         updateWindow.visible = true;
-        ShowHideTweener tweener = GetComponent<ShowHideTweener>();
         // Hides this window's parts without Hide, so the background UI stays hidden and Control
         // stays disabled while the upgrade window is up.
-        tweener.InstantHide();
+        GetComponent<ShowHideTweener>().InstantHide();
     }
 
     private void prepare()
@@ -112,8 +111,7 @@ public class VillaWindow : MonoBehaviour
 
     public bool isReady()
     {
-        int lvl = myEntity.GetLevel;
-        int maxSlots = EntityVilla.GetMaxInhabitantsSlots(lvl);
+        int maxSlots = EntityVilla.GetMaxInhabitantsSlots(myEntity.GetLevel);
         // True when every slot for the current level is filled, and also when the level has zero
         // slots.
         for (int i = 0; i < maxSlots; i++)
