@@ -258,7 +258,7 @@ public class GUID : MonoBehaviour
             tw.from = 1;
         }
 
-        LockButtons(2);
+        LockButtons(HideObjectsCount);
     }
 
     
@@ -650,7 +650,7 @@ public class GUID : MonoBehaviour
             TweenAlpha tw = TweenAlpha.Begin(HideWidgets[i].gameObject, 0.5f, 1f);
             tw.from = 0;
         }
-        UnlockButtons(2);
+        UnlockButtons(HideObjectsCount);
     }
 
     public void LockButtons(int num = 0)

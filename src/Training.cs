@@ -460,7 +460,7 @@ public class Training
 			// Outside the tutorial, only the dock tutorial can start it again. That happens at
 			// level 15, on the player's own farm, when the level-up window closes or the player
 			// returns home from a friend.
-			if (Player.instance.level==15)
+			if (Player.instance.level==EntityWharf.LEVEL_TO_OPEN)
 			{
 				if (pAction==EnableAction.LEVELUP_HIDE || pAction==EnableAction.FRIENDS_GO_HOME)
 				{
